@@ -1,0 +1,12 @@
+namespace FrameWork
+{
+    using UnityEngine;
+
+    /// <summary>
+    /// BeHurt is the only behavior-tree event so far.
+    /// </summary>
+    public enum BTEvent
+	{
+        BeHurt = 0,
+	}
+}

@@ -1,0 +1,31 @@
+using FrameWork.Chapter;
+using UnityEngine;
+
+namespace FrameWork.Battle
+{
+    public class BattleResultCtrl : IBattleCtrl
+    {
+        public override void OnTaskResult(bool result, GameNodeEvent node, GameTaskInfo taskInfo)
+        {
+            if (!result)
+            {
+                BattleController.Instance.RestartCurrentEvent();
+            }
+            else
+            {
+                GameDebug.Log("重新开始初始界面" + BattleController.Instance.mission.missionID);
+                // On success only mission 100102 leads back to the menu; other missions just stay
+                // in the result state.
+                if(BattleController.Instance.mission.missionID == 100102)
+                {
+                    // The station is set on a new Mission wrapper; whether that persists depends
+                    // on Mission.
+                    Chapter.Mission completedMission = new Chapter.Mission(ChapterController.Instance.missionList.Find(mission => mission.missionID == 100102));
+                    completedMission.station = MissionStation.Complete;
+                    BattleController.Instance.BackToMain();
+                }
+            }
+        }
+    }
+
+}

@@ -1,0 +1,38 @@
+using System;
+
+namespace FrameWork.HotUpdate
+{
+    public class Downloader
+    {
+
+        public string url { get; set; }
+        public string localPath { get; set; }
+        public HttpDownloadItem item;
+        public Action<DownloadItem> onDownloadStart;
+        public Action<DownloadItem> onDownloading;
+        public Action<DownloadItem> onDownloadSuccess;
+        public Action<string> onDownloadFaild;
+        public Downloader(string path)
+        {
+            url = "http://203.0.113.10:8080/updateServer/" + HUtils.GetPlatform() + "/" + path;
+            if (path.Contains("/"))
+            {
+                string temp = path.Substring(0, path.LastIndexOf('/'));
+                localPath = HUtils.DataPath + temp;
+            }
+            else
+            {
+                localPath = HUtils.DataPath;
+            }
+        }
+        public void StartDownload()
+        {
+            item = new HttpDownloadItem(url, localPath);
+            item.onDownloadStart += onDownloadStart;
+            item.onDownloading += onDownloading;
+            item.onDownloadSuccess += onDownloadSuccess;
+            item.onDownloadFaild += onDownloadFaild;
+            item.StartDownload();
+        }
+    }
+}
