@@ -13,7 +13,7 @@ namespace EnterBattle
         public static IEnterBattle CreatEnterBattle(string enterBattle)
         {
             // The argument is a class name in the EnterBattle namespace, such as "Flash".
-            return System.Activator.CreateInstance(System.Type.GetType("EnterBattle." + enterBattle)) as IEnterBattle;
+            return System.Type.GetType("EnterBattle." + enterBattle) is System.Type type ? System.Activator.CreateInstance(type) as IEnterBattle : null;
         }
         public abstract void BeginEnter(RunTimeSequence runTime, Vector3 pos, Vector3 dir);
         public abstract void BeginEnter(Vector3 pos, Vector3 dir);

@@ -59,7 +59,7 @@ namespace FrameWork
             {
                 audioSource.volume = Singleton<AudioController>.Instance.musicVolume;
             }
-            else if (type == AudioType.Sound)
+            else if (type == AudioType.Effect)
             {
                 audioSource.volume = Singleton<AudioController>.Instance.musicVolume;
             }

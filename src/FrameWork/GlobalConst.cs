@@ -105,6 +105,7 @@ namespace FrameWork
 	public enum AIState
     {
         None = 0,
+        Normal = None,
         Idle = 1,
         Patrol = 2,//巡逻
         Walk = 3,
@@ -152,6 +153,7 @@ namespace FrameWork
     public enum BehaviorName
     {
         None,
+        Default = None,
         //太太初始状态行为树
         Default_LittleGirl1,
         Default_LittleGirl2,

@@ -110,7 +110,7 @@ namespace FrameWork.Battle
         /// </summary>
         /// <param name="target">冻结目标时间倍速</param>
         /// <param name="duationTime">冻结时间</param>
-        public TweenerCore<float, float, FloatOptions> FreezeEnvironment(float target, int order = 0, bool includePlayer = false, AnimationCurve curve = null, float duationTime = 0f)
+        public TweenerCore<float, float, FloatOptions> FreezeEnvironment(float target = 0f, int order = 0, bool includePlayer = false, AnimationCurve curve = null, float duationTime = 0f)
         {
             // Clamp with order as the max only lifts negatives to 0; for example -3 becomes 0 and
             // 5 stays 5.

@@ -1,0 +1,9 @@
+namespace FrameWork.Commercialization
+{
+    /// <summary>
+    /// One entry of a good's price list.
+    /// </summary>
+    public class Purchase
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace FrameWork.Data
+{
+    public class RoleData : SqlData
+    {
+        public int roleID { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Scene object that a model (IObjectModel) loads and drives.
+/// </summary>
+public class ObjectView : MonoBehaviour
+{
+}
