@@ -36,7 +36,6 @@ namespace FrameWork
         public bool isLock;
         public bool locking;
         public bool canInteraction = true;
-        [SerializeField]
         private bool m_showInteractionUI = true;
         public List<PropsModel> unlockProp = new List<PropsModel>();
         public PropsModel model;

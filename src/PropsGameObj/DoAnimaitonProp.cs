@@ -5,7 +5,7 @@ using FrameWork;
 namespace PropsGameObj
 {
     /// <summary>
-    /// Prop that plays its DOTween animations forward when opened and backward when closed.
+    /// Base of props that open (isOpen) by playing their DOTween animations m_anim.
     /// </summary>
     public class DoAnimaitonProp : PropsView
     {

@@ -38,7 +38,7 @@ namespace UnityEngine
                     return;
                 m_enabled = value;
                 if (m_gameObject != null)
-                    Engine.Refresh(m_gameObject);
+                    Engine.Refresh(this);
             }
         }
 

@@ -190,7 +190,7 @@ namespace UnityEngine
                 Refresh(child.m_gameObject);
         }
 
-        static void Refresh(Behaviour b)
+        internal static void Refresh(Behaviour b)
         {
             GameObject go = b.m_gameObject;
             if (b.m_destroyed || s_destroying.Contains(go) || !go.m_inScene)

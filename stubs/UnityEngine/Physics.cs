@@ -180,6 +180,7 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
         public static bool queriesHitBackfaces { get; set; }
 
+        // The nearest enabled, non-trigger collider on the mask's layers that the ray enters (a ray starting inside a shape misses it).
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = ~4)
         {
             hitInfo = default;

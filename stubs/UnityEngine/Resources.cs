@@ -61,6 +61,8 @@ namespace UnityEngine
             return o is GameObject go && component ? go.GetComponent(type) : o;
         }
 
+        internal static GameObject Prefab(string name, JsonElement json) => MakeObject(name, json, ComponentType(json, name, typeof(GameObject)), null, 0).gameObject;
+
         static bool IsPrefab(JsonElement json) => json.ValueKind == JsonValueKind.Object && (json.TryGetProperty("component", out _) || json.TryGetProperty("fields", out _));
 
         public static Object GetBuiltinResource(Type type, string path)
@@ -154,7 +156,8 @@ namespace UnityEngine
 
         static Type ElementType(Type t) => t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
 
-        // Applies json's "fields" to a component or asset; then a component's serialized GameObject/Component fields still null get blank children.
+        // Applies json's "fields" to a component or asset; then a component's serialized fields still null get blank children (GameObject/Component), empty
+        // arrays and lists, or new [Serializable] objects, as Unity never leaves them null.
         static void Apply(object target, JsonElement json, Transform owner, int depth)
         {
             if (json.ValueKind == JsonValueKind.Object && json.TryGetProperty("fields", out JsonElement values))
@@ -167,8 +170,10 @@ namespace UnityEngine
                     Type e = ElementType(f.FieldType);
                     if (IsUnityRef(f.FieldType) && !f.FieldType.IsAbstract)
                         f.SetValue(target, Ref(MakeObject(f.Name, default, f.FieldType, owner, depth + 1), f.FieldType));
-                    else if (e != null && IsUnityRef(e))
+                    else if (e != null)
                         f.SetValue(target, Sequence(f.FieldType, e, new object[0]));
+                    else if (f.FieldType.IsClass && f.FieldType.IsSerializable && f.FieldType != typeof(string) && !typeof(Object).IsAssignableFrom(f.FieldType))
+                        f.SetValue(target, Activator.CreateInstance(f.FieldType, true));
                 }
         }
 

@@ -1,4 +1,3 @@
-using U3DExtends;
 using UnityEngine;
 using System.Collections;
 

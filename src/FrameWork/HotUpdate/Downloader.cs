@@ -12,9 +12,10 @@ namespace FrameWork.HotUpdate
         public Action<DownloadItem> onDownloading;
         public Action<DownloadItem> onDownloadSuccess;
         public Action<string> onDownloadFaild;
+        public static string serverUrl = "http://203.0.113.10:8080/updateServer/";
         public Downloader(string path)
         {
-            url = "http://203.0.113.10:8080/updateServer/" + HUtils.GetPlatform() + "/" + path;
+            url = serverUrl + HUtils.GetPlatform() + "/" + path;
             if (path.Contains("/"))
             {
                 string temp = path.Substring(0, path.LastIndexOf('/'));

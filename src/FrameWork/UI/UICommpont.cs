@@ -41,12 +41,7 @@ namespace FrameWork.UI
 
         private static T Get<T>(string name, Transform parent, bool active) where T : Component
         {
-            Transform trans = parent != null ? parent.Find(name) : null;
-            if (parent == null)
-            {
-                GameObject go = GameObject.Find(name);
-                trans = go != null ? go.transform : null;
-            }
+            Transform trans = parent != null ? parent.Find(name) : GameObject.Find(name)?.transform;
             if (trans == null)
             {
                 T prefab = Resources.Load<T>("UI/" + name);

@@ -122,7 +122,6 @@ namespace FrameWork.UI
                     side = Vector3.down * Screen.height;
                     break;
                 default:
-                    m_tweener = null;
                     complete();
                     return;
             }

@@ -9,7 +9,6 @@ namespace FrameWork.UI
     /// gets the real seconds since the press. A set content (a stick's knob) follows the drag and
     /// goes back to the middle on release.
     /// </summary>
-    [RequireComponent(typeof(CanvasGroup))]
     public class UIScrollBase : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUpHandler
     {
         public RectTransform content;

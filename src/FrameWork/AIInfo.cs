@@ -60,8 +60,12 @@ namespace FrameWork
             }
         }
 
+        /// <summary>
+        /// Called when the AI's view is unloaded: the AI is gone and gets no more events.
+        /// </summary>
         public void Clear()
         {
+            ai = null;
             EventCenter.GetEvent<GameEvent<string, PropsModel>>(ConstKey.Event_PropsEvent).Unregister(OnEventGet);
         }
     }
