@@ -135,12 +135,15 @@ namespace UnityEngine
                 go.tag = tag.GetString();
             Component c = type == null || type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type) ? go.transform
                 : type.IsAbstract || type.IsInterface ? go.transform : go.AddComponent(type);
-            if (!(c is Transform))
-                Apply(c, json, go.transform, depth);
+            var added = new List<Component>();
             if (obj && json.TryGetProperty("components", out JsonElement more))
                 foreach (JsonElement n in more.EnumerateArray())
                     if (go.GetComponent(FindType(n.GetString())) == null)
-                        Apply(go.AddComponent(FindType(n.GetString())), default, go.transform, depth);
+                        added.Add(go.AddComponent(FindType(n.GetString())));
+            if (!(c is Transform))
+                Apply(c, json, go.transform, depth);
+            foreach (Component a in added)
+                Apply(a, default, go.transform, depth);
             return c;
         }
 
@@ -168,11 +171,13 @@ namespace UnityEngine
                 if (f.GetValue(target) == null)
                 {
                     Type e = ElementType(f.FieldType);
-                    if (IsUnityRef(f.FieldType) && !f.FieldType.IsAbstract)
+                    if (typeof(Component).IsAssignableFrom(f.FieldType) && owner.gameObject.GetComponent(f.FieldType) != null)
+                        f.SetValue(target, owner.gameObject.GetComponent(f.FieldType));
+                    else if (IsUnityRef(f.FieldType) && !f.FieldType.IsAbstract)
                         f.SetValue(target, Ref(MakeObject(f.Name, default, f.FieldType, owner, depth + 1), f.FieldType));
                     else if (e != null)
                         f.SetValue(target, Sequence(f.FieldType, e, new object[0]));
-                    else if (f.FieldType.IsClass && f.FieldType.IsSerializable && f.FieldType != typeof(string) && !typeof(Object).IsAssignableFrom(f.FieldType))
+                    else if (f.FieldType.IsClass && f.FieldType != typeof(string) && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(f.FieldType))
                         f.SetValue(target, Activator.CreateInstance(f.FieldType, true));
                 }
         }

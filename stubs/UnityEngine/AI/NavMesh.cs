@@ -49,7 +49,10 @@ namespace UnityEngine.AI
             if (flat.sqrMagnitude > 1E-8f)
                 transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(flat), angularSpeed * Time.deltaTime);
             if (remainingDistance <= stoppingDistance + 1E-4f)
+            {
+                remainingDistance = Mathf.Min(remainingDistance, stoppingDistance);
                 m_HasPath = false;
+            }
         }
     }
 
