@@ -12,7 +12,7 @@ namespace FrameWork
         public Role role;
 
         /// <summary>
-        /// Makes the current role from its prefab under parent.
+        /// Makes the current role from its prefab under parent, in place of the role of an earlier entry.
         /// </summary>
         public void LoadRole(Transform parent)
         {

@@ -1,25 +1,14 @@
 using System;
+using FrameWork;
 
 namespace SDK
 {
     /// <summary>
     /// Receives the native SDK's answers ("true"/"false") and hands them to the registered callbacks.
     /// </summary>
-    public class UACommunication
+    public class UACommunication 
     {
-        private static UACommunication _instance;
-        public static UACommunication Instance
-        {
-            get
-            {
-                if (_instance == null)
-                {
-                    _instance = new UACommunication();
-                }
-                return _instance;
-            }
-        }
-
+        static UACommunication s_i; public static UACommunication Instance => s_i ??= new UACommunication();
         private event Action<string> m_onIsAdCache;
         private event Action<string> m_onReward;
 

@@ -58,11 +58,16 @@ namespace BehaviorDesigner.Runtime.Tasks
 
     public abstract class Conditional : Task { }
 
+    public enum AbortType { None, LowerPriority }
+
     // Runs its children in order within one tick until one returns StopOn (or is running).
+    // An earlier child with abortType LowerPriority re-checks its conditionals each tick; when one
+    // changes, the running later child is stopped and the run goes on from that earlier child.
     public abstract class Composite : Task
     {
         internal readonly List<Task> children = new List<Task>();
         int index;
+        public AbortType abortType;
 
         internal abstract TaskStatus StopOn { get; }
 
@@ -70,6 +75,12 @@ namespace BehaviorDesigner.Runtime.Tasks
 
         public override TaskStatus OnUpdate()
         {
+            for (int j = 0; j < index && index < children.Count; j++)
+                if (children[j] is Composite c && c.abortType == AbortType.LowerPriority && c.children.Exists(t => t is Conditional && t.status != TaskStatus.Inactive && t.OnUpdate() != t.status))
+                {
+                    children[index].Stop();
+                    index = j;
+                }
             for (; index < children.Count; index++)
             {
                 TaskStatus s = children[index].Run();

@@ -209,6 +209,10 @@ namespace UnityEngine
                 return Convert.ChangeType(v.GetDouble(), type);
             if (IsUnityRef(type))
             {
+                // A string is the path of an object made earlier in this prefab, from its root.
+                Transform found = v.ValueKind == JsonValueKind.String ? owner?.root.Find(v.GetString()) : null;
+                if (found != null)
+                    return Ref(found.gameObject.GetComponent(type == typeof(GameObject) ? typeof(Transform) : type), type);
                 Type t = FindType(v.TryGetProperty("component", out JsonElement c) ? c.GetString() : null) ?? type;
                 return owner == null ? null : Ref(MakeObject(name, v, t, owner, depth + 1), type);
             }

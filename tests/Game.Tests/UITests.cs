@@ -1,0 +1,221 @@
+using System;
+using System.IO;
+using System.Linq;
+using FrameWork;
+using FrameWork.Battle;
+using FrameWork.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Game.Tests
+{
+    public class UITests : IDisposable
+    {
+        readonly ITestOutputHelper m_out;
+        readonly StringWriter m_err = new StringWriter();
+        readonly TextWriter m_oldErr = Console.Error;
+
+        public UITests(ITestOutputHelper output)
+        {
+            m_out = output;
+            Console.SetError(m_err);
+        }
+
+        public void Dispose()
+        {
+            Console.SetError(m_oldErr);
+            m_out.WriteLine(m_err.ToString());
+            Assert.DoesNotContain("Exception:", m_err.ToString());
+        }
+
+        static UIController UI => UIController.Instance;
+
+        static MainUI Menu => UI.Get(WinName.MainUI).GetEntityBase<MainUI>();
+
+        static void Click(UIBtnBase button) => button.OnPointerClick(new PointerEventData(null));
+
+        static WinName[] Stack => UI.winList.Select(w => w.winName).ToArray();
+
+        [Fact]
+        public void StartButtonFreezesFadesAndEntersTheLevel()
+        {
+            TestGame.Boot();
+            Click(Menu.btnStart);
+            Assert.True(UI.isFreezed);
+            Assert.True(UI.commpont.Mask.gameObject.activeSelf);
+            Engine.Run(0.5f);
+            Assert.InRange(Menu.textGrop.alpha, 0.01f, 0.99f);
+            Assert.Equal(100101, BattleController.Instance.mission.missionID);
+            Assert.True(Engine.RunUntil(() => BattleController.Instance.mission.missionID == 100102, 1));
+            Assert.Equal(0, Menu.textGrop.alpha);
+            Assert.False(UI.isFreezed);
+            Assert.False(UI.commpont.Mask.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void SticksMoveAndTurnTheRole()
+        {
+            TestGame.Boot();
+            Click(Menu.btnStart);
+            Assert.True(Engine.RunUntil(() => UI.currentUI?.winName == WinName.GameUI, 15), "GameUI did not open");
+            Engine.Run(0.5f);
+            GameUI game = UI.Get(WinName.GameUI).GetEntityBase<GameUI>();
+            Role role = Player.player.role;
+            Vector3 start = role.transform.position;
+            var e = new PointerEventData(null) { delta = new Vector2(0, 30) };
+            game.leftJoyStick.OnPointerDown(e);
+            for (int i = 0; i < 30; i++)
+            {
+                game.leftJoyStick.OnDrag(e);
+                Engine.Step();
+            }
+            Assert.Equal(new Vector2(0, game.viewPivot.sizeDelta.x * 0.5f), game.pot.anchoredPosition);
+            Vector3 moved = role.transform.position - start;
+            Assert.True(Vector3.Dot(moved, role.transform.forward) > 1, "role moved " + moved);
+            CanvasGroup bag = game.bagBtn.GetComponent<CanvasGroup>();
+            Assert.Equal(0, bag.alpha);
+            game.leftJoyStick.OnPointerUp(e);
+            Assert.Equal(Vector2.zero, game.pot.anchoredPosition);
+            Assert.Equal(1, bag.alpha);
+            var turn = new PointerEventData(null) { delta = new Vector2(100, 0) };
+            for (int i = 0; i < 10; i++)
+            {
+                game.rightJoyStick.OnDrag(turn);
+                Engine.Step();
+            }
+            Assert.InRange(role.transform.eulerAngles.y, 1, 90);
+        }
+
+        [Fact]
+        public void LevelSettingsPauseTheLevelContinueResumesBackLeaves()
+        {
+            TestGame.Boot();
+            Click(Menu.btnStart);
+            Assert.True(Engine.RunUntil(() => UI.currentUI?.winName == WinName.GameUI, 15), "GameUI did not open");
+            Click(UI.Get(WinName.GameUI).GetEntityBase<GameUI>().bagBtn);
+            KnapsackUI bag = UI.Get(WinName.KnapsackUI).GetEntityBase<KnapsackUI>();
+            Assert.Same(UI.Get(WinName.KnapsackUI), UI.currentUI);
+            Click(bag.settingBtn);
+            BattleSetUI set = UI.Get(WinName.BattleSetUI).GetEntityBase<BattleSetUI>();
+            Assert.Same(UI.Get(WinName.BattleSetUI), UI.currentUI);
+            BattleTimerCtrl timer = BattleController.Instance.GetCtrl<BattleTimerCtrl>();
+            Assert.True(timer.isPause);
+            Click(set.continueBtn);
+            Assert.False(timer.isPause);
+            Assert.Same(UI.Get(WinName.KnapsackUI), UI.currentUI);
+            Click(bag.settingBtn);
+            Click(set.backBtn);
+            Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 5));
+            Assert.Equal(new[] { WinName.MainUI }, Stack);
+            Assert.Equal(100101, BattleController.Instance.mission.missionID);
+            Assert.Equal(1, Time.timeScale);
+        }
+
+        [Fact]
+        public void DlcButtonOpensThePopupAndItsButtonClosesIt()
+        {
+            TestGame.Boot();
+            Click(Menu.btnStart1);
+            CommonPoupu popup = UI.commpont.commonPoupu;
+            Assert.True(popup.gameObject.activeInHierarchy);
+            Assert.Equal("Coming soon", popup.title.text);
+            Assert.Equal("This mode is not ready yet", popup.content.text);
+            Assert.Equal("OK", popup.buttonTexts[0].text);
+            Assert.False(popup.buttons[1].gameObject.activeSelf);
+            Assert.False(UI.isFreezed);
+            Click(popup.buttons[0]);
+            Assert.False(popup.gameObject.activeSelf);
+            Assert.True(TestGame.MenuOpen);
+        }
+
+        [Fact]
+        public void SettingsOpenWithAFadeSwitchMusicAndBackClosesThem()
+        {
+            TestGame.Boot();
+            Click(Menu.btnSet);
+            UIModel set = UI.Get(WinName.SetUI);
+            SetUI view = set.GetEntityBase<SetUI>();
+            Assert.Same(set, UI.currentUI);
+            CanvasGroup group = view.GetComponent<CanvasGroup>();
+            Engine.Run(0.15f);
+            Assert.InRange(group.alpha, 0.1f, 0.9f);
+            Engine.Run(0.3f);
+            Assert.Equal(1, group.alpha);
+            Assert.True(view.musicOn.activeSelf);
+            Click(view.musicBtn);
+            Assert.False(view.musicOn.activeSelf);
+            Assert.Equal(0, AudioController.Instance.musicVolume);
+            Click(view.backBtn);
+            Assert.True(TestGame.MenuOpen);
+            Assert.False(set.isActive);
+            Assert.True(view.gameObject.activeSelf);
+            Engine.Run(0.4f);
+            Assert.False(view.gameObject.activeSelf);
+            Assert.Equal(0, group.alpha);
+        }
+
+        [Fact]
+        public void RateButtonStaysHiddenWhileTheMarketSwitchIsOff()
+        {
+            TestGame.Boot();
+            Assert.False(CommonBase.GetInstance().SwichState(SDK.E_SwichType.showMarket));
+            Assert.False(Menu.markBtn.gameObject.activeSelf);
+            Assert.True(Menu.btnStart.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void WindowStackAndFreezeKeys()
+        {
+            TestGame.Boot();
+            WinName[] before = Stack;
+            UIModel set = UI.Get(WinName.SetUI), victory = UI.Get(WinName.VictoryUI);
+            set.Open();
+            set.Open();
+            victory.Open();
+            Assert.Equal(before.Concat(new[] { WinName.SetUI, WinName.VictoryUI }), Stack);
+            victory.Close(TweenerType.None);
+            set.Close(TweenerType.None);
+            Assert.Equal(before, Stack);
+            Assert.True(TestGame.MenuOpen);
+
+            object key = new object();
+            Assert.NotNull(UI.FreezeUI(key, Color.clear, Color.black, 0.5f));
+            Assert.Null(UI.FreezeUI(key, Color.clear, Color.black, 0.5f));
+            UI.FreezeUI(Menu);
+            UI.UnFreezeUI(key);
+            Assert.True(UI.isFreezed);
+            UI.UnFreezeUI(Menu);
+            Assert.False(UI.isFreezed);
+            Assert.False(UI.commpont.Mask.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void CreditsPlayTheirShotsThenVictoryGoesBackToTheMenu()
+        {
+            TestGame.Boot();
+            UI.Get(WinName.ProducerUI).Open();
+            ProducerUI credits = UI.Get(WinName.ProducerUI).GetEntityBase<ProducerUI>();
+            Engine.Run(1.5f);
+            Assert.Equal(-3.5f, credits.producerCamera.localPosition.z, 0.1f);
+            Assert.False(credits.skip.gameObject.activeSelf);
+            Engine.Run(1.25f);
+            Assert.True(credits.blackMaskImage.color.a > 0.1f);
+            Engine.Run(0.5f);
+            Assert.Equal(180, credits.bg.rotation.eulerAngles.z, 0.1f);
+            Assert.Equal(-1, credits.producerCamera.forward.x, 0.01f);
+            Assert.InRange(credits.producerCamera.localPosition.x, 4.5f, 5);
+            Engine.Run(5);
+            Assert.True(credits.skip.gameObject.activeSelf);
+            Assert.NotEqual(WinName.VictoryUI, UI.currentUI.winName);
+            Engine.Run(0.5f);
+            UIModel victory = UI.Get(WinName.VictoryUI);
+            Assert.Same(victory, UI.currentUI);
+            Click(victory.GetEntityBase<VictoryUI>().backBtn);
+            Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 5));
+            Assert.Equal(new[] { WinName.MainUI }, Stack);
+            Assert.False(UI.commpont.commonPoupu.gameObject.activeSelf);
+        }
+    }
+}
