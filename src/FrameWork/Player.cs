@@ -16,6 +16,10 @@ namespace FrameWork
         /// </summary>
         public void LoadRole(Transform parent)
         {
+            if (role != null)
+            {
+                Object.Destroy(role.gameObject);
+            }
             RoleInfo info = CultivateSystem.Instance.roleSystem.currentRole;
             role = Object.Instantiate(info.prefab, parent);
             role.Init(info);

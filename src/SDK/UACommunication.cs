@@ -6,9 +6,8 @@ namespace SDK
     /// <summary>
     /// Receives the native SDK's answers ("true"/"false") and hands them to the registered callbacks.
     /// </summary>
-    public class UACommunication 
+    public class UACommunication : Singleton<UACommunication>
     {
-        static UACommunication s_i; public static UACommunication Instance => s_i ??= new UACommunication();
         private event Action<string> m_onIsAdCache;
         private event Action<string> m_onReward;
 

@@ -19,8 +19,12 @@ namespace UnityEngine
         static readonly HashSet<Object> s_destroying = new HashSet<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
 
+        // The frame loop's thread: Unity's API acts only there (a finalizer runs on another thread).
+        internal static System.Threading.Thread s_mainThread;
+
         public static void Step(float deltaTime = 1f / 30f)
         {
+            s_mainThread = System.Threading.Thread.CurrentThread;
             Time.Advance(deltaTime);
             foreach (Behaviour b in s_behaviours.ToArray())
                 if (!b.m_started && b.m_onEnabled && !b.m_destroyed)

@@ -25,7 +25,11 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
 
-        public void StopAllCoroutines() => Engine.StopCoroutinesOf(this);
+        public void StopAllCoroutines()
+        {
+            if (System.Threading.Thread.CurrentThread == Engine.s_mainThread)
+                Engine.StopCoroutinesOf(this);
+        }
 
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
     }

@@ -1,39 +1,185 @@
 using System;
-using System.IO;
 using System.Linq;
 using FrameWork;
 using FrameWork.Battle;
 using FrameWork.UI;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
     public class AITests
     {
-        readonly ITestOutputHelper m_out;
-        public AITests(ITestOutputHelper o) { m_out = o; }
+        static BattleController Battle => BattleController.Instance;
+        static Role Role => Player.player.role;
+        static AIBase Ghost => Battle.ctrlProcedure?.GetCtrl<BattleAICtrl>()?.curNodeAI.Values.FirstOrDefault()?.ai;
+        static Transform View => Ghost.view.transform;
+        static AIAnimState Anim => Ghost.AiCtrl.AnimCtrl.currentAnim;
+        static bool Near(Vector3 a, Vector3 b, float d = 0.05f) => Vector3.Distance(a, b) < d;
+
+        static void PressStart()
+        {
+            TestGame.Boot();
+            UIController.Instance.Get(WinName.MainUI).GetEntityBase<MainUI>().btnStart.onClick.Invoke();
+        }
+
+        // Enters the level, puts the player out of the ghost's sight and hearing and waits for the ghost to walk toward its first patrol point.
+        static void EnterLevelAndWaitForPatrol()
+        {
+            PressStart();
+            Assert.True(Engine.RunUntil(() => Battle.gameStation == GameStation.Battle && UIController.Instance.currentUI?.winName == WinName.GameUI, 20));
+            Role.ChangeTrans(new Vector3(-40, 0, -40), Vector3.zero);
+            Assert.True(Engine.RunUntil(() => View.forward.z > 0.99f && View.position.z < 11.5f, 15));
+        }
+
+        static GameUI Hud => UIController.Instance.Get(WinName.GameUI).GetEntityBase<GameUI>();
+
+        // A tap on the move stick: one footstep.
+        static void Step()
+        {
+            Hud.leftJoyStick.OnPointerDown(new PointerEventData(null));
+            Hud.leftJoyStick.OnPointerUp(new PointerEventData(null));
+        }
+
+        // Walks up to the prop at x on the props row and taps its interaction marker.
+        static void TapProp(float x)
+        {
+            Role.ChangeTrans(new Vector3(x, 0, 2), Vector3.zero);
+            Engine.Run(0.5f);
+            InteractionUICtrl.Instance.refreshList.Single().hand.GetComponent<UIBtnBase>().onClick.Invoke();
+            Engine.Run(0.5f);
+        }
+
+        // What a prop sends when it fires the event id.
+        static void PropsEvent(string id) => EventCenter.Dispatch<string, PropsModel>(ConstKey.Event_PropsEvent, id, null);
 
         [Fact]
-        public void Explore()
+        public void GhostAppearsAtItsCreatPointAndWalksItsPatrol()
         {
-            var log = new StringWriter();
-            var oldOut = Console.Out; var oldErr = Console.Error;
-            Console.SetOut(log); Console.SetError(log);
-            try
-            {
-                TestGame.Boot();
-                UIController.Instance.Get(WinName.MainUI).GetEntityBase<MainUI>().btnStart.onClick.Invoke();
-                for (int i = 0; i < 40; i++)
-                {
-                    Engine.Run(0.5f);
-                    var ai = BattleController.Instance.ctrlProcedure?.GetCtrl<BattleAICtrl>()?.curNodeAI.Values.FirstOrDefault()?.ai;
-                    log.WriteLine($"=== t={Time.time} cur={BattleController.Instance.ctrlProcedure?.eventCtrl?.currEvent?.ID} ai={ai != null} view={ai?.view?.transform.position} rot={ai?.view?.transform.eulerAngles} anim={ai?.AiCtrl?.AnimCtrl.currentAnim} role={Player.player.role?.transform.position}");
-                    if (ai?.view != null) { var r = Player.player.role; bool hit = Physics.Raycast(new Ray(ai.view.HeadPoint.position, r.transform.position - ai.view.HeadPoint.position), out RaycastHit h, 1000, -1 - (1 << 12)); log.WriteLine($"   head={ai.view.HeadPoint.position} hit={hit} {h.collider?.name} tag={h.collider?.tag} roleActive={r.gameObject.activeInHierarchy} cc={r.GetComponent<CharacterController>()?.enabled} barrier={ai.HasBarrier(ai.view.HeadPoint, r.transform)} fwd={ai.view.transform.forward}"); }
-                }
-            }
-            finally { Console.SetOut(oldOut); Console.SetError(oldErr); m_out.WriteLine(log.ToString()); File.WriteAllText("/tmp/ai/log.txt", log.ToString()); }
+            PressStart();
+            Assert.True(Engine.RunUntil(() => Ghost?.view != null, 20));
+            Assert.IsType<LadyGhost>(Ghost);
+            Assert.Equal("MWife(Clone)", View.name);
+            Assert.Same(Battle.aiTransform, View.parent);
+            Assert.True(Near(View.position, new Vector3(10, 0, 10)), View.position.ToString());
+            Assert.True(Math.Abs(View.eulerAngles.y - 90) < 5, View.eulerAngles.ToString());
+            Assert.True(Engine.RunUntil(() => Battle.gameStation == GameStation.Battle, 20));
+            Role.ChangeTrans(new Vector3(-40, 0, -40), Vector3.zero);
+            Assert.True(Engine.RunUntil(() => Near(View.position, new Vector3(10, 0, 15)), 10));
+            Engine.Step();
+            Assert.Equal(AIAnimState.Check, Anim);
+            Assert.True(Engine.RunUntil(() => Near(View.position, new Vector3(10, 0, 10)), 10));
+            Assert.True(Engine.RunUntil(() => Near(View.position, new Vector3(10, 0, 15)), 10));
+        }
+
+        [Fact]
+        public void GhostHearsAFootstepWithinItsRadius()
+        {
+            EnterLevelAndWaitForPatrol();
+            Role.ChangeTrans(View.position - View.forward * (Role.walkAudioRadius + 1), Vector3.zero);
+            Step();
+            Engine.Run(0.3f);
+            Assert.Equal(AIAnimState.Walk, Anim);
+            Assert.Equal(Vector3.zero, Ghost.AiCtrl.FightingCtrl.ExceptionPosition);
+            Role.ChangeTrans(View.position - View.forward * (Role.walkAudioRadius - 0.5f), Vector3.zero);
+            Vector3 step = Role.transform.position;
+            Step();
+            Engine.Run(0.3f);
+            Assert.Equal(AIAnimState.Threaten, Anim);
+            Assert.Equal(step, Ghost.AiCtrl.FightingCtrl.ExceptionPosition);
+        }
+
+        [Fact]
+        public void GhostSeesThePlayerInFrontUnlessAWallIsBetween()
+        {
+            EnterLevelAndWaitForPatrol();
+            Vector3 p = View.position;
+            BoxCollider wall = new GameObject("Wall").AddComponent<BoxCollider>();
+            wall.transform.position = p + new Vector3(2, 0, 2.2f);
+            wall.size = new Vector3(1, 3, 2);
+            Role.ChangeTrans(p + new Vector3(4, 0, 4), Vector3.zero);
+            Engine.Run(0.3f);
+            Assert.Null(Ghost.AiCtrl.FightingCtrl.Target);
+            Assert.Equal(AIAnimState.Walk, Anim);
+            UnityEngine.Object.Destroy(wall.gameObject);
+            Engine.Run(0.3f);
+            Assert.Same(Role, Ghost.AiCtrl.FightingCtrl.Target);
+            Assert.Equal(AIAnimState.Threaten, Anim);
+        }
+
+        [Fact]
+        public void PlayerInReachDiesAndRespawnsWithOneHpLess()
+        {
+            EnterLevelAndWaitForPatrol();
+            string scene = null;
+            EventCenter.GetEvent<GameEvent<string>>("Event_NodeAnimatorFinish").Register(n => scene = n);
+            Assert.Equal(3, Role.hp);
+            Role.ChangeTrans(View.position + View.forward * 1.5f, new Vector3(0, 180, 0));
+            Engine.Step();
+            Assert.True(Role.isDead);
+            Assert.False(Ghost.view.gameObject.activeSelf);
+            Assert.True(Engine.RunUntil(() => scene == "MWifeAttack", 5));
+            Assert.True(Engine.RunUntil(() => !Role.isDead && UIController.Instance.currentUI?.winName == WinName.GameUI, 20));
+            Assert.Equal(2, Role.hp);
+            Assert.Equal(0, Battle.ctrlProcedure.eventCtrl.currEvent.ID);
+            Assert.True(Ghost.view.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ScriptedEventsDriveTheGhostOfNodeOne()
+        {
+            EnterLevelAndWaitForPatrol();
+            AIBase first = Ghost;
+            PropsEvent("100");
+            Assert.True(Engine.RunUntil(() => Ghost != first && Ghost?.view != null, 5));
+            Vector3 creat = new Vector3(10, 0, 20);
+            Engine.Run(1);
+            Assert.Equal(creat, View.position);
+            PropsEvent("122");
+            Engine.Run(0.5f);
+            Assert.Equal(AIAnimState.Walk, Anim);
+            Assert.True(View.position.z < 19.6f);
+            PropsEvent("113");
+            Assert.Equal(AIAnimState.Specified, Anim);
+            Assert.True(Engine.RunUntil(() => Ghost.AiCtrl.BehavCtrl.BtInfo.BtName == BehaviorName.Default_LadyGhost2, 2));
+            Assert.True(Engine.RunUntil(() => Ghost.AiCtrl.BehavCtrl.BtInfo.BtName == BehaviorName.Default_LadyGhost1 && Anim == AIAnimState.Walk, 5));
+            PropsEvent("111");
+            Assert.True(Engine.RunUntil(() => View.position.y == -1000, 1));
+            PropsEvent("112");
+            Assert.True(Engine.RunUntil(() => !Ghost.view.IsActive(), 1));
+            PropsEvent("110");
+            Assert.True(Engine.RunUntil(() => Ghost.view.IsActive(), 1));
+            PropsEvent("112");
+            Engine.Run(0.6f);
+            AITransform old = Ghost.view;
+            PropsEvent("114");
+            Assert.True(Engine.RunUntil(() => Ghost.view != old, 1));
+            Assert.False(old.IsActive());
+            Assert.True(Ghost.view.IsActive());
+            Assert.Equal(creat, View.position);
+        }
+
+        [Fact]
+        public void TaserHitPlaysTheGhostsDeathAndUnloadsIt()
+        {
+            EnterLevelAndWaitForPatrol();
+            TapProp(-12);
+            UIController.Instance.Get(WinName.LookUpUI).GetEntityBase<LookUpUI>().tackBtn.onClick.Invoke();
+            Engine.Run(0.5f);
+            TapProp(-9);
+            AIBase ghost = Ghost;
+            Role.ChangeTrans(View.position + View.forward * 5, View.eulerAngles + new Vector3(0, 180, 0));
+            Hud.fireBtn.onClick.Invoke();
+            Assert.True(ghost.isDead);
+            Engine.Step();
+            Assert.Equal(AIAnimState.Death, Anim);
+            Material skin = ghost.view.Render.GetComponent<SkinnedMeshRenderer>().material;
+            Assert.True(Engine.RunUntil(() => ghost.AiCtrl == null, 5));
+            Assert.Equal(1f, skin.GetFloat("_Alpha"), 3);
+            Assert.True(ghost.view == null);
+            Assert.Null(Ghost);
+            Assert.False(Role.isDead);
         }
     }
 }

@@ -27,7 +27,6 @@ namespace Game.Tests
         public void Dispose()
         {
             Console.SetError(m_oldErrors);
-            File.AppendAllText("/tmp/lvl/errors.txt", "=== TEST\n" + m_errors);
         }
 
         static BattleController Battle => BattleController.Instance;
@@ -38,9 +37,20 @@ namespace Game.Tests
 
         static void Prop(string id) => EventCenter.Dispatch<string, PropsModel>("Event_PropsEvent", id, null);
 
-        void Boot(bool freshData = true)
+        static string Diag()
         {
-            TestGame.Boot(freshData);
+            var bf = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+            var runner = (GameObject)typeof(DG.Tweening.DOTween).GetField("runner", bf).GetValue(null);
+            var objs = (System.Collections.IList)typeof(Engine).GetField("s_objects", bf).GetValue(null);
+            var behs = (System.Collections.IList)typeof(Engine).GetField("s_behaviours", bf).GetValue(null);
+            var tw = (System.Collections.IList)typeof(DG.Tweening.DOTween).GetField("tweens", bf).GetValue(null);
+            var gp = GameObject.Find("GamePlay");
+            return " runner=" + (runner ? "alive" : "dead") + " tracked=" + objs.Contains(runner) + " tweens=" + tw.Count + " objs=" + objs.Count + " behs=" + behs.Count + " gp=" + (gp ? "y" : "n") + " gpTracked=" + (gp ? objs.Contains(gp) : false);
+        }
+
+        void Boot()
+        {
+            try { TestGame.Boot(); } catch { File.AppendAllText("/tmp/lvl/booterr.txt", "===== boot cur=" + UIController.Instance.currentUI?.winName + " ts=" + Time.timeScale + " t=" + Time.time + " mis=" + BattleController.Instance.mission?.missionID + Diag() + "\n" + m_errors.ToString()); throw; }
             EventCenter.GetEvent<GameEvent<GameNodeEvent, GameNodeEvent>>("Event_OnNextNode").Register((a, b) =>
             {
                 m_nodes.Add((a == null ? "-" : a.ID.ToString()) + ">" + b.ID);
@@ -53,7 +63,8 @@ namespace Game.Tests
         {
             m_nodes.Clear();
             View<MainUI>(WinName.MainUI).btnStart.onClick.Invoke();
-            Assert.True(Engine.RunUntil(() => InLevel, 20), "the level did not start");
+            if (!Engine.RunUntil(() => InLevel, 20)) File.AppendAllText("/tmp/lvl/booterr.txt", "===== enter st=" + Battle.gameStation + " cur=" + UIController.Instance.currentUI?.winName + " mis=" + Battle.mission.missionID + " ts=" + Time.timeScale + " t=" + Time.time + " role=" + (Role ? Role.hp + "/" + Role.isDead : "none") + Diag() + "\n" + m_errors);
+            Assert.True(InLevel, "the level did not start");
         }
 
         void Settings()
@@ -65,7 +76,7 @@ namespace Game.Tests
             Assert.True(UIController.Instance.Get(WinName.BattleSetUI).isActive);
         }
 
-        void NoExceptions() => Assert.DoesNotContain("Exception", m_errors.ToString());
+        void NoExceptions() => Assert.False(m_errors.ToString().Contains("Exception"), m_errors.ToString());
 
         [Fact]
         public void StartEntersTheLevelPlacesThePlayerAndRunsTheFirstNode()
@@ -124,6 +135,24 @@ namespace Game.Tests
             Prop("100");
             Engine.Step();
             Assert.Equal(1, Node.ID);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void DyingWithNoHpLeftEndsTheRunInTheMenu()
+        {
+            Boot();
+            Enter();
+            for (int hp = 2; hp >= 0; hp--)
+            {
+                Role.Die(Battle.GetCtrl<BattleAICtrl>().GetAI(ai => true)[0]);
+                Assert.True(Engine.RunUntil(() => InLevel, 30), "no resurrection at hp " + Role.hp);
+                Assert.Equal(hp, Role.hp);
+            }
+            Role.Die(Battle.GetCtrl<BattleAICtrl>().GetAI(ai => true)[0]);
+            Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 30), "the run did not end");
+            Assert.Equal(100101, Battle.mission.missionID);
+            Assert.Equal(4, m_results.Count);
             NoExceptions();
         }
 
@@ -207,6 +236,7 @@ namespace Game.Tests
             Engine.Run(0.5f);
             Assert.Equal("Ending", Battle.animatorTransform.GetComponentInChildren<AnimatorObject>().key);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10), "the level did not finish");
+            NoExceptions();
         }
 
         [Fact]

@@ -1,75 +1,290 @@
-using System;
-using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using FrameWork;
+using FrameWork.Art;
 using FrameWork.Battle;
 using FrameWork.UI;
 using PropsGameObj;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
     public class PropsTests
     {
-        readonly ITestOutputHelper m_out;
-        public PropsTests(ITestOutputHelper o) { m_out = o; }
-
         static BattleController Battle => BattleController.Instance;
         static Role Role => Player.player.role;
         static GameUI Hud => UIController.Instance.Get(WinName.GameUI).GetEntityBase<GameUI>();
+        static KnapsackUI Bag => UIController.Instance.Get(WinName.KnapsackUI).GetEntityBase<KnapsackUI>();
+        static LookUpUI LookUp => UIController.Instance.Get(WinName.LookUpUI).GetEntityBase<LookUpUI>();
+        static BattleBackpackCtrl Backpack => Battle.GetCtrl<BattleBackpackCtrl>();
+        static WinName Current => UIController.Instance.currentUI.winName;
         static PropsView View(int id) => Battle.GetCtrl<BattlePropsCtrl>().GetProps(id).view;
+        static InteractionUIItem Marker(PropsView prop) => InteractionUICtrl.Instance.refreshList.FirstOrDefault(i => i.prop == prop);
 
         static void EnterLevel()
         {
             TestGame.Boot();
-            UIController.Instance.Get(WinName.MainUI).GetEntityBase<MainUI>().btnStart.onClick.Invoke();
+            UIController.Instance.Get(WinName.MainUI).GetEntityBase<MainUI>().btnStart.OnPointerClick(new PointerEventData(null));
             Assert.True(Engine.RunUntil(() => Battle.gameStation == GameStation.Battle && UIController.Instance.currentUI?.winName == WinName.GameUI, 20));
         }
 
-        [Fact]
-        public void Explore()
+        static void Press(UIBtnBase button)
         {
-            var log = new StringWriter();
-            var oldOut = Console.Out; var oldErr = Console.Error;
-            Console.SetOut(log); Console.SetError(log);
-            try
+            button.OnPointerClick(new PointerEventData(null));
+            Engine.Run(0.2f);
+        }
+
+        static int Playing<T>() where T : EffectBase => Battle.effectTransform.GetComponentsInChildren<T>(true).Count(e => e.gameObject.activeSelf);
+
+        static void StandBefore(PropsView prop)
+        {
+            Role.ChangeTrans(prop.transform.position - new Vector3(0, 0, 1), Vector3.zero);
+            Engine.Run(0.3f);
+        }
+
+        // Stands the role a metre before prop id, facing it, and taps the hand of its marker.
+        static void TapProp(int id)
+        {
+            StandBefore(View(id));
+            Marker(View(id)).hand.GetComponent<UIBtnBase>().onClick.Invoke();
+            Engine.Run(0.3f);
+        }
+
+        static void TakeProp(int id)
+        {
+            TapProp(id);
+            Press(LookUp.tackBtn);
+        }
+
+        [Fact]
+        public void WalkingToTheKeyShowsItsMarkerAndTakingItPutsItInTheBackpack()
+        {
+            EnterLevel();
+            PropsView key = View(1);
+            Assert.Null(Marker(key));
+            UIScrollBase stick = Hud.leftJoyStick;
+            stick.OnPointerDown(new PointerEventData(null));
+            stick.OnDrag(new PointerEventData(null) { delta = new Vector2(0, 100) });
+            Assert.True(Engine.RunUntil(() => { stick.OnDrag(new PointerEventData(null)); return Marker(key) != null; }, 3));
+            stick.OnPointerUp(new PointerEventData(null));
+            Engine.Run(0.2f);
+            Assert.True(Role.transform.position.z > 0 && Vector3.Distance(Role.transform.position, key.transform.position) <= Role.visionDistance);
+            Assert.Equal(key.PropName, Marker(key).text.text);
+
+            Marker(key).hand.GetComponent<UIBtnBase>().onClick.Invoke();
+            Engine.Run(0.3f);
+            Assert.Equal(WinName.LookUpUI, Current);
+            Assert.True(Role.ContainBuff(BuffID.LookUp));
+            Assert.Same(key, Backpack.showProp);
+            Assert.Equal(key.PropDescirbe, LookUp.describeText.text);
+            Press(LookUp.tackBtn);
+            Assert.Equal(WinName.GameUI, Current);
+            Assert.False(Role.ContainBuff(BuffID.LookUp));
+            Assert.Same(key, Backpack.propsViews.Single().propsView);
+            Assert.False(key.gameObject.activeSelf);
+            Assert.Null(Marker(key));
+        }
+
+        [Fact]
+        public void TheKeyUnlocksTheDoorFromTheBackpackAndTheDoorOpensAndCloses()
+        {
+            EnterLevel();
+            var sent = new List<string>();
+            EventCenter.GetEvent<GameEvent<string, PropsModel>>(ConstKey.Event_PropsEvent).Register((id, m) => sent.Add(id));
+            DoorProp door = (DoorProp)View(2);
+            Assert.True(door.isLock);
+            Assert.Same(View(1), door.unlockProp.Single().view);
+            TakeProp(1);
+
+            TapProp(2);
+            Assert.Equal(WinName.KnapsackUI, Current);
+            Assert.Same(View(1), Bag.items[0].prop);
+            Assert.True(Bag.useButton.gameObject.activeSelf);
+            Press(Bag.useButton);
+            Engine.Run(0.5f);
+            Assert.Equal(WinName.GameUI, Current);
+            Assert.False(door.isLock);
+            Assert.True(door.isOpen);
+            Assert.Equal(90, door.transform.localEulerAngles.y, 1);
+            Assert.Empty(Backpack.propsViews);
+            Assert.False(Role.ContainBuff(BuffID.Knapsack));
+            Assert.True(Engine.RunUntil(() => Battle.ctrlProcedure.eventCtrl.currEvent.ID == 1, 2));
+
+            TapProp(2);
+            Assert.False(door.isOpen);
+            Assert.Equal(0, door.transform.localEulerAngles.y, 1);
+            TapProp(2);
+            Assert.True(door.isOpen);
+            Assert.Equal(new[] { "100" }, sent);
+        }
+
+        [Fact]
+        public void HidingInTheCabinetAndComingOutWithTheHideButton()
+        {
+            EnterLevel();
+            CabinetProp cabinet = (CabinetProp)View(3);
+            TapProp(3);
+            Assert.True(Role.ContainBuff(BuffID.Hide));
+            Assert.Same(cabinet, Backpack.hideProp);
+            Assert.Equal(cabinet.hideTrans.position, Role.transform.position);
+            Assert.True(Hud.hideBtn.gameObject.activeSelf);
+            Assert.True(UIController.Instance.commpont.teachPoupu.gameObject.activeSelf);
+            Assert.Null(Marker(cabinet));
+
+            Press(Hud.hideBtn);
+            Engine.Run(0.5f);
+            Assert.False(Role.ContainBuff(BuffID.Hide));
+            Assert.Null(Backpack.hideProp);
+            Assert.False(Hud.hideBtn.gameObject.activeSelf);
+            Assert.True(cabinet.showInteractionUI);
+            Assert.Equal(cabinet.closeValue, cabinet.door.localEulerAngles);
+        }
+
+        [Fact]
+        public void AThrownCupPlaysItsHitEffectWhichGoesBackToThePool()
+        {
+            EnterLevel();
+            PropsModel cup = Battle.GetCtrl<BattlePropsCtrl>().GetProps(4);
+            TapProp(4);
+            Assert.Same(cup.view, Backpack.armProp);
+            Assert.True(Role.ContainBuff(BuffID.ThrowWeapon));
+            Assert.True(Hud.throwBtn.gameObject.activeSelf);
+
+            // Turn toward the door two metres to the left and throw.
+            Role.ChangeTrans(new Vector3(5, 0, 3), new Vector3(0, 270, 0));
+            Press(Hud.throwBtn);
+            Assert.False(Role.ContainBuff(BuffID.ThrowWeapon));
+            Assert.True(Engine.RunUntil(() => cup.view == null, 1));
+            Assert.True(cup.playerTake);
+            EffectBase effect = Battle.effectTransform.GetComponentsInChildren<EffectBase>(true).Single();
+            Assert.True(effect.gameObject.activeSelf);
+            Assert.InRange(effect.transform.position.x, 3.5f, 4.5f);
+            Assert.True(Engine.RunUntil(() => !effect.gameObject.activeSelf, 2));
+            Assert.Same(effect, Battle.GetCtrl<BattleEffectCtrl>().Play(EffectName.CupHit, Vector3.zero, Vector3.zero).effect);
+        }
+
+        [Fact]
+        public void TheGunFiresOncePerBulletUntilItIsEmpty()
+        {
+            EnterLevel();
+            M1911 gun = (M1911)View(5);
+            TapProp(5);
+            Assert.True(Role.ContainBuff(BuffID.ShotWeapon));
+            Assert.Same(Role.weaponPoint, gun.transform.parent);
+            for (int i = 6; i > 0; i--)
             {
-                EnterLevel();
-                Engine.Run(1);
-                log.WriteLine("=== entered; role " + Role.transform.position + " fwd " + Role.transform.forward + " cam " + Role.roleCamera.transform.position);
-                foreach (var m in Battle.GetCtrl<BattlePropsCtrl>().propsList)
-                    log.WriteLine("=== prop " + m.ID + " " + m.view?.GetType().Name + " " + m.view?.transform.position + " lock " + m.view?.isLock + " unlock " + m.view?.unlockProp.Count);
-                log.WriteLine("=== markers " + InteractionUICtrl.Instance.refreshList.Count);
-                Role.ChangeTrans(new Vector3(0, 0, 2f), Vector3.zero);
-                Engine.Run(0.5f);
-                var item = InteractionUICtrl.Instance.refreshList.Single();
-                log.WriteLine("=== markers " + item.prop.name + " hand " + item.hand.gameObject.activeSelf + " " + item.trans.anchoredPosition + " text " + item.text.text);
-                item.hand.GetComponent<UIBtnBase>().onClick.Invoke();
-                Engine.Run(0.5f);
-                var look = UIController.Instance.Get(WinName.LookUpUI);
-                log.WriteLine("=== lookup " + look.isActive + " cur " + UIController.Instance.currentUI.winName + " take " + look.GetEntityBase<LookUpUI>().tackBtn.gameObject.activeSelf + " desc " + look.GetEntityBase<LookUpUI>().describeText.text + " buff " + string.Join(",", Role.buff.Select(b => b.buffID)));
-                look.GetEntityBase<LookUpUI>().tackBtn.onClick.Invoke();
-                Engine.Run(0.5f);
-                var bp = Battle.GetCtrl<BattleBackpackCtrl>();
-                log.WriteLine("=== bp " + string.Join(",", bp.propsViews.Select(p => p.propsView.name + "x" + p.count)) + " cur " + UIController.Instance.currentUI.winName + " buff " + string.Join(",", Role.buff.Select(b => b.buffID)) + " markers " + InteractionUICtrl.Instance.refreshList.Count);
-                Role.ChangeTrans(new Vector3(3, 0, 2f), Vector3.zero);
-                Engine.Run(0.5f);
-                item = InteractionUICtrl.Instance.refreshList.Single();
-                log.WriteLine("=== markers " + item.prop.name + " hand " + item.hand.gameObject.activeSelf + " text " + item.text.text);
-                item.hand.GetComponent<UIBtnBase>().onClick.Invoke();
-                Engine.Run(0.5f);
-                var ks = UIController.Instance.Get(WinName.KnapsackUI);
-                var k = ks.GetEntityBase<KnapsackUI>();
-                log.WriteLine("=== knap " + ks.isActive + " cur " + UIController.Instance.currentUI.winName + " use " + k.useButton.gameObject.activeSelf + " item0 " + k.items[0].prop?.name);
-                k.useButton.onClick.Invoke();
+                Assert.Equal(i, gun.bulletCount);
+                Press(Hud.fireBtn);
+                Assert.Equal(1, Playing<GameEffect.GunShot>());
+                Press(Hud.fireBtn);
                 Engine.Run(1f);
-                var door = (DoorProp)View(2);
-                log.WriteLine("=== door lock " + door.isLock + " open " + door.isOpen + " rot " + door.transform.localEulerAngles + " cur " + UIController.Instance.currentUI.winName + " node " + Battle.ctrlProcedure.eventCtrl.currEvent.ID + " bp " + bp.propsViews.Count);
             }
-            finally { Console.SetOut(oldOut); Console.SetError(oldErr); m_out.WriteLine(log.ToString()); File.WriteAllText("/tmp/props/log.txt", log.ToString()); }
+            Assert.Equal(0, gun.bulletCount);
+            Assert.Equal(gun.emptyPos, gun.m_trans.localPosition);
+            Assert.Equal(0, Playing<GameEffect.GunShot>());
+            Press(Hud.fireBtn);
+            Assert.Equal(0, Playing<GameEffect.GunShot>());
+            Assert.Equal(0, gun.bulletCount);
+        }
+
+        [Fact]
+        public void TheTaserFiresOnlyWithACartridgeFromTheBackpack()
+        {
+            EnterLevel();
+            TapProp(8);
+            Assert.True(Role.ContainBuff(BuffID.ShotWeapon));
+            Press(Hud.fireBtn);
+            Assert.Equal(0, Playing<GameEffect.TaserShot>());
+
+            TakeProp(9);
+            Assert.Single(Backpack.propsViews);
+            Press(Hud.fireBtn);
+            Assert.Equal(1, Playing<GameEffect.TaserShot>());
+            Assert.Empty(Backpack.propsViews);
+            Engine.Run(1.5f);
+            Press(Hud.fireBtn);
+            Assert.Equal(0, Playing<GameEffect.TaserShot>());
+        }
+
+        [Fact]
+        public void MedicineHealsOnlyBelowFullHealth()
+        {
+            EnterLevel();
+            TakeProp(6);
+            Assert.Equal(3, Role.hp);
+            Press(Hud.bagBtn);
+            Press(Bag.items[0].btn);
+            Assert.False(Bag.useButton.gameObject.activeSelf);
+            Press(Bag.closeButton);
+
+            Role.ChangeHp(-1);
+            Press(Hud.bagBtn);
+            Press(Bag.items[0].btn);
+            Assert.True(Bag.useButton.gameObject.activeSelf);
+            Press(Bag.useButton);
+            Assert.Equal(3, Role.hp);
+            Assert.True(Hud.heartLines[0].activeSelf);
+            Assert.Empty(Backpack.propsViews);
+        }
+
+        [Fact]
+        public void BuffTypesDecideWhatAHeldBuffDoes()
+        {
+            EnterLevel();
+            var removed = new List<BuffID>();
+            EventCenter.GetEvent<GameEvent<Buff>>(ConstKey.Event_RemoveBuff).Register(b => removed.Add(b.buffID));
+
+            Assert.NotNull(Role.AddBuff(BuffID.Film));
+            Assert.Null(Role.AddBuff(BuffID.Film));
+            Assert.Single(Role.buff);
+            Assert.True(Role.RemoveBuff(BuffID.Film));
+            Assert.False(Role.RemoveBuff(BuffID.Film));
+
+            Buff walk = Role.AddBuff(BuffID.Walk, BuffType.Restart, 1, 1f);
+            Engine.Run(0.7f);
+            Assert.Same(walk, Role.AddBuff(BuffID.Walk, BuffType.Restart, 1, 1f));
+            Engine.Run(0.7f);
+            Assert.True(Role.ContainBuff(BuffID.Walk));
+            Engine.Run(0.4f);
+            Assert.False(Role.ContainBuff(BuffID.Walk));
+
+            Assert.NotNull(Role.AddBuff(BuffID.Crouch, BuffType.AdditionIgnore, 2));
+            Assert.NotNull(Role.AddBuff(BuffID.Crouch, BuffType.AdditionIgnore, 2));
+            Assert.Null(Role.AddBuff(BuffID.Crouch, BuffType.AdditionIgnore, 2));
+            Assert.NotNull(Role.AddBuff(BuffID.OnLadder, BuffType.AdditionRestart, 1, 1f));
+            Engine.Run(0.7f);
+            Assert.NotNull(Role.AddBuff(BuffID.OnLadder, BuffType.AdditionRestart, 1, 1f));
+            Engine.Run(0.7f);
+            Assert.True(Role.ContainBuff(BuffID.OnLadder));
+            Assert.Equal(new[] { BuffID.Crouch, BuffID.OnLadder }, Role.buff.Select(b => b.buffID));
+            Engine.Run(0.4f);
+            Assert.Equal(new[] { BuffID.Film, BuffID.Walk, BuffID.OnLadder }, removed);
+        }
+
+        [Fact]
+        public void ThePhoneTurnsTheTvOnAndTurningItOffSendsTheNodeEvent()
+        {
+            EnterLevel();
+            var sent = new List<string>();
+            EventCenter.GetEvent<GameEvent<string, PropsModel>>(ConstKey.Event_PropsEvent).Register((id, m) => sent.Add(id));
+            TVProp tv = (TVProp)View(11);
+            StandBefore(tv);
+            Assert.Null(Marker(tv));
+
+            TapProp(10);
+            Assert.Equal(WinName.LookUpUI, Current);
+            Press(LookUp.putdownBtn);
+            Assert.Equal(new Vector3(15, 0, 3), View(10).transform.position);
+            Assert.True(tv.effects[0].activeSelf);
+            StandBefore(tv);
+            Assert.NotNull(Marker(tv));
+
+            TapProp(11);
+            Assert.False(tv.effects[0].activeSelf);
+            Assert.Null(Marker(tv));
+            Assert.Equal(new[] { "102", "101" }, sent);
         }
     }
 }

@@ -18,45 +18,59 @@ namespace Game.Tests
         {
             TestGame.Boot();
             AndroidJavaClass.Calls.Clear();
-            UIController.Instance.Get(WinName.MainUI).GetEntityBase<MainUI>().btnStart.onClick.Invoke();
+            MainUI main = UIController.Instance.Get(WinName.MainUI).GetEntityBase<MainUI>();
+            Assert.False(main.markBtn.gameObject.activeSelf);
+            main.btnStart.onClick.Invoke();
             Assert.Equal(new[] { Umeng + "finishLevel(ClickStart)", Umeng + "startLevel(Node_100102_0)" }, AndroidJavaClass.Calls);
             Assert.True(Engine.RunUntil(() => BattleController.Instance.mission.missionID == 100102 && Player.player.role != null, 5));
         }
 
-        [Fact]
-        public void StartAndNodeChangeReportTheLevelFunnel()
+        static string[] Sent()
         {
-            EnterLevel();
-            Assert.Equal(new[] { "finishLevel(ClickStart)", "startLevel(Node_100102_0)", "finishLevel(Node_100102_0)", "startLevel(Node_100102_1)" },
-                AndroidJavaClass.Calls.Select(c => c.Replace(Umeng, "")));
-            Engine.Run(5);
+            string[] calls = AndroidJavaClass.Calls.Select(c => c.Replace(Umeng, "")).ToArray();
             AndroidJavaClass.Calls.Clear();
-            EventCenter.Dispatch<string, PropsModel>(ConstKey.Event_PropsEvent, "100", null);
-            Engine.Step();
-            Assert.Equal(1, BattleController.Instance.ctrlProcedure.eventCtrl.currEvent.ID);
-            Assert.Equal(new[] { "finishLevel(Node_100102_1)", "startLevel(Ending)", "onEventObject(Story, [NodeID, 1])" },
-                AndroidJavaClass.Calls.Select(c => c.Replace(Umeng, "")));
-            AndroidJavaClass.Calls.Clear();
-            UACommunication.Instance.IsAdCache("false");
-            UACommunication.Instance.IsAdCache("true");
-            Assert.Equal(new[] { Umeng + "onEvent(ScreenVideo)" }, AndroidJavaClass.Calls);
+            return calls;
         }
 
         [Fact]
-        public void DyingAtHpZeroWithNoAdEndsTheRunAndReturnsToTheMenu()
+        public void StartTakeAndNodeChangeReportTheLevelFunnel()
+        {
+            EnterLevel();
+            Assert.Equal(new[] { "finishLevel(ClickStart)", "startLevel(Node_100102_0)", "finishLevel(Node_100102_0)", "startLevel(Node_100102_1)" }, Sent());
+            Engine.Run(5);
+            Sent();
+            ((PropsGameObj.ViewTakeProp)BattleController.Instance.GetCtrl<BattlePropsCtrl>().GetProps(1).view).Take();
+            Assert.Equal(new[] { "onEventObject(Pick, [NodeID, 1201])", "finishLevel(TakeKey)" }, Sent());
+            EventCenter.Dispatch<string, PropsModel>(ConstKey.Event_PropsEvent, "100", null);
+            Engine.Step();
+            Assert.Equal(1, BattleController.Instance.ctrlProcedure.eventCtrl.currEvent.ID);
+            Assert.Equal(new[] { "finishLevel(Node_100102_1)", "startLevel(Ending)", "onEventObject(Story, [NodeID, 1])" }, Sent());
+            UACommunication.Instance.IsAdCache("false");
+            UACommunication.Instance.IsAdCache("true");
+            Assert.Equal(new[] { "onEvent(ScreenVideo)" }, Sent());
+        }
+
+        static void Die(float hp)
+        {
+            Player.player.role.hp = hp;
+            Player.player.role.Die(BattleController.Instance.GetCtrl<BattleAICtrl>().GetAI(a => a.view != null).First());
+        }
+
+        [Fact]
+        public void DyingRevivesWhileHpLastsAndAtZeroWithNoAdReturnsToTheMenu()
         {
             EnterLevel();
             Engine.Run(5);
-            AndroidJavaClass.Calls.Clear();
-            Player.player.role.hp = 0;
-            AIBase ghost = BattleController.Instance.GetCtrl<BattleAICtrl>().GetAI(a => a.view != null).First();
-            Player.player.role.Die(ghost);
+            Die(2);
+            Assert.True(Engine.RunUntil(() => Player.player.role.hp == 1 && UIController.Instance.Get(WinName.GameUI).isActive, 20));
+            Assert.Equal(100102, BattleController.Instance.mission.missionID);
+            Sent();
+            Die(0);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 30));
             Assert.Equal(100101, BattleController.Instance.mission.missionID);
-            string[] calls = AndroidJavaClass.Calls.ToArray();
-            Assert.Contains("com.game.sdk.AdSDK.isAdCache(Resurrection)", calls);
-            Assert.DoesNotContain(calls, c => c.Contains("playRewardAd"));
-            Assert.Contains(Umeng + "onEventObject(DeadFail, [DeadCount, 1])", calls);
+            string[] calls = Sent();
+            Assert.Equal(new[] { "com.game.sdk.AdSDK.isAdCache(Dead)", "com.game.sdk.AdSDK.isAdCache(Resurrection)" }, calls.Where(c => c.StartsWith("com.game")));
+            Assert.Contains("onEventObject(DeadFail, [DeadCount, 2])", calls);
         }
 
         [Fact]

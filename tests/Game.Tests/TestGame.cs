@@ -37,6 +37,9 @@ namespace Game.Tests
 
         public static void Reset(bool freshData = true)
         {
+            // Finalizers of the last test's objects (LadyGhost's) run now, not in the middle of this test.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             Engine.Reset();
             if (freshData && Directory.Exists(DataDir))
             {

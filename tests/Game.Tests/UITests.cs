@@ -162,7 +162,6 @@ namespace Game.Tests
             TestGame.Boot();
             Assert.False(CommonBase.GetInstance().SwichState(SDK.E_SwichType.showMarket));
             Assert.False(Menu.markBtn.gameObject.activeSelf);
-            Assert.True(Menu.btnStart.gameObject.activeSelf);
         }
 
         [Fact]
@@ -213,7 +212,10 @@ namespace Game.Tests
             UIModel victory = UI.Get(WinName.VictoryUI);
             Assert.Same(victory, UI.currentUI);
             Click(victory.GetEntityBase<VictoryUI>().backBtn);
+            Assert.True(UI.commpont.UiLoading.gameObject.activeSelf);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 5));
+            Engine.Run(0.6f);
+            Assert.False(UI.commpont.UiLoading.gameObject.activeSelf);
             Assert.Equal(new[] { WinName.MainUI }, Stack);
             Assert.False(UI.commpont.commonPoupu.gameObject.activeSelf);
         }

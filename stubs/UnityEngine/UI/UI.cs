@@ -24,7 +24,8 @@ namespace UnityEngine
         // The canvas is taken as laid over the screen: the screen point goes into the rect's space by its transform.
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
-            localPoint = rect.InverseTransformPoint(screenPoint);
+            // The canvas root stands at the world origin for the screen's centre.
+            localPoint = rect.InverseTransformPoint(screenPoint - new Vector2(Screen.width / 2f, Screen.height / 2f));
             return true;
         }
     }
