@@ -37,20 +37,10 @@ namespace Game.Tests
 
         static void Prop(string id) => EventCenter.Dispatch<string, PropsModel>("Event_PropsEvent", id, null);
 
-        static string Diag()
-        {
-            var bf = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
-            var runner = (GameObject)typeof(DG.Tweening.DOTween).GetField("runner", bf).GetValue(null);
-            var objs = (System.Collections.IList)typeof(Engine).GetField("s_objects", bf).GetValue(null);
-            var behs = (System.Collections.IList)typeof(Engine).GetField("s_behaviours", bf).GetValue(null);
-            var tw = (System.Collections.IList)typeof(DG.Tweening.DOTween).GetField("tweens", bf).GetValue(null);
-            var gp = GameObject.Find("GamePlay");
-            return " runner=" + (runner ? "alive" : "dead") + " tracked=" + objs.Contains(runner) + " tweens=" + tw.Count + " objs=" + objs.Count + " behs=" + behs.Count + " gp=" + (gp ? "y" : "n") + " gpTracked=" + (gp ? objs.Contains(gp) : false);
-        }
-
         void Boot()
         {
-            try { TestGame.Boot(); } catch { File.AppendAllText("/tmp/lvl/booterr.txt", "===== boot cur=" + UIController.Instance.currentUI?.winName + " ts=" + Time.timeScale + " t=" + Time.time + " mis=" + BattleController.Instance.mission?.missionID + Diag() + "\n" + m_errors.ToString()); throw; }
+            TestGame.Boot();
+            m_errors.GetStringBuilder().Clear();
             EventCenter.GetEvent<GameEvent<GameNodeEvent, GameNodeEvent>>("Event_OnNextNode").Register((a, b) =>
             {
                 m_nodes.Add((a == null ? "-" : a.ID.ToString()) + ">" + b.ID);
@@ -63,8 +53,7 @@ namespace Game.Tests
         {
             m_nodes.Clear();
             View<MainUI>(WinName.MainUI).btnStart.onClick.Invoke();
-            if (!Engine.RunUntil(() => InLevel, 20)) File.AppendAllText("/tmp/lvl/booterr.txt", "===== enter st=" + Battle.gameStation + " cur=" + UIController.Instance.currentUI?.winName + " mis=" + Battle.mission.missionID + " ts=" + Time.timeScale + " t=" + Time.time + " role=" + (Role ? Role.hp + "/" + Role.isDead : "none") + Diag() + "\n" + m_errors);
-            Assert.True(InLevel, "the level did not start");
+            Assert.True(Engine.RunUntil(() => InLevel, 20), "the level did not start");
         }
 
         void Settings()
