@@ -8,7 +8,7 @@ using UnityEngine;
 namespace FrameWork
 {
     /// <summary>
-    /// The start. Makes the objects the game finds by name, runs the boot steps one after another,
+    /// The start. Runs the boot steps one after another,
     /// then opens the menu level. Raises OnGameUpdate every frame and hosts Singleton coroutines.
     /// </summary>
     public class GamePlay : MonoSingleton<GamePlay>
@@ -23,12 +23,6 @@ namespace FrameWork
 
         void Start()
         {
-            GameObject battle = new GameObject("BattleController");
-            DontDestroyOnLoad(battle);
-            foreach (string child in new string[] { "Role", "AICreator", "EffectPool", "Props", "Animator" })
-            {
-                new GameObject(child).transform.SetParent(battle.transform, false);
-            }
             StartCoroutine(Boot());
         }
 

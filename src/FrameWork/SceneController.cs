@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 
 namespace FrameWork
@@ -50,6 +51,12 @@ namespace FrameWork
         private IEnumerator LoadScene(Action<GameScene, object[]> onLoaded, object[] args)
         {
             yield return SceneManager.LoadSceneAsync(m_name.ToString());
+            // Scenes are empty here: make the objects each scene holds and the game finds by name.
+            GameObject battle = new GameObject("BattleController");
+            foreach (string child in new string[] { "Role", "AICreator", "EffectPool", "Props", "Animator" })
+            {
+                new GameObject(child).transform.SetParent(battle.transform, false);
+            }
             onLoaded(this, args);
         }
 

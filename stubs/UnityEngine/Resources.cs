@@ -171,7 +171,7 @@ namespace UnityEngine
                 if (f.GetValue(target) == null)
                 {
                     Type e = ElementType(f.FieldType);
-                    if (typeof(Component).IsAssignableFrom(f.FieldType) && owner.gameObject.GetComponent(f.FieldType) != null)
+                    if (typeof(Component).IsAssignableFrom(f.FieldType) && !typeof(Transform).IsAssignableFrom(f.FieldType) && owner.gameObject.GetComponent(f.FieldType) != null)
                         f.SetValue(target, owner.gameObject.GetComponent(f.FieldType));
                     else if (IsUnityRef(f.FieldType) && !f.FieldType.IsAbstract)
                         f.SetValue(target, Ref(MakeObject(f.Name, default, f.FieldType, owner, depth + 1), f.FieldType));

@@ -245,6 +245,8 @@ namespace Game.Tests
             Enter();
             Assert.False(old);
             Assert.Same(Role, Assert.Single(Battle.roleTransform.GetComponentsInChildren<Role>()));
+            Assert.Single(Battle.aiTransform.GetComponentsInChildren<AITransform>());
+            Assert.Equal(15, Battle.propsTransform.GetComponentsInChildren<PropsView>().Length);
             Assert.Equal(3, Role.hp);
             Assert.Equal(new[] { "->0" }, m_nodes);
             Prop("100");

@@ -107,14 +107,14 @@ namespace Game.Tests
             Assert.Equal(WinName.GameUI, Current);
             Assert.False(door.isLock);
             Assert.True(door.isOpen);
-            Assert.Equal(90, door.transform.localEulerAngles.y, 1);
+            Assert.Equal(90, door.m_transform.localEulerAngles.y, 1);
             Assert.Empty(Backpack.propsViews);
             Assert.False(Role.ContainBuff(BuffID.Knapsack));
             Assert.True(Engine.RunUntil(() => Battle.ctrlProcedure.eventCtrl.currEvent.ID == 1, 2));
 
             TapProp(2);
             Assert.False(door.isOpen);
-            Assert.Equal(0, door.transform.localEulerAngles.y, 1);
+            Assert.Equal(0, door.m_transform.localEulerAngles.y, 1);
             TapProp(2);
             Assert.True(door.isOpen);
             Assert.Equal(new[] { "100" }, sent);

@@ -11,6 +11,7 @@ namespace FrameWork.Battle
         public override void StartBattle(GameLevelInfo levelData)
         {
             UIController.Instance.CloseLoading();
+            GameDebug.Log("打开主界面 MainUI");
             UIController.Instance.Get(WinName.MainUI).Open();
         }
     }
