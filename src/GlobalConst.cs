@@ -189,6 +189,7 @@ public enum PropsName
 public enum AudioType
 {
     Effect,
+    Sound = Effect,
     Music
 }
 

@@ -59,7 +59,7 @@ namespace FrameWork
             {
                 audioSource.volume = Singleton<AudioController>.Instance.musicVolume;
             }
-            else if (type == AudioType.Effect)
+            else if (type == AudioType.Sound)
             {
                 audioSource.volume = Singleton<AudioController>.Instance.musicVolume;
             }
