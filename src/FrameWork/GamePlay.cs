@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using FrameWork.Battle;
 using FrameWork.Data;
+using FrameWork.HotUpdate;
 using FrameWork.UI;
 using UnityEngine;
 
@@ -30,6 +31,7 @@ namespace FrameWork
         {
             yield return Load("DataMgr", DataMgr.Instance.Init);
             yield return Load("LanguageController", LanguageController.Instance.Init);
+            yield return Load("GameAssetBundleLoader", process => GameAssetBundleLoader.Instance.StartLoadABDepends());
             yield return Load("UIController", UIController.Instance.Init);
             yield return Load("CultivateSystem", CultivateSystem.Instance.Init);
             yield return Load("BattleController", BattleController.Instance.Init);

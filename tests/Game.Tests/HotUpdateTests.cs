@@ -179,14 +179,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ABResManagerUnloadsACategory()
+        public void TheBootLoadsTheDependencyBundlesAndABResManagerUnloadsACategory()
         {
-            TestGame.Boot();
+            TestGame.Reset();
             foreach (string f in new[] { "AI/Shader", "AI/Model", "Weapon/Texture" })
                 Write(HUtils.DataPath + f + HConstant.AB_FILE_EXT, "{\"assets\": {}}");
             AssetBundle[] before = AssetBundle.GetAllLoadedAssetBundles().ToArray();
-            AsyncLoadProcess process = Singleton<GameAssetBundleLoader>.Instance.StartLoadABDepends();
-            Assert.True(Engine.RunUntil(() => process.IsDone, 2));
+            TestGame.Boot(false);
             ABResManager res = Singleton<ABResManager>.Instance;
             Assert.Equal(new[] { 0, 2, 1 }, new[] { res.sceneAbPoll.Count, res.botsAbPoll.Count, res.weaponsAbPoll.Count });
             List<AssetBundle> loaded = AssetBundle.GetAllLoadedAssetBundles().Except(before).ToList();
