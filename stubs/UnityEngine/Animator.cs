@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Animator and UnityEngine.AnimatorStateInfo (Unity engine, not available here): named states whose
+// Stand-in for UnityEngine.Animator and UnityEngine.AnimatorStateInfo (Unity engine, not available here): states whose
 // normalizedTime advances over a one-second clip at the animator's speed, and kept parameters.
 using System;
 using System.Collections.Generic;
@@ -7,12 +7,8 @@ namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        internal string m_name;
-
         public float normalizedTime { get; internal set; }
         public float length => 1f;
-
-        public bool IsName(string name) => m_name == name;
     }
 
     public class Animator : Behaviour
@@ -22,7 +18,7 @@ namespace UnityEngine
 
         public float speed = 1f;
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => m_state = new AnimatorStateInfo { m_name = stateName, normalizedTime = normalizedTime };
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => m_state = new AnimatorStateInfo { normalizedTime = normalizedTime };
 
         public void CrossFade(string stateName, float transitionDuration) => Play(stateName);
 
@@ -31,8 +27,6 @@ namespace UnityEngine
         public void SetTrigger(string name) => m_parameters[name] = true;
 
         public void SetBool(string name, bool value) => m_parameters[name] = value;
-
-        public bool GetBool(string name) => m_parameters.TryGetValue(name, out object v) && (bool)v;
 
         void Update() => m_state.normalizedTime += Time.deltaTime * speed / m_state.length;
     }

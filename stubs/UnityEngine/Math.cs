@@ -222,7 +222,6 @@ namespace UnityEngine
             set => Unsafe.Add(ref m00, Index(row, col)) = value;
         }
         static int Index(int row, int col) => (uint)row < 4 && (uint)col < 4 ? row + col * 4 : throw new IndexOutOfRangeException("Invalid matrix index!");
-        public Vector4 GetColumn(int c) => new Vector4(this[0, c], this[1, c], this[2, c], this[3, c]);
         public Vector4 GetRow(int r) => new Vector4(this[r, 0], this[r, 1], this[r, 2], this[r, 3]);
         public void SetRow(int r, Vector4 v) { this[r, 0] = v.x; this[r, 1] = v.y; this[r, 2] = v.z; this[r, 3] = v.w; }
     }
@@ -238,7 +237,6 @@ namespace UnityEngine
         public static Color green => new Color(0, 1, 0);
         public static Color blue => new Color(0, 0, 1);
         public static Color yellow => new Color(1f, 0.921568632f, 0.0156862754f);
-        public static Color cyan => new Color(0, 1, 1);
         public static Color magenta => new Color(1, 0, 1);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f);
         public static Color clear => new Color(0, 0, 0, 0);
