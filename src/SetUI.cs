@@ -17,8 +17,8 @@ public class SetUI : UIViewBase
     protected override void OnChildStart()
     {
         base.OnChildStart();
-        musicBtn.AddListener(() => Switch(ConstKey.MUSIC_KEY, musicOn));
-        soundBtn.AddListener(() => Switch(ConstKey.SOUND_KEY, soundOn));
+        musicBtn.AddListener(() => Switch(AudioType.Music, musicOn));
+        soundBtn.AddListener(() => Switch(AudioType.Effect, soundOn));
         backBtn.AddListener(UIController.Instance.Back);
     }
 
@@ -29,9 +29,9 @@ public class SetUI : UIViewBase
         soundOn.SetActive(PlayerPrefs.GetInt(ConstKey.SOUND_KEY, 1) == 1);
     }
 
-    private void Switch(string key, GameObject on)
+    private void Switch(AudioType type, GameObject on)
     {
         on.SetActive(!on.activeSelf);
-        PlayerPrefs.SetInt(key, on.activeSelf ? 1 : 0);
+        AudioController.Instance.SetVolume(type, on.activeSelf ? 1 : 0);
     }
 }

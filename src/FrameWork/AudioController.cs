@@ -18,6 +18,15 @@ namespace FrameWork
 
         public bool mute { get { return PlayerPrefs.GetInt(ConstKey.Music_Mute, 0) == 1; } }
 
+        /// <summary>
+        /// The settings page's switch: kept under the ConstKey key, and the playing sources follow.
+        /// </summary>
+        public void SetVolume(AudioType type, int volume)
+        {
+            PlayerPrefs.SetInt(type == AudioType.Music ? ConstKey.MUSIC_KEY : ConstKey.SOUND_KEY, volume);
+            onVolumeChanged?.Invoke(type, volume);
+        }
+
         public void Play(AudioName name)
         {
             if (m_music == null)

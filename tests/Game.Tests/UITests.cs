@@ -147,6 +147,7 @@ namespace Game.Tests
             Click(view.musicBtn);
             Assert.False(view.musicOn.activeSelf);
             Assert.Equal(0, AudioController.Instance.musicVolume);
+            Assert.Equal(0, GameObject.Find("Music").GetComponent<UnityEngine.AudioSource>().volume);
             Click(view.backBtn);
             Assert.True(TestGame.MenuOpen);
             Assert.False(set.isActive);
