@@ -27,8 +27,7 @@ namespace Game.Tests
         // Enters the level, puts the player out of the ghost's sight and hearing and waits for the ghost to walk toward its first patrol point.
         static void EnterLevelAndWaitForPatrol()
         {
-            PressStart();
-            Assert.True(Engine.RunUntil(() => Battle.gameStation == GameStation.Battle && UIController.Instance.currentUI?.winName == WinName.GameUI, 20));
+            TestGame.EnterLevel();
             Role.ChangeTrans(new Vector3(-40, 0, -40), Vector3.zero);
             Assert.True(Engine.RunUntil(() => View.forward.z > 0.99f && View.position.z < 11.5f, 15));
         }

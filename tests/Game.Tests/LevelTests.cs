@@ -33,7 +33,6 @@ namespace Game.Tests
         static GameNodeEvent Node => Battle.ctrlProcedure.eventCtrl.currEvent;
         static Role Role => Player.player.role;
         static T View<T>(WinName win) where T : UIViewBase => UIController.Instance.Get(win).GetEntityBase<T>();
-        static bool InLevel => Battle.gameStation == GameStation.Battle && UIController.Instance.currentUI?.winName == WinName.GameUI;
 
         static void Prop(string id) => EventCenter.Dispatch<string, PropsModel>("Event_PropsEvent", id, null);
 
@@ -53,7 +52,7 @@ namespace Game.Tests
         {
             m_nodes.Clear();
             View<MainUI>(WinName.MainUI).btnStart.onClick.Invoke();
-            Assert.True(Engine.RunUntil(() => InLevel, 20), "the level did not start");
+            Assert.True(Engine.RunUntil(() => TestGame.InLevel, 20), "the level did not start");
         }
 
         void Settings()
@@ -114,7 +113,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => m_results.Count > 0, 10));
             Assert.Equal(new[] { "False@0" }, m_results);
             Assert.Equal(2, Role.hp);
-            Assert.True(Engine.RunUntil(() => InLevel, 10), "the node did not restart");
+            Assert.True(Engine.RunUntil(() => TestGame.InLevel, 10), "the node did not restart");
             Assert.Equal(new Vector3(0, 0, -1), Role.transform.position);
             Assert.False(Role.isDead);
             Assert.Equal(0, Node.ID);
@@ -135,7 +134,7 @@ namespace Game.Tests
             for (int hp = 2; hp >= 0; hp--)
             {
                 Role.Die(Battle.GetCtrl<BattleAICtrl>().GetAI(ai => true)[0]);
-                Assert.True(Engine.RunUntil(() => InLevel, 30), "no resurrection at hp " + Role.hp);
+                Assert.True(Engine.RunUntil(() => TestGame.InLevel, 30), "no resurrection at hp " + Role.hp);
                 Assert.Equal(hp, Role.hp);
             }
             Role.Die(Battle.GetCtrl<BattleAICtrl>().GetAI(ai => true)[0]);
@@ -190,7 +189,7 @@ namespace Game.Tests
             View<KnapsackUI>(WinName.KnapsackUI).closeButton.onClick.Invoke();
             Engine.Step();
             Assert.Equal(1, Time.timeScale);
-            Assert.True(InLevel);
+            Assert.True(TestGame.InLevel);
 
             Settings();
             View<BattleSetUI>(WinName.BattleSetUI).backBtn.onClick.Invoke();

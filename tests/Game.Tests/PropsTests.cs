@@ -23,13 +23,6 @@ namespace Game.Tests
         static PropsView View(int id) => Battle.GetCtrl<BattlePropsCtrl>().GetProps(id).view;
         static InteractionUIItem Marker(PropsView prop) => InteractionUICtrl.Instance.refreshList.FirstOrDefault(i => i.prop == prop);
 
-        static void EnterLevel()
-        {
-            TestGame.Boot();
-            UIController.Instance.Get(WinName.MainUI).GetEntityBase<MainUI>().btnStart.OnPointerClick(new PointerEventData(null));
-            Assert.True(Engine.RunUntil(() => Battle.gameStation == GameStation.Battle && UIController.Instance.currentUI?.winName == WinName.GameUI, 20));
-        }
-
         static void Press(UIBtnBase button)
         {
             button.OnPointerClick(new PointerEventData(null));
@@ -61,7 +54,7 @@ namespace Game.Tests
         [Fact]
         public void WalkingToTheKeyShowsItsMarkerAndTakingItPutsItInTheBackpack()
         {
-            EnterLevel();
+            TestGame.EnterLevel();
             PropsView key = View(1);
             Assert.Null(Marker(key));
             UIScrollBase stick = Hud.leftJoyStick;
@@ -90,7 +83,7 @@ namespace Game.Tests
         [Fact]
         public void TheKeyUnlocksTheDoorFromTheBackpackAndTheDoorOpensAndCloses()
         {
-            EnterLevel();
+            TestGame.EnterLevel();
             var sent = new List<string>();
             EventCenter.GetEvent<GameEvent<string, PropsModel>>(ConstKey.Event_PropsEvent).Register((id, m) => sent.Add(id));
             DoorProp door = (DoorProp)View(2);
@@ -123,7 +116,7 @@ namespace Game.Tests
         [Fact]
         public void HidingInTheCabinetAndComingOutWithTheHideButton()
         {
-            EnterLevel();
+            TestGame.EnterLevel();
             CabinetProp cabinet = (CabinetProp)View(3);
             TapProp(3);
             Assert.True(Role.ContainBuff(BuffID.Hide));
@@ -145,7 +138,7 @@ namespace Game.Tests
         [Fact]
         public void AThrownCupPlaysItsHitEffectWhichGoesBackToThePool()
         {
-            EnterLevel();
+            TestGame.EnterLevel();
             PropsModel cup = Battle.GetCtrl<BattlePropsCtrl>().GetProps(4);
             TapProp(4);
             Assert.Same(cup.view, Backpack.armProp);
@@ -168,7 +161,7 @@ namespace Game.Tests
         [Fact]
         public void TheGunFiresOncePerBulletUntilItIsEmpty()
         {
-            EnterLevel();
+            TestGame.EnterLevel();
             M1911 gun = (M1911)View(5);
             TapProp(5);
             Assert.True(Role.ContainBuff(BuffID.ShotWeapon));
@@ -192,7 +185,7 @@ namespace Game.Tests
         [Fact]
         public void TheTaserFiresOnlyWithACartridgeFromTheBackpack()
         {
-            EnterLevel();
+            TestGame.EnterLevel();
             TapProp(8);
             Assert.True(Role.ContainBuff(BuffID.ShotWeapon));
             Press(Hud.fireBtn);
@@ -211,7 +204,7 @@ namespace Game.Tests
         [Fact]
         public void MedicineHealsOnlyBelowFullHealth()
         {
-            EnterLevel();
+            TestGame.EnterLevel();
             TakeProp(6);
             Assert.Equal(3, Role.hp);
             Press(Hud.bagBtn);
@@ -232,7 +225,7 @@ namespace Game.Tests
         [Fact]
         public void BuffTypesDecideWhatAHeldBuffDoes()
         {
-            EnterLevel();
+            TestGame.EnterLevel();
             var removed = new List<BuffID>();
             EventCenter.GetEvent<GameEvent<Buff>>(ConstKey.Event_RemoveBuff).Register(b => removed.Add(b.buffID));
 
@@ -266,7 +259,7 @@ namespace Game.Tests
         [Fact]
         public void ThePhoneTurnsTheTvOnAndTurningItOffSendsTheNodeEvent()
         {
-            EnterLevel();
+            TestGame.EnterLevel();
             var sent = new List<string>();
             EventCenter.GetEvent<GameEvent<string, PropsModel>>(ConstKey.Event_PropsEvent).Register((id, m) => sent.Add(id));
             TVProp tv = (TVProp)View(11);

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using FrameWork;
+using FrameWork.Battle;
 using FrameWork.UI;
 using UnityEngine;
 using Xunit;
@@ -24,6 +25,21 @@ namespace Game.Tests
             Reset(freshData);
             new GameObject("GamePlay").AddComponent<GamePlay>();
             Assert.True(Engine.RunUntil(() => MenuOpen, 15), "MainUI did not open");
+        }
+
+        public static bool InLevel
+        {
+            get { return BattleController.Instance.gameStation == GameStation.Battle && UIController.Instance.currentUI?.winName == WinName.GameUI; }
+        }
+
+        /// <summary>
+        /// Boots, presses MainUI's start button and runs frames until the level's GameUI is open.
+        /// </summary>
+        public static void EnterLevel()
+        {
+            Boot();
+            UIController.Instance.Get(WinName.MainUI).GetEntityBase<MainUI>().btnStart.onClick.Invoke();
+            Assert.True(Engine.RunUntil(() => InLevel, 20), "the level did not start");
         }
 
         public static bool MenuOpen
