@@ -38,8 +38,3 @@ namespace FrameWork
         }
     }
 }
-
-// MapEditorProps imports this namespace.
-namespace FrameWork.ObjectPool
-{
-}

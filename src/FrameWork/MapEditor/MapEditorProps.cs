@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using FrameWork.Data;
-using FrameWork.ObjectPool;
 using FrameWork.Battle;
 
 namespace FrameWork.MapEditor
