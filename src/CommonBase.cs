@@ -1,12 +1,13 @@
 using SDK;
+using UnityEngine;
 
 /// <summary>
-/// Remote switches and the store page. The switches come from a remote service that is not here:
-/// every switch answers off, so the store is never offered.
+/// Remote switches and the store page, answered by the native SDK.
 /// </summary>
 public class CommonBase
 {
     private static CommonBase _instance;
+    private AndroidJavaClass m_native = new AndroidJavaClass("com.game.sdk.CommonSDK");
 
     public static CommonBase GetInstance()
     {
@@ -19,11 +20,11 @@ public class CommonBase
 
     public bool SwichState(E_SwichType type)
     {
-        return false;
+        return m_native.CallStatic<bool>("swichState", type.ToString());
     }
 
     public void GotoMarket()
     {
-        FrameWork.GameDebug.Log("GotoMarket");
+        m_native.CallStatic("gotoMarket");
     }
 }

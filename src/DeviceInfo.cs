@@ -1,19 +1,23 @@
 using FrameWork;
+using UnityEngine;
 
 /// <summary>
-/// Vibration and gyroscope of the phone. There is no phone here: a shake does nothing and the
-/// gyroscope reads gyroscopeY.
+/// Vibration and gyroscope of the phone.
 /// </summary>
 public class DeviceInfo : Singleton<DeviceInfo>
 {
-    public float gyroscopeY;
+    public DeviceInfo()
+    {
+        Input.gyro.enabled = true;
+    }
 
     public void ShakePhone(float time)
     {
+        Handheld.Vibrate();
     }
 
     public float GetGyrocsopeY()
     {
-        return gyroscopeY;
+        return Input.gyro.rotationRateUnbiased.y;
     }
 }

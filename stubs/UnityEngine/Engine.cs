@@ -99,6 +99,7 @@ namespace UnityEngine
             Physics.s_contacts.Clear();
             Time.Reset();
             Screen.Reset();
+            Input.gyro.rotationRateUnbiased = default;
             PlayerPrefs.DeleteAll();
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Debug, Application, SystemLanguage, Screen, Input, KeyCode, PlayerPrefs, Gizmos and the inspector
+// Stand-in for UnityEngine.Debug, Application, SystemLanguage, Screen, Input, Gyroscope, Handheld, KeyCode, PlayerPrefs, Gizmos and the inspector
 // attributes (Unity engine, not available here): plain versions that keep what they are given.
 using System;
 using System.Collections.Generic;
@@ -51,6 +51,23 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => false;
+
+        public static Gyroscope gyro { get; } = new Gyroscope();
+    }
+
+    // No phone here: the gyroscope keeps the rate it is given (zero unless a test sets it).
+    public class Gyroscope
+    {
+        public bool enabled { get; set; }
+        public Vector3 rotationRateUnbiased { get; set; }
+    }
+
+    // No phone here: a vibration is only counted.
+    public static class Handheld
+    {
+        public static int vibrations { get; private set; }
+
+        public static void Vibrate() => vibrations++;
     }
 
     public static class PlayerPrefs

@@ -69,7 +69,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 30));
             Assert.Equal(100101, BattleController.Instance.mission.missionID);
             string[] calls = Sent();
-            Assert.Equal(new[] { "com.game.sdk.AdSDK.isAdCache(Dead)", "com.game.sdk.AdSDK.isAdCache(Resurrection)" }, calls.Where(c => c.StartsWith("com.game")));
+            Assert.Equal(new[] { "com.game.sdk.AdSDK.isAdCache(Dead)", "com.game.sdk.AdSDK.isAdCache(Resurrection)" }, calls.Where(c => c.StartsWith("com.game.sdk.AdSDK")));
             Assert.Contains("onEventObject(DeadFail, [DeadCount, 2])", calls);
         }
 
