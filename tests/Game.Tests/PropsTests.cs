@@ -31,6 +31,13 @@ namespace Game.Tests
 
         static int Playing<T>() where T : EffectBase => Battle.effectTransform.GetComponentsInChildren<T>(true).Count(e => e.gameObject.activeSelf);
 
+        static List<string> Sent()
+        {
+            var sent = new List<string>();
+            EventCenter.GetEvent<GameEvent<string, PropsModel>>(ConstKey.Event_PropsEvent).Register((id, m) => sent.Add(id));
+            return sent;
+        }
+
         static void StandBefore(PropsView prop)
         {
             Role.ChangeTrans(prop.transform.position - new Vector3(0, 0, 1), Vector3.zero);
@@ -84,8 +91,7 @@ namespace Game.Tests
         public void TheKeyUnlocksTheDoorFromTheBackpackAndTheDoorOpensAndCloses()
         {
             TestGame.EnterLevel();
-            var sent = new List<string>();
-            EventCenter.GetEvent<GameEvent<string, PropsModel>>(ConstKey.Event_PropsEvent).Register((id, m) => sent.Add(id));
+            List<string> sent = Sent();
             DoorProp door = (DoorProp)View(2);
             Assert.True(door.isLock);
             Assert.Same(View(1), door.unlockProp.Single().view);
@@ -260,8 +266,7 @@ namespace Game.Tests
         public void ThePhoneTurnsTheTvOnAndTurningItOffSendsTheNodeEvent()
         {
             TestGame.EnterLevel();
-            var sent = new List<string>();
-            EventCenter.GetEvent<GameEvent<string, PropsModel>>(ConstKey.Event_PropsEvent).Register((id, m) => sent.Add(id));
+            List<string> sent = Sent();
             TVProp tv = (TVProp)View(11);
             StandBefore(tv);
             Assert.Null(Marker(tv));
@@ -278,6 +283,58 @@ namespace Game.Tests
             Assert.False(tv.effects[0].activeSelf);
             Assert.Null(Marker(tv));
             Assert.Equal(new[] { "102", "101" }, sent);
+        }
+
+        [Fact]
+        public void TheFlashlightGoesToTheLightPointFlickersWhenDrainedAndAShakeRechargesIt()
+        {
+            TestGame.EnterLevel();
+            Flashligh light = (Flashligh)View(7);
+            TapProp(7);
+            Assert.Same(light, Backpack.lightProp);
+            Assert.Same(Role.lightPoint, light.transform.parent);
+            Assert.Null(Marker(light));
+            Engine.Run(119);
+            Assert.Equal(1, light.m_light.intensity);
+            // Drained, it dims and flickers for 2 s in every 5 s.
+            Assert.True(Engine.RunUntil(() => light.m_light.intensity < 0.5f, 2));
+            Engine.Run(2);
+            Assert.True(light.m_light.intensity > 0.9f);
+            Assert.True(Engine.RunUntil(() => light.m_light.intensity < 0.5f, 4));
+
+            Input.gyro.rotationRateUnbiased = new Vector3(0, 1, 0);
+            Engine.Run(0.1f);
+            Input.gyro.rotationRateUnbiased = Vector3.zero;
+            Assert.Equal(1, light.m_light.intensity);
+            Assert.False(Engine.RunUntil(() => light.m_light.intensity < 1, 10));
+        }
+
+        [Fact]
+        public void CuttingTheWireAndPoweringTheSocketFromTheBackpackSendTheirEvents()
+        {
+            TestGame.EnterLevel();
+            List<string> sent = Sent();
+            WireProp wire = (WireProp)View(12);
+            ElectricProp socket = (ElectricProp)View(14);
+            PropsView cutters = View(13), plug = View(15);
+            Assert.Equal((true, true, 1, 1), (wire.isLock, socket.isLock, wire.unlockProp.Count, socket.unlockProp.Count));
+            TakeProp(13);
+            TakeProp(15);
+            TapProp(12);
+            Assert.Equal(WinName.KnapsackUI, Current);
+            Press(Bag.useButton);
+            Assert.False(wire.isLock || wire.gameObject.activeSelf || cutters.gameObject.activeSelf);
+            Assert.Equal(new[] { "104" }, sent);
+
+            TapProp(14);
+            Assert.Equal(WinName.KnapsackUI, Current);
+            Press(Bag.useButton);
+            Assert.False(socket.isLock);
+            Assert.Same(socket.trans[0], plug.transform.parent);
+            Assert.True(plug.gameObject.activeSelf);
+            Assert.Null(Marker(socket));
+            Assert.Empty(Backpack.propsViews);
+            Assert.Equal(new[] { "104", "105" }, sent);
         }
     }
 }
