@@ -78,6 +78,9 @@ namespace Game.Tests
             Assert.Equal(new Vector3(0, 0, -1), Role.transform.position);
             Assert.Equal(3, Role.hp);
             Assert.True(Role.lightPoint.gameObject.activeSelf && Role.weaponPoint.gameObject.activeSelf);
+            UnityEngine.AudioSource music = GameObject.Find("Music").GetComponent<UnityEngine.AudioSource>();
+            Assert.True(music.isPlaying && music.loop);
+            Assert.Equal("BG03", music.clip.name);
             NoExceptions();
         }
 
