@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class AITests
+    public class AITests : LoggedTests
     {
         static BattleController Battle => BattleController.Instance;
         static Role Role => Player.player.role;
@@ -17,12 +17,6 @@ namespace Game.Tests
         static Transform View => Ghost.view.transform;
         static AIAnimState Anim => Ghost.AiCtrl.AnimCtrl.currentAnim;
         static bool Near(Vector3 a, Vector3 b, float d = 0.05f) => Vector3.Distance(a, b) < d;
-
-        static void PressStart()
-        {
-            TestGame.Boot();
-            UIController.Instance.Get(WinName.MainUI).GetEntityBase<MainUI>().btnStart.onClick.Invoke();
-        }
 
         // Enters the level, puts the player out of the ghost's sight and hearing and waits for the ghost to walk toward its first patrol point.
         static void EnterLevelAndWaitForPatrol()
@@ -32,7 +26,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => View.forward.z > 0.99f && View.position.z < 11.5f, 15));
         }
 
-        static GameUI Hud => UIController.Instance.Get(WinName.GameUI).GetEntityBase<GameUI>();
+        static GameUI Hud => TestGame.View<GameUI>(WinName.GameUI);
 
         // A tap on the move stick: one footstep.
         static void Step()
@@ -41,22 +35,11 @@ namespace Game.Tests
             Hud.leftJoyStick.OnPointerUp(new PointerEventData(null));
         }
 
-        // Walks up to the prop at x on the props row and taps its interaction marker.
-        static void TapProp(float x)
-        {
-            Role.ChangeTrans(new Vector3(x, 0, 2), Vector3.zero);
-            Engine.Run(0.5f);
-            InteractionUICtrl.Instance.refreshList.Single().hand.GetComponent<UIBtnBase>().onClick.Invoke();
-            Engine.Run(0.5f);
-        }
-
-        // What a prop sends when it fires the event id.
-        static void PropsEvent(string id) => EventCenter.Dispatch<string, PropsModel>(ConstKey.Event_PropsEvent, id, null);
-
         [Fact]
         public void GhostAppearsAtItsCreatPointAndWalksItsPatrol()
         {
-            PressStart();
+            TestGame.Boot();
+            TestGame.Click(TestGame.View<MainUI>(WinName.MainUI).btnStart);
             Assert.True(Engine.RunUntil(() => Ghost?.view != null, 20));
             Assert.IsType<LadyGhost>(Ghost);
             Assert.Equal("MWife(Clone)", View.name);
@@ -87,6 +70,24 @@ namespace Game.Tests
             Engine.Run(0.3f);
             Assert.Equal(AIAnimState.Threaten, Anim);
             Assert.Equal(step, Ghost.AiCtrl.FightingCtrl.ExceptionPosition);
+        }
+
+        [Fact]
+        public void GhostHearsAThrownCupLandWithinItsRadius()
+        {
+            EnterLevelAndWaitForPatrol();
+            TestGame.TapProp(4);
+            BoxCollider wall = new GameObject("Wall").AddComponent<BoxCollider>();
+            wall.transform.position = new Vector3(7, 1, 12);
+            wall.size = new Vector3(1, 4, 20);
+            Role.ChangeTrans(new Vector3(-12, 0, 12), new Vector3(0, 90, 0));
+            Engine.Step();
+            Assert.Equal(AIAnimState.Walk, Anim);
+            TestGame.Click(Hud.throwBtn);
+            Assert.True(Engine.RunUntil(() => Anim == AIAnimState.Threaten, 3));
+            Vector3 heard = Ghost.AiCtrl.FightingCtrl.ExceptionPosition;
+            Assert.InRange(heard.x, 6, 7);
+            Assert.Equal(12, heard.z, 1);
         }
 
         [Fact]
@@ -130,29 +131,29 @@ namespace Game.Tests
         {
             EnterLevelAndWaitForPatrol();
             AIBase first = Ghost;
-            PropsEvent("100");
+            TestGame.PropEvent("100");
             Assert.True(Engine.RunUntil(() => Ghost != first && Ghost?.view != null, 5));
             Vector3 creat = new Vector3(10, 0, 20);
             Engine.Run(1);
             Assert.Equal(creat, View.position);
-            PropsEvent("122");
+            TestGame.PropEvent("122");
             Engine.Run(0.5f);
             Assert.Equal(AIAnimState.Walk, Anim);
             Assert.True(View.position.z < 19.6f);
-            PropsEvent("113");
+            TestGame.PropEvent("113");
             Assert.Equal(AIAnimState.Specified, Anim);
             Assert.True(Engine.RunUntil(() => Ghost.AiCtrl.BehavCtrl.BtInfo.BtName == BehaviorName.Default_LadyGhost2, 2));
             Assert.True(Engine.RunUntil(() => Ghost.AiCtrl.BehavCtrl.BtInfo.BtName == BehaviorName.Default_LadyGhost1 && Anim == AIAnimState.Walk, 5));
-            PropsEvent("111");
+            TestGame.PropEvent("111");
             Assert.True(Engine.RunUntil(() => View.position.y == -1000, 1));
-            PropsEvent("112");
+            TestGame.PropEvent("112");
             Assert.True(Engine.RunUntil(() => !Ghost.view.IsActive(), 1));
-            PropsEvent("110");
+            TestGame.PropEvent("110");
             Assert.True(Engine.RunUntil(() => Ghost.view.IsActive(), 1));
-            PropsEvent("112");
+            TestGame.PropEvent("112");
             Engine.Run(0.6f);
             AITransform old = Ghost.view;
-            PropsEvent("114");
+            TestGame.PropEvent("114");
             Assert.True(Engine.RunUntil(() => Ghost.view != old, 1));
             Assert.False(old.IsActive());
             Assert.True(Ghost.view.IsActive());
@@ -163,13 +164,11 @@ namespace Game.Tests
         public void TaserHitPlaysTheGhostsDeathAndUnloadsIt()
         {
             EnterLevelAndWaitForPatrol();
-            TapProp(-12);
-            UIController.Instance.Get(WinName.LookUpUI).GetEntityBase<LookUpUI>().tackBtn.onClick.Invoke();
-            Engine.Run(0.5f);
-            TapProp(-9);
+            TestGame.TakeProp(9);
+            TestGame.TapProp(8);
             AIBase ghost = Ghost;
             Role.ChangeTrans(View.position + View.forward * 5, View.eulerAngles + new Vector3(0, 180, 0));
-            Hud.fireBtn.onClick.Invoke();
+            TestGame.Click(Hud.fireBtn);
             Assert.True(ghost.isDead);
             Engine.Step();
             Assert.Equal(AIAnimState.Death, Anim);

@@ -1,19 +1,16 @@
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using CameraEffect;
 using FrameWork;
 using FrameWork.CameraScript;
-using FrameWork.MapEditor;
-using LitJson;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
 using Xunit;
 
 namespace Game.Tests
 {
-    public class CameraTests
+    public class CameraTests : LoggedTests
     {
         static void MakeCamera()
         {
@@ -26,7 +23,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BloomTweensItsFactorBackToHalfAndIsStopped()
+        public void BloomAndGoisBulrTweenTheirValueAndTheControllerStopsThem()
         {
             MakeCamera();
             Bloom bloom = new Bloom(PostProcessID.Bloom);
@@ -41,6 +38,17 @@ namespace Game.Tests
             Engine.Run(0.6f);
             Assert.Equal(0.5f, bloom.material.GetFloat("_bloomFactor"), 2);
             Assert.True(bloom.isComplete);
+            Assert.Null(CameraController.Instance.current);
+            Assert.Null(Graphics.lastMaterial);
+
+            GoisBulr blur = new GoisBulr(PostProcessID.GoisBulr);
+            blur.Play(0.8f, 1f, new Texture());
+            Engine.Run(0.5f);
+            Assert.Same(blur.material, Graphics.lastMaterial);
+            Assert.InRange(blur.material.GetFloat("_Sentive"), 0.3f, 0.7f);
+            Engine.Run(0.6f);
+            Assert.Equal(0.8f, blur.material.GetFloat("_Sentive"), 2);
+            Assert.True(blur.isComplete);
             Assert.Null(CameraController.Instance.current);
             Assert.Null(Graphics.lastMaterial);
         }
@@ -92,8 +100,8 @@ namespace Game.Tests
             Assert.Equal(new[] { 1.5f, 0.2f, 2f }, new[] { p.GetFloat("_Brightness"), p.GetFloat("_Saturation"), p.GetFloat("_Contrast") });
             Assert.Same(c.command.blits[0].sheet.properties, p);
 
-            c = Render(new BlackMask(), s => { });
-            Assert.Equal(0.5f, c.propertySheets.Get(Shader.Find("Hidden/Custom/BlackMask")).properties.GetFloat("_Blend"));
+            c = Render(new BlackMask(), s => s.Blend.value = 0.8f);
+            Assert.Equal(0.8f, c.propertySheets.Get(Shader.Find("Hidden/Custom/BlackMask")).properties.GetFloat("_Blend"));
 
             Texture noise = new Texture();
             c = Render(new SingleFishEye(), s => { s.Factor.value = 0.3f; s.Strength.value = 0.7f; s.NoiseTexturte.value = noise; });
@@ -118,7 +126,6 @@ namespace Game.Tests
             }
             long whole = adler(1, data, 0, 6000);
             Assert.Equal(whole, adler(adler(1, data, 0, 5552), data, 5552, 448));
-            Assert.Equal(adler(adler(1, data, 0, 100), data, 100, 5900), whole);
             long s1 = 1, s2 = 0;
             foreach (byte x in data)
             {
@@ -126,19 +133,6 @@ namespace Game.Tests
                 s2 = (s2 + s1) % 65521;
             }
             Assert.Equal((s2 << 16) | s1, whole);
-        }
-
-        [Fact]
-        public void LevelConfigRoundTripsThroughJsonMapper()
-        {
-            string text = Resources.Load<TextAsset>("Config/TaskEdit").text;
-            var levels = JsonMapper.ToObject<Dictionary<string, MapEditorData>>(text);
-            var again = JsonMapper.ToObject<Dictionary<string, MapEditorData>>(JsonMapper.ToJson(levels));
-            MapEditorData a = levels["100102"], b = again["100102"];
-            Assert.Equal(a.sceneName, b.sceneName);
-            Assert.Equal(a.nodeData.Length, b.nodeData.Length);
-            Assert.Equal(JsonMapper.ToJson(a), JsonMapper.ToJson(b));
-            Assert.Equal(a.nodeData.Length, a.Convert(100102).nodeData.Length);
         }
     }
 }

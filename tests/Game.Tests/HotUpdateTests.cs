@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class HotUpdateTests
+    public class HotUpdateTests : LoggedTests
     {
         // Downloads take real time while frames count simulated time: step frames against the wall clock.
         static bool StepUntil(Func<bool> done)

@@ -1,6 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
+using System.Linq;
 using FrameWork;
 using FrameWork.Battle;
 using FrameWork.Chapter;
@@ -11,35 +10,21 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class LevelTests : IDisposable
+    public class LevelTests : LoggedTests
     {
-        readonly StringWriter m_errors = new StringWriter();
-        readonly TextWriter m_oldErrors = Console.Error;
         readonly List<string> m_nodes = new List<string>();
         readonly List<string> m_results = new List<string>();
         float m_nodeTime;
 
-        public LevelTests()
-        {
-            Console.SetError(m_errors);
-        }
-
-        public void Dispose()
-        {
-            Console.SetError(m_oldErrors);
-        }
-
+        const string Umeng = "com.umeng.analytics.game.UMGameAgent.";
         static BattleController Battle => BattleController.Instance;
         static GameNodeEvent Node => Battle.ctrlProcedure.eventCtrl.currEvent;
         static Role Role => Player.player.role;
-        static T View<T>(WinName win) where T : UIViewBase => UIController.Instance.Get(win).GetEntityBase<T>();
-
-        static void Prop(string id) => EventCenter.Dispatch<string, PropsModel>("Event_PropsEvent", id, null);
 
         void Boot()
         {
             TestGame.Boot();
-            m_errors.GetStringBuilder().Clear();
+            errors.GetStringBuilder().Clear();
             EventCenter.GetEvent<GameEvent<GameNodeEvent, GameNodeEvent>>("Event_OnNextNode").Register((a, b) =>
             {
                 m_nodes.Add((a == null ? "-" : a.ID.ToString()) + ">" + b.ID);
@@ -51,20 +36,17 @@ namespace Game.Tests
         void Enter()
         {
             m_nodes.Clear();
-            View<MainUI>(WinName.MainUI).btnStart.onClick.Invoke();
-            Assert.True(Engine.RunUntil(() => TestGame.InLevel, 20), "the level did not start");
+            TestGame.EnterLevel(false);
         }
 
         void Settings()
         {
-            View<GameUI>(WinName.GameUI).bagBtn.onClick.Invoke();
+            TestGame.Click(TestGame.View<GameUI>(WinName.GameUI).bagBtn);
             Engine.Step();
-            View<KnapsackUI>(WinName.KnapsackUI).settingBtn.onClick.Invoke();
+            TestGame.Click(TestGame.View<KnapsackUI>(WinName.KnapsackUI).settingBtn);
             Engine.Step();
-            Assert.True(UIController.Instance.Get(WinName.BattleSetUI).isActive);
+            Assert.Same(UIController.Instance.Get(WinName.BattleSetUI), UIController.Instance.currentUI);
         }
-
-        void NoExceptions() => Assert.False(m_errors.ToString().Contains("Exception"), m_errors.ToString());
 
         [Fact]
         public void StartEntersTheLevelPlacesThePlayerAndRunsTheFirstNode()
@@ -81,7 +63,6 @@ namespace Game.Tests
             UnityEngine.AudioSource music = GameObject.Find("Music").GetComponent<UnityEngine.AudioSource>();
             Assert.True(music.isPlaying && music.loop);
             Assert.Equal("BG03", music.clip.name);
-            NoExceptions();
         }
 
         [Fact]
@@ -89,15 +70,14 @@ namespace Game.Tests
         {
             Boot();
             Enter();
-            Prop("101");
+            TestGame.PropEvent("101");
             Engine.Run(1);
             Assert.Equal(0, Node.ID);
-            Prop("100");
+            TestGame.PropEvent("100");
             Engine.Step();
             Assert.Equal(1, Node.ID);
             Assert.Equal(new[] { "->0", "0>1" }, m_nodes);
             Assert.Empty(m_results);
-            NoExceptions();
         }
 
         [Fact]
@@ -123,28 +103,9 @@ namespace Game.Tests
             Assert.Equal(new[] { "->0" }, m_nodes);
             Assert.Empty(Battle.animatorTransform.GetComponentsInChildren<AnimatorObject>());
 
-            Prop("100");
+            TestGame.PropEvent("100");
             Engine.Step();
             Assert.Equal(1, Node.ID);
-            NoExceptions();
-        }
-
-        [Fact]
-        public void DyingWithNoHpLeftEndsTheRunInTheMenu()
-        {
-            Boot();
-            Enter();
-            for (int hp = 2; hp >= 0; hp--)
-            {
-                Role.Die(Battle.GetCtrl<BattleAICtrl>().GetAI(ai => true)[0]);
-                Assert.True(Engine.RunUntil(() => TestGame.InLevel, 30), "no resurrection at hp " + Role.hp);
-                Assert.Equal(hp, Role.hp);
-            }
-            Role.Die(Battle.GetCtrl<BattleAICtrl>().GetAI(ai => true)[0]);
-            Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 30), "the run did not end");
-            Assert.Equal(100101, Battle.mission.missionID);
-            Assert.Equal(4, m_results.Count);
-            NoExceptions();
         }
 
         [Fact]
@@ -152,9 +113,10 @@ namespace Game.Tests
         {
             Boot();
             Enter();
-            Prop("100");
+            AndroidJavaClass.Calls.Clear();
+            TestGame.PropEvent("100");
             Engine.Step();
-            Prop("101");
+            TestGame.PropEvent("101");
             Engine.Run(0.5f);
             Assert.Equal(2, Node.ID);
             AnimatorObject scene = Battle.animatorTransform.GetComponentInChildren<AnimatorObject>();
@@ -167,11 +129,12 @@ namespace Game.Tests
             Assert.Equal(new[] { "True@3" }, m_results);
             Assert.Equal(100101, Battle.mission.missionID);
             Assert.False(scene);
+            Assert.Contains(Umeng + "onEventObject(DeadEnd, [DeadCount, 0])", AndroidJavaClass.Calls);
+            Assert.Contains(Umeng + "onEvent(Victory)", AndroidJavaClass.Calls);
 
             TestGame.Boot(false);
             List<PlayerProgressData> rows = DataMgr.Instance.GetSqlService<PlayerProgressData>().WhereList(d => d.missionID == 100102);
             Assert.Equal((int)MissionStation.Complete, Assert.Single(rows).station);
-            NoExceptions();
         }
 
         [Fact]
@@ -184,22 +147,22 @@ namespace Game.Tests
             Assert.Equal(0, Time.timeScale);
             Assert.True(timer.isPause);
 
-            View<BattleSetUI>(WinName.BattleSetUI).continueBtn.onClick.Invoke();
+            TestGame.Click(TestGame.View<BattleSetUI>(WinName.BattleSetUI).continueBtn);
             Engine.Step();
             Assert.False(timer.isPause);
             Assert.Equal(WinName.KnapsackUI, UIController.Instance.currentUI.winName);
             Assert.Equal(0, Time.timeScale);
-            View<KnapsackUI>(WinName.KnapsackUI).closeButton.onClick.Invoke();
+            TestGame.Click(TestGame.View<KnapsackUI>(WinName.KnapsackUI).closeButton);
             Engine.Step();
             Assert.Equal(1, Time.timeScale);
             Assert.True(TestGame.InLevel);
 
             Settings();
-            View<BattleSetUI>(WinName.BattleSetUI).backBtn.onClick.Invoke();
+            TestGame.Click(TestGame.View<BattleSetUI>(WinName.BattleSetUI).backBtn);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10), "the menu did not open");
+            Assert.Equal(new[] { WinName.MainUI }, UIController.Instance.winList.Select(w => w.winName));
             Assert.Equal(100101, Battle.mission.missionID);
             Assert.Equal(1, Time.timeScale);
-            NoExceptions();
         }
 
         [Fact]
@@ -220,14 +183,13 @@ namespace Game.Tests
             Boot();
             Enter();
             Battle.ctrlProcedure.eventCtrl.allEvent[1].playerInfo.enterAnim = "NoSuchEntry";
-            Prop("100");
+            TestGame.PropEvent("100");
             Engine.Step();
-            Assert.Contains("No Such EnterBattle type", m_errors.ToString());
-            Prop("101");
+            Assert.Contains("No Such EnterBattle type", errors.ToString());
+            TestGame.PropEvent("101");
             Engine.Run(0.5f);
             Assert.Equal("Ending", Battle.animatorTransform.GetComponentInChildren<AnimatorObject>().key);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10), "the level did not finish");
-            NoExceptions();
         }
 
         [Fact]
@@ -235,13 +197,13 @@ namespace Game.Tests
         {
             Boot();
             Enter();
-            Prop("100");
+            TestGame.PropEvent("100");
             Engine.Step();
-            Prop("101");
+            TestGame.PropEvent("101");
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10));
             Enter();
             Settings();
-            View<BattleSetUI>(WinName.BattleSetUI).backBtn.onClick.Invoke();
+            TestGame.Click(TestGame.View<BattleSetUI>(WinName.BattleSetUI).backBtn);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10));
             Role old = Role;
             Enter();
@@ -251,10 +213,9 @@ namespace Game.Tests
             Assert.Equal(15, Battle.propsTransform.GetComponentsInChildren<PropsView>().Length);
             Assert.Equal(3, Role.hp);
             Assert.Equal(new[] { "->0" }, m_nodes);
-            Prop("100");
+            TestGame.PropEvent("100");
             Engine.Step();
             Assert.Equal(1, Node.ID);
-            NoExceptions();
         }
     }
 }

@@ -11,21 +11,21 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class PropsTests
+    public class PropsTests : LoggedTests
     {
         static BattleController Battle => BattleController.Instance;
         static Role Role => Player.player.role;
-        static GameUI Hud => UIController.Instance.Get(WinName.GameUI).GetEntityBase<GameUI>();
-        static KnapsackUI Bag => UIController.Instance.Get(WinName.KnapsackUI).GetEntityBase<KnapsackUI>();
-        static LookUpUI LookUp => UIController.Instance.Get(WinName.LookUpUI).GetEntityBase<LookUpUI>();
+        static GameUI Hud => TestGame.View<GameUI>(WinName.GameUI);
+        static KnapsackUI Bag => TestGame.View<KnapsackUI>(WinName.KnapsackUI);
+        static LookUpUI LookUp => TestGame.View<LookUpUI>(WinName.LookUpUI);
         static BattleBackpackCtrl Backpack => Battle.GetCtrl<BattleBackpackCtrl>();
         static WinName Current => UIController.Instance.currentUI.winName;
-        static PropsView View(int id) => Battle.GetCtrl<BattlePropsCtrl>().GetProps(id).view;
-        static InteractionUIItem Marker(PropsView prop) => InteractionUICtrl.Instance.refreshList.FirstOrDefault(i => i.prop == prop);
+        static PropsView View(int id) => TestGame.PropView(id);
+        static InteractionUIItem Marker(PropsView prop) => TestGame.Marker(prop);
 
         static void Press(UIBtnBase button)
         {
-            button.OnPointerClick(new PointerEventData(null));
+            TestGame.Click(button);
             Engine.Run(0.2f);
         }
 
@@ -38,26 +38,6 @@ namespace Game.Tests
             return sent;
         }
 
-        static void StandBefore(PropsView prop)
-        {
-            Role.ChangeTrans(prop.transform.position - new Vector3(0, 0, 1), Vector3.zero);
-            Engine.Run(0.3f);
-        }
-
-        // Stands the role a metre before prop id, facing it, and taps the hand of its marker.
-        static void TapProp(int id)
-        {
-            StandBefore(View(id));
-            Marker(View(id)).hand.GetComponent<UIBtnBase>().onClick.Invoke();
-            Engine.Run(0.3f);
-        }
-
-        static void TakeProp(int id)
-        {
-            TapProp(id);
-            Press(LookUp.tackBtn);
-        }
-
         [Fact]
         public void WalkingToTheKeyShowsItsMarkerAndTakingItPutsItInTheBackpack()
         {
@@ -68,12 +48,15 @@ namespace Game.Tests
             stick.OnPointerDown(new PointerEventData(null));
             stick.OnDrag(new PointerEventData(null) { delta = new Vector2(0, 100) });
             Assert.True(Engine.RunUntil(() => { stick.OnDrag(new PointerEventData(null)); return Marker(key) != null; }, 3));
+            // The hand to tap shows only within reach.
+            Assert.False(Marker(key).hand.gameObject.activeSelf);
+            Assert.True(Engine.RunUntil(() => { stick.OnDrag(new PointerEventData(null)); return Marker(key).hand.gameObject.activeSelf; }, 3));
             stick.OnPointerUp(new PointerEventData(null));
             Engine.Run(0.2f);
             Assert.True(Role.transform.position.z > 0 && Vector3.Distance(Role.transform.position, key.transform.position) <= Role.visionDistance);
             Assert.Equal(key.PropName, Marker(key).text.text);
 
-            Marker(key).hand.GetComponent<UIBtnBase>().onClick.Invoke();
+            TestGame.Click(Marker(key).hand.GetComponent<UIBtnBase>());
             Engine.Run(0.3f);
             Assert.Equal(WinName.LookUpUI, Current);
             Assert.True(Role.ContainBuff(BuffID.LookUp));
@@ -95,9 +78,9 @@ namespace Game.Tests
             DoorProp door = (DoorProp)View(2);
             Assert.True(door.isLock);
             Assert.Same(View(1), door.unlockProp.Single().view);
-            TakeProp(1);
+            TestGame.TakeProp(1);
 
-            TapProp(2);
+            TestGame.TapProp(2);
             Assert.Equal(WinName.KnapsackUI, Current);
             Assert.Same(View(1), Bag.items[0].prop);
             Assert.True(Bag.useButton.gameObject.activeSelf);
@@ -111,10 +94,10 @@ namespace Game.Tests
             Assert.False(Role.ContainBuff(BuffID.Knapsack));
             Assert.True(Engine.RunUntil(() => Battle.ctrlProcedure.eventCtrl.currEvent.ID == 1, 2));
 
-            TapProp(2);
+            TestGame.TapProp(2);
             Assert.False(door.isOpen);
             Assert.Equal(0, door.m_transform.localEulerAngles.y, 1);
-            TapProp(2);
+            TestGame.TapProp(2);
             Assert.True(door.isOpen);
             Assert.Equal(new[] { "100" }, sent);
         }
@@ -124,7 +107,7 @@ namespace Game.Tests
         {
             TestGame.EnterLevel();
             CabinetProp cabinet = (CabinetProp)View(3);
-            TapProp(3);
+            TestGame.TapProp(3);
             Assert.True(Role.ContainBuff(BuffID.Hide));
             Assert.Same(cabinet, Backpack.hideProp);
             Assert.Equal(cabinet.hideTrans.position, Role.transform.position);
@@ -146,7 +129,7 @@ namespace Game.Tests
         {
             TestGame.EnterLevel();
             PropsModel cup = Battle.GetCtrl<BattlePropsCtrl>().GetProps(4);
-            TapProp(4);
+            TestGame.TapProp(4);
             Assert.Same(cup.view, Backpack.armProp);
             Assert.True(Role.ContainBuff(BuffID.ThrowWeapon));
             Assert.True(Hud.throwBtn.gameObject.activeSelf);
@@ -169,7 +152,7 @@ namespace Game.Tests
         {
             TestGame.EnterLevel();
             M1911 gun = (M1911)View(5);
-            TapProp(5);
+            TestGame.TapProp(5);
             Assert.True(Role.ContainBuff(BuffID.ShotWeapon));
             Assert.Same(Role.weaponPoint, gun.transform.parent);
             for (int i = 6; i > 0; i--)
@@ -192,12 +175,12 @@ namespace Game.Tests
         public void TheTaserFiresOnlyWithACartridgeFromTheBackpack()
         {
             TestGame.EnterLevel();
-            TapProp(8);
+            TestGame.TapProp(8);
             Assert.True(Role.ContainBuff(BuffID.ShotWeapon));
             Press(Hud.fireBtn);
             Assert.Equal(0, Playing<GameEffect.TaserShot>());
 
-            TakeProp(9);
+            TestGame.TakeProp(9);
             Assert.Single(Backpack.propsViews);
             Press(Hud.fireBtn);
             Assert.Equal(1, Playing<GameEffect.TaserShot>());
@@ -211,7 +194,7 @@ namespace Game.Tests
         public void MedicineHealsOnlyBelowFullHealth()
         {
             TestGame.EnterLevel();
-            TakeProp(6);
+            TestGame.TakeProp(6);
             Assert.Equal(3, Role.hp);
             Press(Hud.bagBtn);
             Press(Bag.items[0].btn);
@@ -268,18 +251,18 @@ namespace Game.Tests
             TestGame.EnterLevel();
             List<string> sent = Sent();
             TVProp tv = (TVProp)View(11);
-            StandBefore(tv);
+            TestGame.StandBefore(tv);
             Assert.Null(Marker(tv));
 
-            TapProp(10);
+            TestGame.TapProp(10);
             Assert.Equal(WinName.LookUpUI, Current);
             Press(LookUp.putdownBtn);
             Assert.Equal(new Vector3(15, 0, 3), View(10).transform.position);
             Assert.True(tv.effects[0].activeSelf);
-            StandBefore(tv);
+            TestGame.StandBefore(tv);
             Assert.NotNull(Marker(tv));
 
-            TapProp(11);
+            TestGame.TapProp(11);
             Assert.False(tv.effects[0].activeSelf);
             Assert.Null(Marker(tv));
             Assert.Equal(new[] { "102", "101" }, sent);
@@ -290,7 +273,7 @@ namespace Game.Tests
         {
             TestGame.EnterLevel();
             Flashligh light = (Flashligh)View(7);
-            TapProp(7);
+            TestGame.TapProp(7);
             Assert.Same(light, Backpack.lightProp);
             Assert.Same(Role.lightPoint, light.transform.parent);
             Assert.Null(Marker(light));
@@ -318,15 +301,15 @@ namespace Game.Tests
             ElectricProp socket = (ElectricProp)View(14);
             PropsView cutters = View(13), plug = View(15);
             Assert.Equal((true, true, 1, 1), (wire.isLock, socket.isLock, wire.unlockProp.Count, socket.unlockProp.Count));
-            TakeProp(13);
-            TakeProp(15);
-            TapProp(12);
+            TestGame.TakeProp(13);
+            TestGame.TakeProp(15);
+            TestGame.TapProp(12);
             Assert.Equal(WinName.KnapsackUI, Current);
             Press(Bag.useButton);
             Assert.False(wire.isLock || wire.gameObject.activeSelf || cutters.gameObject.activeSelf);
             Assert.Equal(new[] { "104" }, sent);
 
-            TapProp(14);
+            TestGame.TapProp(14);
             Assert.Equal(WinName.KnapsackUI, Current);
             Press(Bag.useButton);
             Assert.False(socket.isLock);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using FrameWork;
@@ -10,7 +11,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class SdkTests
+    public class SdkTests : LoggedTests
     {
         const string Umeng = "com.umeng.analytics.game.UMGameAgent.";
 
@@ -18,11 +19,7 @@ namespace Game.Tests
         {
             TestGame.Boot();
             AndroidJavaClass.Calls.Clear();
-            MainUI main = UIController.Instance.Get(WinName.MainUI).GetEntityBase<MainUI>();
-            Assert.False(main.markBtn.gameObject.activeSelf);
-            main.btnStart.onClick.Invoke();
-            Assert.Equal(new[] { Umeng + "finishLevel(ClickStart)", Umeng + "startLevel(Node_100102_0)" }, AndroidJavaClass.Calls);
-            Assert.True(Engine.RunUntil(() => BattleController.Instance.mission.missionID == 100102 && Player.player.role != null, 5));
+            TestGame.EnterLevel(false);
         }
 
         static string[] Sent()
@@ -39,9 +36,9 @@ namespace Game.Tests
             Assert.Equal(new[] { "finishLevel(ClickStart)", "startLevel(Node_100102_0)", "finishLevel(Node_100102_0)", "startLevel(Node_100102_1)" }, Sent());
             Engine.Run(5);
             Sent();
-            ((PropsGameObj.ViewTakeProp)BattleController.Instance.GetCtrl<BattlePropsCtrl>().GetProps(1).view).Take();
+            TestGame.TakeProp(1);
             Assert.Equal(new[] { "onEventObject(Pick, [NodeID, 1201])", "finishLevel(TakeKey)" }, Sent());
-            EventCenter.Dispatch<string, PropsModel>(ConstKey.Event_PropsEvent, "100", null);
+            TestGame.PropEvent("100");
             Engine.Step();
             Assert.Equal(1, BattleController.Instance.ctrlProcedure.eventCtrl.currEvent.ID);
             Assert.Equal(new[] { "finishLevel(Node_100102_1)", "startLevel(Ending)", "onEventObject(Story, [NodeID, 1])" }, Sent());
@@ -60,6 +57,8 @@ namespace Game.Tests
         public void DyingRevivesWhileHpLastsAndAtZeroWithNoAdReturnsToTheMenu()
         {
             EnterLevel();
+            var failed = new List<int>();
+            EventCenter.GetEvent<GameEvent<bool, GameNodeEvent, GameTaskInfo>>(ConstKey.Event_OnTaskResult).Register((r, n, t) => failed.Add(r ? -1 : n.ID));
             Engine.Run(5);
             Die(2);
             Assert.True(Engine.RunUntil(() => Player.player.role.hp == 1 && UIController.Instance.Get(WinName.GameUI).isActive, 20));
@@ -71,6 +70,7 @@ namespace Game.Tests
             string[] calls = Sent();
             Assert.Equal(new[] { "com.game.sdk.AdSDK.isAdCache(Dead)", "com.game.sdk.AdSDK.isAdCache(Resurrection)" }, calls.Where(c => c.StartsWith("com.game.sdk.AdSDK")));
             Assert.Contains("onEventObject(DeadFail, [DeadCount, 2])", calls);
+            Assert.Equal(new[] { 0, 0 }, failed);
         }
 
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class StartTests
+    public class StartTests : LoggedTests
     {
         [Fact]
         public void GamePlayBootsToTheMainMenuWithThePlayerRows()

@@ -6,6 +6,8 @@ using FrameWork;
 using FrameWork.Battle;
 using FrameWork.UI;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -33,13 +35,49 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Boots, presses MainUI's start button and runs frames until the level's GameUI is open.
+        /// Boots (unless booted already), presses MainUI's start button and runs frames until the level's GameUI is open.
         /// </summary>
-        public static void EnterLevel()
+        public static void EnterLevel(bool boot = true)
         {
-            Boot();
-            UIController.Instance.Get(WinName.MainUI).GetEntityBase<MainUI>().btnStart.onClick.Invoke();
+            if (boot)
+            {
+                Boot();
+            }
+            Click(View<MainUI>(WinName.MainUI).btnStart);
             Assert.True(Engine.RunUntil(() => InLevel, 20), "the level did not start");
+        }
+
+        public static T View<T>(WinName win) where T : UIViewBase => UIController.Instance.Get(win).GetEntityBase<T>();
+
+        public static void Click(Button button) => button.OnPointerClick(new PointerEventData(null));
+
+        // What a prop sends when it fires the event id.
+        public static void PropEvent(string id) => EventCenter.Dispatch<string, PropsModel>(ConstKey.Event_PropsEvent, id, null);
+
+        public static PropsView PropView(int id) => BattleController.Instance.GetCtrl<BattlePropsCtrl>().GetProps(id).view;
+
+        public static InteractionUIItem Marker(PropsView prop) => InteractionUICtrl.Instance.refreshList.FirstOrDefault(i => i.prop == prop);
+
+        public static void StandBefore(PropsView prop)
+        {
+            Player.player.role.ChangeTrans(prop.transform.position - new Vector3(0, 0, 1), Vector3.zero);
+            Engine.Run(0.3f);
+        }
+
+        // Stands the role a metre before prop id, facing it, and taps the hand of its marker.
+        public static void TapProp(int id)
+        {
+            StandBefore(PropView(id));
+            Click(Marker(PropView(id)).hand.GetComponent<UIBtnBase>());
+            Engine.Run(0.3f);
+        }
+
+        // Taps prop id and presses LookUpUI's take button.
+        public static void TakeProp(int id)
+        {
+            TapProp(id);
+            Click(View<LookUpUI>(WinName.LookUpUI).tackBtn);
+            Engine.Run(0.2f);
         }
 
         public static bool MenuOpen
@@ -78,6 +116,26 @@ namespace Game.Tests
             Player.player = new Player();
             InteractionUICtrl.Instance = null;
             AndroidJavaClass.Calls.Clear();
+        }
+    }
+
+    /// <summary>
+    /// Catches what the game logs to the error output during a test, and fails the test on a logged exception.
+    /// </summary>
+    public abstract class LoggedTests : IDisposable
+    {
+        readonly TextWriter m_old = Console.Error;
+        protected readonly StringWriter errors = new StringWriter();
+
+        protected LoggedTests()
+        {
+            Console.SetError(errors);
+        }
+
+        public void Dispose()
+        {
+            Console.SetError(m_old);
+            Assert.DoesNotContain("Exception", errors.ToString());
         }
     }
 }

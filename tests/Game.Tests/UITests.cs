@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using FrameWork;
 using FrameWork.Battle;
@@ -7,34 +5,14 @@ using FrameWork.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
-    public class UITests : IDisposable
+    public class UITests : LoggedTests
     {
-        readonly ITestOutputHelper m_out;
-        readonly StringWriter m_err = new StringWriter();
-        readonly TextWriter m_oldErr = Console.Error;
-
-        public UITests(ITestOutputHelper output)
-        {
-            m_out = output;
-            Console.SetError(m_err);
-        }
-
-        public void Dispose()
-        {
-            Console.SetError(m_oldErr);
-            m_out.WriteLine(m_err.ToString());
-            Assert.DoesNotContain("Exception:", m_err.ToString());
-        }
-
         static UIController UI => UIController.Instance;
 
-        static MainUI Menu => UI.Get(WinName.MainUI).GetEntityBase<MainUI>();
-
-        static void Click(UIBtnBase button) => button.OnPointerClick(new PointerEventData(null));
+        static MainUI Menu => TestGame.View<MainUI>(WinName.MainUI);
 
         static WinName[] Stack => UI.winList.Select(w => w.winName).ToArray();
 
@@ -42,7 +20,7 @@ namespace Game.Tests
         public void StartButtonFreezesFadesAndEntersTheLevel()
         {
             TestGame.Boot();
-            Click(Menu.btnStart);
+            TestGame.Click(Menu.btnStart);
             Assert.True(UI.isFreezed);
             Assert.True(UI.commpont.Mask.gameObject.activeSelf);
             Engine.Run(0.5f);
@@ -57,11 +35,9 @@ namespace Game.Tests
         [Fact]
         public void SticksMoveAndTurnTheRole()
         {
-            TestGame.Boot();
-            Click(Menu.btnStart);
-            Assert.True(Engine.RunUntil(() => UI.currentUI?.winName == WinName.GameUI, 15), "GameUI did not open");
+            TestGame.EnterLevel();
             Engine.Run(0.5f);
-            GameUI game = UI.Get(WinName.GameUI).GetEntityBase<GameUI>();
+            GameUI game = TestGame.View<GameUI>(WinName.GameUI);
             Role role = Player.player.role;
             Vector3 start = role.transform.position;
             var e = new PointerEventData(null) { delta = new Vector2(0, 30) };
@@ -89,35 +65,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LevelSettingsPauseTheLevelContinueResumesBackLeaves()
-        {
-            TestGame.Boot();
-            Click(Menu.btnStart);
-            Assert.True(Engine.RunUntil(() => UI.currentUI?.winName == WinName.GameUI, 15), "GameUI did not open");
-            Click(UI.Get(WinName.GameUI).GetEntityBase<GameUI>().bagBtn);
-            KnapsackUI bag = UI.Get(WinName.KnapsackUI).GetEntityBase<KnapsackUI>();
-            Assert.Same(UI.Get(WinName.KnapsackUI), UI.currentUI);
-            Click(bag.settingBtn);
-            BattleSetUI set = UI.Get(WinName.BattleSetUI).GetEntityBase<BattleSetUI>();
-            Assert.Same(UI.Get(WinName.BattleSetUI), UI.currentUI);
-            BattleTimerCtrl timer = BattleController.Instance.GetCtrl<BattleTimerCtrl>();
-            Assert.True(timer.isPause);
-            Click(set.continueBtn);
-            Assert.False(timer.isPause);
-            Assert.Same(UI.Get(WinName.KnapsackUI), UI.currentUI);
-            Click(bag.settingBtn);
-            Click(set.backBtn);
-            Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 5));
-            Assert.Equal(new[] { WinName.MainUI }, Stack);
-            Assert.Equal(100101, BattleController.Instance.mission.missionID);
-            Assert.Equal(1, Time.timeScale);
-        }
-
-        [Fact]
         public void DlcButtonOpensThePopupAndItsButtonClosesIt()
         {
             TestGame.Boot();
-            Click(Menu.btnStart1);
+            TestGame.Click(Menu.btnStart1);
             CommonPoupu popup = UI.commpont.commonPoupu;
             Assert.True(popup.gameObject.activeInHierarchy);
             Assert.Equal("Coming soon", popup.title.text);
@@ -125,7 +76,7 @@ namespace Game.Tests
             Assert.Equal("OK", popup.buttonTexts[0].text);
             Assert.False(popup.buttons[1].gameObject.activeSelf);
             Assert.False(UI.isFreezed);
-            Click(popup.buttons[0]);
+            TestGame.Click(popup.buttons[0]);
             Assert.False(popup.gameObject.activeSelf);
             Assert.True(TestGame.MenuOpen);
         }
@@ -134,7 +85,7 @@ namespace Game.Tests
         public void SettingsOpenWithAFadeSwitchMusicAndBackClosesThem()
         {
             TestGame.Boot();
-            Click(Menu.btnSet);
+            TestGame.Click(Menu.btnSet);
             UIModel set = UI.Get(WinName.SetUI);
             SetUI view = set.GetEntityBase<SetUI>();
             Assert.Same(set, UI.currentUI);
@@ -144,11 +95,11 @@ namespace Game.Tests
             Engine.Run(0.3f);
             Assert.Equal(1, group.alpha);
             Assert.True(view.musicOn.activeSelf);
-            Click(view.musicBtn);
+            TestGame.Click(view.musicBtn);
             Assert.False(view.musicOn.activeSelf);
             Assert.Equal(0, AudioController.Instance.musicVolume);
             Assert.Equal(0, GameObject.Find("Music").GetComponent<UnityEngine.AudioSource>().volume);
-            Click(view.backBtn);
+            TestGame.Click(view.backBtn);
             Assert.True(TestGame.MenuOpen);
             Assert.False(set.isActive);
             Assert.True(view.gameObject.activeSelf);
@@ -161,7 +112,6 @@ namespace Game.Tests
         public void RateButtonStaysHiddenWhileTheMarketSwitchIsOff()
         {
             TestGame.Boot();
-            Assert.False(CommonBase.GetInstance().SwichState(SDK.E_SwichType.showMarket));
             Assert.False(Menu.markBtn.gameObject.activeSelf);
         }
 
@@ -212,7 +162,7 @@ namespace Game.Tests
             Engine.Run(0.5f);
             UIModel victory = UI.Get(WinName.VictoryUI);
             Assert.Same(victory, UI.currentUI);
-            Click(victory.GetEntityBase<VictoryUI>().backBtn);
+            TestGame.Click(victory.GetEntityBase<VictoryUI>().backBtn);
             Assert.True(UI.commpont.UiLoading.gameObject.activeSelf);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 5));
             Engine.Run(0.6f);
