@@ -18,6 +18,8 @@ namespace FrameWork
 
         public T GetObject(Transform parent)
         {
+            // Objects that went with their scene are dropped.
+            m_pool.RemoveAll(obj => obj == null);
             if (m_pool.Count == 0)
             {
                 return Object.Instantiate(m_prefab, parent);

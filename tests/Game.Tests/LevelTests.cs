@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using FrameWork;
+using FrameWork.Art;
 using FrameWork.Battle;
 using FrameWork.Chapter;
 using FrameWork.Data;
@@ -202,6 +203,9 @@ namespace Game.Tests
             TestGame.PropEvent("101");
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10));
             Enter();
+            BattleEffectCtrl effects = Battle.GetCtrl<BattleEffectCtrl>();
+            effects.Play(EffectName.CupHit, Battle.effectTransform);
+            Engine.Run(1.5f);
             Settings();
             TestGame.Click(TestGame.View<BattleSetUI>(WinName.BattleSetUI).backBtn);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10));
@@ -212,6 +216,8 @@ namespace Game.Tests
             Assert.Single(Battle.aiTransform.GetComponentsInChildren<AITransform>());
             Assert.Equal(15, Battle.propsTransform.GetComponentsInChildren<PropsView>().Length);
             Assert.Equal(3, Role.hp);
+            EffectBase hit = Battle.GetCtrl<BattleEffectCtrl>().Play(EffectName.CupHit, Battle.effectTransform).effect;
+            Assert.True(hit && hit.gameObject.activeInHierarchy);
             Assert.Equal(new[] { "->0" }, m_nodes);
             TestGame.PropEvent("100");
             Engine.Step();

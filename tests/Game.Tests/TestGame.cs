@@ -135,7 +135,7 @@ namespace Game.Tests
         public void Dispose()
         {
             Console.SetError(m_old);
-            Assert.DoesNotContain("Exception", errors.ToString());
+            Assert.False(errors.ToString().Contains("Exception"), errors.ToString());
         }
     }
 }
