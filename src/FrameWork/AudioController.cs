@@ -6,7 +6,7 @@ namespace FrameWork
     /// <summary>
     /// Plays the clips Resources/Audio/&lt;AudioName&gt;: the background music on one looping source,
     /// one-shot sounds on sources of their own that go when the clip ends, or a clip on a given
-    /// source. Volume and mute follow the settings page's switches.
+    /// source. Volume follows the settings page's switches.
     /// </summary>
     public class AudioController : Singleton<AudioController>
     {

@@ -3,7 +3,7 @@
 //   { "fields": { "root": { "type": "Selector", "children": [
 //       { "type": "Sequence", "children": [
 //           { "type": "IfSeePlayer" },
-//           { "type": "Threaten", "fields": [ { "name": "threatenAnimName", "value": "Threaten01" } ] } ] },
+//           { "type": "Threaten", "fields": [ { "name": "threatenAnimName", "value": "M_wife_howl" } ] } ] },
 //       { "type": "RouteMove", "fields": [ { "name": "Speed", "value": "1.5" } ] } ] } } }
 // "type": task class name, looked up in all loaded assemblies (Sequence and Selector are the composites here;
 // the game's tasks are in the global namespace; a full name works too). "children": only for composites.

@@ -14,11 +14,8 @@ namespace BehaviorDesigner.Runtime.Tasks
         protected Transform transform;
         internal TaskStatus status;
 
-        public Behavior Owner { get; private set; }
-
         internal void Init(Behavior owner)
         {
-            Owner = owner;
             gameObject = owner.gameObject;
             transform = owner.transform;
         }

@@ -90,17 +90,13 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        // The last Blit, kept for whoever wants to see what was drawn.
-        public static Texture lastSource;
-        public static RenderTexture lastDestination;
+        // The material of the last Blit, kept for whoever wants to see what was drawn.
         public static Material lastMaterial;
 
         public static void Blit(Texture source, RenderTexture dest) => Blit(source, dest, null, -1);
 
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1)
         {
-            lastSource = source;
-            lastDestination = dest;
             lastMaterial = mat;
         }
     }
