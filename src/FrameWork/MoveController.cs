@@ -4,7 +4,8 @@ using UnityEngine.AI;
 namespace FrameWork
 {
     /// <summary>
-    /// Walks the AI with its NavMeshAgent. Pause and Resume keep the destination; Stop drops it.
+    /// Walks the AI with its NavMeshAgent. Pause and Resume keep the destination; Stop drops it; a new
+    /// destination walks again.
     /// </summary>
     public class MoveController
     {
@@ -17,6 +18,7 @@ namespace FrameWork
 
         public void MoveTo(Vector3 position)
         {
+            m_agent.isStopped = false;
             m_agent.SetDestination(position);
         }
 

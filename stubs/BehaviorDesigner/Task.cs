@@ -58,7 +58,7 @@ namespace BehaviorDesigner.Runtime.Tasks
     public enum AbortType { None, LowerPriority }
 
     // Runs its children in order within one tick until one returns StopOn (or is running).
-    // An earlier child with abortType LowerPriority re-checks its conditionals each tick; when one
+    // An earlier child with abortType LowerPriority re-checks the conditionals of its last run each tick; when one
     // changes, the running later child is stopped and the run goes on from that earlier child.
     public abstract class Composite : Task
     {
@@ -68,7 +68,11 @@ namespace BehaviorDesigner.Runtime.Tasks
 
         internal abstract TaskStatus StopOn { get; }
 
-        public override void OnStart() { index = 0; }
+        public override void OnStart()
+        {
+            index = 0;
+            foreach (Task c in children) c.status = TaskStatus.Inactive;
+        }
 
         public override TaskStatus OnUpdate()
         {

@@ -67,9 +67,13 @@ namespace Game.Tests
             Role.ChangeTrans(View.position - View.forward * (Role.walkAudioRadius - 0.5f), Vector3.zero);
             Vector3 step = Role.transform.position;
             Step();
-            Engine.Run(0.3f);
+            Engine.Step();
             Assert.Equal(AIAnimState.Threaten, Anim);
             Assert.Equal(step, Ghost.AiCtrl.FightingCtrl.ExceptionPosition);
+            // The threat is cut short by the sight of the player; the patrol walks on all the same.
+            Vector3 from = View.position;
+            Engine.Run(1);
+            Assert.True(Vector3.Distance(from, View.position) > 0.5f, View.position.ToString());
         }
 
         [Fact]
@@ -109,6 +113,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GhostThatSawThePlayerLosesThemBehindAWallAndPatrolsOn()
+        {
+            EnterLevelAndWaitForPatrol();
+            Vector3 p = View.position;
+            Role.ChangeTrans(p + new Vector3(4, 0, 4), Vector3.zero);
+            Engine.Step();
+            Assert.Equal(AIAnimState.Threaten, Anim);
+            BoxCollider wall = new GameObject("Wall").AddComponent<BoxCollider>();
+            wall.transform.position = p + new Vector3(2, 0, 2.2f);
+            wall.size = new Vector3(1, 3, 2);
+            Assert.True(Engine.RunUntil(() => Anim == AIAnimState.Walk, 2));
+            Assert.Equal(Role.transform.position, Ghost.AiCtrl.FightingCtrl.MissTargetPosition);
+            // The player runs off in the open, out of sight: the ghost walks its route on.
+            Role.ChangeTrans(new Vector3(-40, 0, -40), Vector3.zero);
+            Assert.True(Engine.RunUntil(() => Near(View.position, new Vector3(10, 0, 15)), 10));
+            Assert.True(Engine.RunUntil(() => Near(View.position, new Vector3(10, 0, 10)), 10));
+        }
+
+        [Fact]
         public void PlayerInReachDiesAndRespawnsWithOneHpLess()
         {
             EnterLevelAndWaitForPatrol();
@@ -140,10 +163,6 @@ namespace Game.Tests
             Engine.Run(0.5f);
             Assert.Equal(AIAnimState.Walk, Anim);
             Assert.True(View.position.z < 19.6f);
-            TestGame.PropEvent("113");
-            Assert.Equal(AIAnimState.Specified, Anim);
-            Assert.True(Engine.RunUntil(() => Ghost.AiCtrl.BehavCtrl.BtInfo.BtName == BehaviorName.Default_LadyGhost2, 2));
-            Assert.True(Engine.RunUntil(() => Ghost.AiCtrl.BehavCtrl.BtInfo.BtName == BehaviorName.Default_LadyGhost1 && Anim == AIAnimState.Walk, 5));
             TestGame.PropEvent("111");
             Assert.True(Engine.RunUntil(() => View.position.y == -1000, 1));
             TestGame.PropEvent("112");
@@ -158,6 +177,32 @@ namespace Game.Tests
             Assert.False(old.IsActive());
             Assert.True(Ghost.view.IsActive());
             Assert.Equal(creat, View.position);
+        }
+
+        [Fact]
+        public void GhostGotUpByEvent13IdlesSwitchingItsIdleAnimationUntilItSeesThePlayer()
+        {
+            EnterLevelAndWaitForPatrol();
+            AIBase first = Ghost;
+            TestGame.PropEvent("100");
+            Assert.True(Engine.RunUntil(() => Ghost != first && Ghost?.view != null, 5));
+            TestGame.PropEvent("113");
+            Assert.Equal(AIAnimState.Specified, Anim);
+            Assert.True(Engine.RunUntil(() => Anim == AIAnimState.Idle, 5));
+            Assert.Equal(BehaviorName.Default_LadyGhost2, Ghost.AiCtrl.BehavCtrl.BtInfo.BtName);
+            Animator animator = Ghost.view.GetComponent<Animator>();
+            // Each switch plays the other idle state from its start.
+            for (int i = 0; i < 2; i++)
+            {
+                Engine.Run(9.8f);
+                Assert.True(animator.GetCurrentAnimatorStateInfo(0).normalizedTime > 9.7f);
+                Assert.True(Engine.RunUntil(() => animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 0.5f, 0.5f));
+                Assert.Equal(AIAnimState.Idle, Anim);
+            }
+            Role.ChangeTrans(View.position + View.forward * 5, Vector3.zero);
+            Engine.Run(0.2f);
+            Assert.Equal(BehaviorName.Default_LadyGhost1, Ghost.AiCtrl.BehavCtrl.BtInfo.BtName);
+            Assert.Equal(AIAnimState.Threaten, Anim);
         }
 
         [Fact]
