@@ -89,7 +89,6 @@ namespace FrameWork
             m_actions.Clear();
             m_index = -1;
             m_running = false;
-            isDone = false;
             onComplete = null;
         }
 

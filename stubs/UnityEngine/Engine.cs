@@ -101,6 +101,7 @@ namespace UnityEngine
             Screen.Reset();
             Input.gyro.rotationRateUnbiased = default;
             PlayerPrefs.DeleteAll();
+            AndroidJavaClass.s_answers.Clear();
         }
 
         // Destroys every scene object that is not marked DontDestroyOnLoad (a scene load).
@@ -329,6 +330,12 @@ namespace UnityEngine
                 if (y is IEnumerator nested)
                 {
                     c.m_stack.Push(nested);
+                    // A WaitUntil predicate is first checked on the next frame, after Update.
+                    if (nested is WaitUntil)
+                    {
+                        c.Wait(null);
+                        return;
+                    }
                     continue;
                 }
                 if (y is Coroutine other && other.m_done)

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Debug, Application, SystemLanguage, Screen, Input, Gyroscope, Handheld, KeyCode, PlayerPrefs, Gizmos and the inspector
-// attributes (Unity engine, not available here): plain versions that keep what they are given.
+// attributes (Unity engine, not available here): plain versions that keep what they are given; keys are pressed by the host or a test.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,7 +50,12 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKeyDown(KeyCode key) => false;
+        static readonly Dictionary<KeyCode, int> s_pressed = new Dictionary<KeyCode, int>();
+
+        // The host or a test presses a key: GetKeyDown answers true for it during the next frame only.
+        public static void PressKey(KeyCode key) => s_pressed[key] = Time.frameCount + 1;
+
+        public static bool GetKeyDown(KeyCode key) => s_pressed.TryGetValue(key, out int frame) && frame == Time.frameCount;
 
         public static Gyroscope gyro { get; } = new Gyroscope();
     }

@@ -40,15 +40,6 @@ namespace Game.Tests
             TestGame.EnterLevel(false);
         }
 
-        void Settings()
-        {
-            TestGame.Click(TestGame.View<GameUI>(WinName.GameUI).bagBtn);
-            Engine.Step();
-            TestGame.Click(TestGame.View<KnapsackUI>(WinName.KnapsackUI).settingBtn);
-            Engine.Step();
-            Assert.Same(UIController.Instance.Get(WinName.BattleSetUI), UIController.Instance.currentUI);
-        }
-
         [Fact]
         public void StartEntersTheLevelPlacesThePlayerAndRunsTheFirstNode()
         {
@@ -144,7 +135,7 @@ namespace Game.Tests
             Boot();
             Enter();
             BattleTimerCtrl timer = Battle.GetCtrl<BattleTimerCtrl>();
-            Settings();
+            TestGame.Settings();
             Assert.Equal(0, Time.timeScale);
             Assert.True(timer.isPause);
 
@@ -158,7 +149,7 @@ namespace Game.Tests
             Assert.Equal(1, Time.timeScale);
             Assert.True(TestGame.InLevel);
 
-            Settings();
+            TestGame.Settings();
             TestGame.Click(TestGame.View<BattleSetUI>(WinName.BattleSetUI).backBtn);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10), "the menu did not open");
             Assert.Equal(new[] { WinName.MainUI }, UIController.Instance.winList.Select(w => w.winName));
@@ -185,7 +176,7 @@ namespace Game.Tests
             Enter();
             Battle.ctrlProcedure.eventCtrl.allEvent[1].playerInfo.enterAnim = "NoSuchEntry";
             TestGame.PropEvent("100");
-            Engine.Step();
+            Engine.Run(0.1f);
             Assert.Contains("No Such EnterBattle type", errors.ToString());
             TestGame.PropEvent("101");
             Engine.Run(0.5f);
@@ -199,14 +190,14 @@ namespace Game.Tests
             Boot();
             Enter();
             TestGame.PropEvent("100");
-            Engine.Step();
+            Engine.Run(0.1f);
             TestGame.PropEvent("101");
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10));
             Enter();
             BattleEffectCtrl effects = Battle.GetCtrl<BattleEffectCtrl>();
             effects.Play(EffectName.CupHit, Battle.effectTransform);
             Engine.Run(1.5f);
-            Settings();
+            TestGame.Settings();
             TestGame.Click(TestGame.View<BattleSetUI>(WinName.BattleSetUI).backBtn);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10));
             Role old = Role;

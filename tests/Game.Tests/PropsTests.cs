@@ -277,6 +277,11 @@ namespace Game.Tests
             Assert.Same(light, Backpack.lightProp);
             Assert.Same(Role.lightPoint, light.transform.parent);
             Assert.Null(Marker(light));
+            Input.PressKey(KeyCode.Alpha1);
+            Engine.Step();
+            Assert.Equal(0, light.m_light.intensity);
+            Input.PressKey(KeyCode.Alpha2);
+            Engine.Step();
             Engine.Run(119);
             Assert.Equal(1, light.m_light.intensity);
             // Drained, it dims and flickers for 2 s in every 5 s.

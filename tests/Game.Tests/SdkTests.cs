@@ -64,13 +64,33 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => Player.player.role.hp == 1 && UIController.Instance.Get(WinName.GameUI).isActive, 20));
             Assert.Equal(100102, BattleController.Instance.mission.missionID);
             Sent();
-            Die(0);
+            Die(1);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 30));
             Assert.Equal(100101, BattleController.Instance.mission.missionID);
             string[] calls = Sent();
             Assert.Equal(new[] { "com.game.sdk.AdSDK.isAdCache(Dead)", "com.game.sdk.AdSDK.isAdCache(Resurrection)" }, calls.Where(c => c.StartsWith("com.game.sdk.AdSDK")));
             Assert.Contains("onEventObject(DeadFail, [DeadCount, 2])", calls);
             Assert.Equal(new[] { 0, 0 }, failed);
+        }
+
+        [Fact]
+        public void WithAnAdCachedTheLastDeathOffersARevivalThatTheRewardGrants()
+        {
+            EnterLevel();
+            AndroidJavaClass.SetAnswer("com.game.sdk.AdSDK", "isAdCache", true);
+            Engine.Run(5);
+            Die(1);
+            Assert.True(Engine.RunUntil(() => AndroidJavaClass.Calls.Contains("com.game.sdk.AdSDK.playInterstitialAd(Dead)"), 10));
+            UACommunication.Instance.Reward("true");
+            CommonPoupu popup = UIController.Instance.commpont.commonPoupu;
+            Assert.True(Engine.RunUntil(() => popup.gameObject.activeSelf, 20));
+            Assert.Equal(("Revive", 0f), (popup.title.text, Player.player.role.hp));
+            TestGame.Click(popup.buttons[0]);
+            Assert.Contains("com.game.sdk.AdSDK.playRewardAd(Resurrection)", Sent());
+            UACommunication.Instance.Reward("true");
+            Assert.True(Engine.RunUntil(() => UIController.Instance.Get(WinName.GameUI).isActive, 10));
+            Assert.True(Engine.RunUntil(() => Player.player.role.hp == 1, 8));
+            Assert.Equal(100102, BattleController.Instance.mission.missionID);
         }
 
         [Fact]

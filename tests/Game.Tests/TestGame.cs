@@ -47,6 +47,16 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => InLevel, 20), "the level did not start");
         }
 
+        // Opens the in-level settings window through the backpack, as the player does.
+        public static void Settings()
+        {
+            Click(View<GameUI>(WinName.GameUI).bagBtn);
+            Engine.Step();
+            Click(View<KnapsackUI>(WinName.KnapsackUI).settingBtn);
+            Engine.Step();
+            Assert.Same(UIController.Instance.Get(WinName.BattleSetUI), UIController.Instance.currentUI);
+        }
+
         public static T View<T>(WinName win) where T : UIViewBase => UIController.Instance.Get(win).GetEntityBase<T>();
 
         public static void Click(Button button) => button.OnPointerClick(new PointerEventData(null));

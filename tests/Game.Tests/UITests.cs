@@ -109,10 +109,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RateButtonStaysHiddenWhileTheMarketSwitchIsOff()
+        public void TheMarketSwitchShowsTheRateButtonAndTheRatePopupOnTheWayBackToTheMenu()
         {
             TestGame.Boot();
             Assert.False(Menu.markBtn.gameObject.activeSelf);
+            AndroidJavaClass.SetAnswer("com.game.sdk.CommonSDK", "swichState", true);
+            TestGame.EnterLevel(false);
+            TestGame.Settings();
+            TestGame.Click(TestGame.View<BattleSetUI>(WinName.BattleSetUI).backBtn);
+            Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10));
+            Assert.True(Menu.markBtn.gameObject.activeSelf);
+            CommonPoupu popup = UI.commpont.commonPoupu;
+            Assert.Equal(("Enjoying the game? Please rate it", "Rate"), (popup.title.text, popup.buttonTexts[1].text));
+            AndroidJavaClass.Calls.Clear();
+            TestGame.Click(popup.buttons[1]);
+            TestGame.Click(popup.buttons[0]);
+            Assert.False(popup.gameObject.activeSelf);
+            TestGame.Click(Menu.markBtn);
+            Assert.Equal(new[] { "com.game.sdk.CommonSDK.gotoMarket()", "com.umeng.analytics.game.UMGameAgent.onEvent(rate_2)", "com.game.sdk.CommonSDK.gotoMarket()" },
+                AndroidJavaClass.Calls.Where(c => !c.Contains("swichState")).Take(3));
         }
 
         [Fact]
