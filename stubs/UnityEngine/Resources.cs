@@ -123,8 +123,8 @@ namespace UnityEngine
         }
 
         // A blank GameObject named name (under parent) carrying a component of type (when given) and the json's "components", with the
-        // json's fields applied; returns the component, or the transform when there is no component. Prefabs under Resources/UI are UI
-        // objects (RectTransform).
+        // json's fields applied, at the json's "localPosition" and inactive when its "active" is false; returns the component, or the
+        // transform when there is no component. Prefabs under Resources/UI are UI objects (RectTransform).
         static Component MakeObject(string name, JsonElement json, Type type, Transform parent, int depth, bool ui = false)
         {
             var go = new GameObject(name, false, ui || parent is RectTransform || (type != null && typeof(RectTransform).IsAssignableFrom(type)));
@@ -144,6 +144,10 @@ namespace UnityEngine
                 Apply(c, json, go.transform, depth);
             foreach (Component a in added)
                 Apply(a, default, go.transform, depth);
+            if (obj && json.TryGetProperty("localPosition", out JsonElement position))
+                go.transform.localPosition = (Vector3)Value(typeof(Vector3), position, name, null, depth);
+            if (obj && json.TryGetProperty("active", out JsonElement active))
+                go.SetActive(active.GetBoolean());
             return c;
         }
 

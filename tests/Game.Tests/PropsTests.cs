@@ -44,6 +44,7 @@ namespace Game.Tests
             TestGame.EnterLevel();
             PropsView key = View(1);
             Assert.Null(Marker(key));
+            Assert.DoesNotContain(new[] { Hud.hideBtn.gameObject, Hud.throwBtn.gameObject, Hud.fireBtn.gameObject, Hud.lookPoint, Hud.girlUI }, g => g.activeSelf);
             UIScrollBase stick = Hud.leftJoyStick;
             stick.OnPointerDown(new PointerEventData(null));
             stick.OnDrag(new PointerEventData(null) { delta = new Vector2(0, 100) });
@@ -62,6 +63,7 @@ namespace Game.Tests
             Assert.True(Role.ContainBuff(BuffID.LookUp));
             Assert.Same(key, Backpack.showProp);
             Assert.Equal(key.PropDescirbe, LookUp.describeText.text);
+            Assert.False(LookUp.putdownBtn.gameObject.activeSelf);
             Press(LookUp.tackBtn);
             Assert.Equal(WinName.GameUI, Current);
             Assert.False(Role.ContainBuff(BuffID.LookUp));
@@ -119,6 +121,7 @@ namespace Game.Tests
             Engine.Run(0.5f);
             Assert.False(Role.ContainBuff(BuffID.Hide));
             Assert.Null(Backpack.hideProp);
+            Assert.Equal(new Vector3(6, 0, 2), Role.transform.position);
             Assert.False(Hud.hideBtn.gameObject.activeSelf);
             Assert.True(cabinet.showInteractionUI);
             Assert.Equal(cabinet.closeValue, cabinet.door.localEulerAngles);
@@ -253,6 +256,7 @@ namespace Game.Tests
             TVProp tv = (TVProp)View(11);
             TestGame.StandBefore(tv);
             Assert.Null(Marker(tv));
+            Assert.False(tv.effects[0].activeSelf);
 
             TestGame.TapProp(10);
             Assert.Equal(WinName.LookUpUI, Current);
