@@ -3,8 +3,8 @@ using FrameWork.Battle;
 using FrameWork.UI;
 
 /// <summary>
-/// In-level settings: the level is paused while it is open; continue closes it, back leaves for
-/// the main menu.
+/// In-level settings: the level is paused while it is open; continue closes it, back leaves the
+/// level (a Break) for the main menu.
 /// </summary>
 public class BattleSetUI : UIViewBase
 {
@@ -35,6 +35,7 @@ public class BattleSetUI : UIViewBase
     {
         while (UIController.Instance.currentUI != null)
             UIController.Instance.currentUI.Close(TweenerType.None);
+        BattleController.Instance.ExitBattle(OutGameStation.Break);
         BattleController.Instance.BackToMain();
     }
 }

@@ -16,6 +16,8 @@ namespace FrameWork
 
         public float musicVolume { get { return PlayerPrefs.GetInt(ConstKey.MUSIC_KEY, 1); } }
 
+        public float soundVolume { get { return PlayerPrefs.GetInt(ConstKey.SOUND_KEY, 1); } }
+
         public bool mute { get { return PlayerPrefs.GetInt(ConstKey.Music_Mute, 0) == 1; } }
 
         /// <summary>

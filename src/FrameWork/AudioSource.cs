@@ -35,9 +35,9 @@ namespace FrameWork
 
             audioDic.Add(ID, this);
 
-            // Volume is taken from musicVolume whatever the type, and any volume change later
-            // overwrites it with the new value, ignoring the AudioType argument.
-            audioSource.volume = Singleton<AudioController>.Instance.musicVolume;
+            // Volume follows the setting of the source's type (music or sound), here and on each
+            // volume change of that type.
+            audioSource.volume = type == AudioType.Music ? Singleton<AudioController>.Instance.musicVolume : Singleton<AudioController>.Instance.soundVolume;
             Singleton<AudioController>.Instance.onVolumeChanged += OnVolumChanged;
         }
 
@@ -50,7 +50,8 @@ namespace FrameWork
 
         private void OnVolumChanged(AudioType arg1, float arg2)
         {
-            audioSource.volume = arg2;
+            if (arg1 == type)
+                audioSource.volume = arg2;
         }
 
         private void Start()
@@ -61,7 +62,7 @@ namespace FrameWork
             }
             else if (type == AudioType.Sound)
             {
-                audioSource.volume = Singleton<AudioController>.Instance.musicVolume;
+                audioSource.volume = Singleton<AudioController>.Instance.soundVolume;
             }
 
             audioSource.mute = Singleton<AudioController>.Instance.mute;

@@ -33,7 +33,7 @@ namespace FrameWork
 
         /// <summary>
         /// New reloads the view, Delete unloads it, Stay and Modify keep a loaded view (Modify
-        /// moves it). A prop without a view gets one unless it is deleted.
+        /// moves it). A prop without a view gets one unless it is deleted or stays as it is.
         /// </summary>
         public void ChangeInfo(PropsInfoItem info, Transform parent)
         {
@@ -46,7 +46,7 @@ namespace FrameWork
             {
                 return;
             }
-            if (!isActive)
+            if (!isActive && info.inHeristate != InHeritState.Stay)
             {
                 LoadView(parent);
             }

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using FrameWork;
 using FrameWork.Art;
 using FrameWork.Battle;
@@ -110,7 +112,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CutSceneNodeGoesOnWhenItEndsAndTheWinIsSavedAndOpensTheMenu()
+        public void CutSceneNodeGoesOnWhenItEndsAndTheWinIsSavedAndOpensTheCredits()
         {
             Boot();
             Enter();
@@ -125,10 +127,9 @@ namespace Game.Tests
             Engine.Run(2);
             Assert.Equal(2, Node.ID);
 
-            Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10), "the menu did not open");
-            Assert.Equal(new[] { "->0", "0>1", "1>2", "2>3", "->0" }, m_nodes);
+            Assert.True(Engine.RunUntil(() => TestGame.Showing(WinName.ProducerUI), 10), "the credits did not open");
+            Assert.Equal(new[] { "->0", "0>1", "1>2", "2>3" }, m_nodes);
             Assert.Equal(new[] { "True@3" }, m_results);
-            Assert.Equal(100101, Battle.mission.missionID);
             Assert.False(scene);
             Assert.Contains(Umeng + "onEventObject(DeadEnd, [DeadCount, 0])", AndroidJavaClass.Calls);
             Assert.Contains(Umeng + "onEvent(Victory)", AndroidJavaClass.Calls);
@@ -164,6 +165,10 @@ namespace Game.Tests
             Assert.Equal(new[] { WinName.MainUI }, UIController.Instance.winList.Select(w => w.winName));
             Assert.Equal(100101, Battle.mission.missionID);
             Assert.Equal(1, Time.timeScale);
+            // The level's exit steps ran: its player controller no longer hears the props.
+            var props = EventCenter.GetEvent<GameEvent<string, PropsModel>>(ConstKey.Event_PropsEvent);
+            var heard = (Delegate)props.GetType().GetField("m_action", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(props);
+            Assert.DoesNotContain(heard.GetInvocationList(), d => d.Target is BattlePlayerCtrl);
         }
 
         [Fact]
@@ -190,7 +195,7 @@ namespace Game.Tests
             TestGame.PropEvent("101");
             Engine.Run(0.5f);
             Assert.Equal("Ending", Battle.animatorTransform.GetComponentInChildren<AnimatorObject>().key);
-            Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10), "the level did not finish");
+            Assert.True(Engine.RunUntil(() => TestGame.Showing(WinName.ProducerUI), 10), "the level did not finish");
         }
 
         [Fact]
@@ -201,15 +206,17 @@ namespace Game.Tests
             TestGame.PropEvent("100");
             Engine.Step();
             TestGame.PropEvent("101");
+            Assert.True(Engine.RunUntil(() => TestGame.Showing(WinName.VictoryUI), 20));
+            TestGame.Click(TestGame.View<VictoryUI>(WinName.VictoryUI).backBtn);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10));
             Enter();
             BattleEffectCtrl effects = Battle.GetCtrl<BattleEffectCtrl>();
             effects.Play(EffectName.CupHit, Battle.effectTransform);
             Engine.Run(1.5f);
+            Role old = Role;
             Settings();
             TestGame.Click(TestGame.View<BattleSetUI>(WinName.BattleSetUI).backBtn);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10));
-            Role old = Role;
             Enter();
             Assert.False(old);
             Assert.Same(Role, Assert.Single(Battle.roleTransform.GetComponentsInChildren<Role>()));

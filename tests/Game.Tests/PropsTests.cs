@@ -114,6 +114,9 @@ namespace Game.Tests
             Assert.True(Hud.hideBtn.gameObject.activeSelf);
             Assert.True(UIController.Instance.commpont.teachPoupu.gameObject.activeSelf);
             Assert.Null(Marker(cabinet));
+            // The ghost's patrol passes 8 to 13 m away, facing the cabinet: its walls hide the player.
+            AIBase ghost = Battle.GetCtrl<BattleAICtrl>().GetAI(ai => true)[0];
+            Assert.False(Engine.RunUntil(() => ghost.AiCtrl.FightingCtrl.Target != null, 15));
 
             Press(Hud.hideBtn);
             Engine.Run(0.5f);
@@ -145,6 +148,11 @@ namespace Game.Tests
             Assert.InRange(effect.transform.position.x, 3.5f, 4.5f);
             Assert.True(Engine.RunUntil(() => !effect.gameObject.activeSelf, 2));
             Assert.Same(effect, Battle.GetCtrl<BattleEffectCtrl>().Play(EffectName.CupHit, Vector3.zero, Vector3.zero).effect);
+            // Node 1 keeps the cup as it is: broken.
+            TestGame.PropEvent("100");
+            Engine.Run(1);
+            Assert.Equal(1, Battle.ctrlProcedure.eventCtrl.currEvent.ID);
+            Assert.Null(cup.view);
         }
 
         [Fact]
@@ -251,10 +259,14 @@ namespace Game.Tests
             TestGame.EnterLevel();
             List<string> sent = Sent();
             TVProp tv = (TVProp)View(11);
+            UnityEngine.AudioSource ring = View(10).GetComponent<UnityEngine.AudioSource>();
+            Assert.True(ring.isPlaying && ring.loop);
+            Assert.Equal("Phonering", ring.clip.name);
             TestGame.StandBefore(tv);
             Assert.Null(Marker(tv));
 
             TestGame.TapProp(10);
+            Assert.False(ring.isPlaying);
             Assert.Equal(WinName.LookUpUI, Current);
             Press(LookUp.putdownBtn);
             Assert.Equal(new Vector3(15, 0, 3), View(10).transform.position);
@@ -266,6 +278,10 @@ namespace Game.Tests
             Assert.False(tv.effects[0].activeSelf);
             Assert.Null(Marker(tv));
             Assert.Equal(new[] { "102", "101" }, sent);
+            // Node 1 waits for a TV turned off while it runs.
+            TestGame.PropEvent("100");
+            Engine.Run(1);
+            Assert.Equal(1, Battle.ctrlProcedure.eventCtrl.currEvent.ID);
         }
 
         [Fact]

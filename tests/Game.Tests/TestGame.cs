@@ -80,6 +80,8 @@ namespace Game.Tests
             Engine.Run(0.2f);
         }
 
+        public static bool Showing(WinName win) => UIController.Instance.currentUI?.winName == win;
+
         public static bool MenuOpen
         {
             get

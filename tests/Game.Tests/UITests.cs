@@ -142,10 +142,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CreditsPlayTheirShotsThenVictoryGoesBackToTheMenu()
+        public void TheWinPlaysTheCreditsThenVictoryGoesBackToTheMenu()
         {
-            TestGame.Boot();
-            UI.Get(WinName.ProducerUI).Open();
+            TestGame.EnterLevel();
+            TestGame.PropEvent("100");
+            Engine.Step();
+            TestGame.PropEvent("101");
+            Assert.True(Engine.RunUntil(() => TestGame.Showing(WinName.ProducerUI), 10), "the credits did not open");
             ProducerUI credits = UI.Get(WinName.ProducerUI).GetEntityBase<ProducerUI>();
             Engine.Run(1.5f);
             Assert.Equal(-3.5f, credits.producerCamera.localPosition.z, 0.1f);

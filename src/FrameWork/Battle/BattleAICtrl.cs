@@ -32,6 +32,18 @@ namespace FrameWork.Battle
             ClearLastNodeAI();
         }
 
+        /// <summary>
+        /// Leaving the level stops and hides its AI, which would otherwise go on looking for a
+        /// player who has left.
+        /// </summary>
+        public override void OnExit(OutGameStation station)
+        {
+            foreach (AIInfo item in curNodeAI.Values)
+            {
+                item.ai?.Clear();
+            }
+        }
+
 
 
         public override void OnNextEvent(GameNodeEvent lastEvent, GameNodeEvent events, RunTimeSequence preAction, RunTimeSequence finishAction, SkipType skipType)

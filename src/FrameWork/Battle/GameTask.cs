@@ -23,7 +23,7 @@ namespace GameTask
     }
 
     /// <summary>
-    /// A prop has sent the event whose ID is arg1.
+    /// A prop has sent the event whose ID is arg1 since the current node started.
     /// </summary>
     public class TriggerProps : GameTaskInfo
     {
@@ -32,6 +32,7 @@ namespace GameTask
         public TriggerProps(GameTaskData_2 cell) : base(cell)
         {
             EventCenter.GetEvent<GameEvent<string, PropsModel>>("Event_PropsEvent").Register(OnPropsEvent);
+            EventCenter.GetEvent<GameEvent<GameNodeEvent, GameNodeEvent>>("Event_OnNextNode").Register((last, node) => m_isReach = false);
         }
 
         private void OnPropsEvent(string eventID, PropsModel model)
