@@ -213,7 +213,10 @@ namespace FrameWork{
         IEnumerator WaitDelayRebron(float delay)
         {
             yield return CoroutineUtil.WaitTime(delay);
+            AiCtrl.ClearCtrls();
+            aiView.Dispose();
             LoadView(thisParenTransform);
+            AiCtrl.BehavCtrl.StartBehavior();
         }
     
         #region OperationAi

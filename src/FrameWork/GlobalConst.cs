@@ -181,6 +181,8 @@ namespace FrameWork
     {
         //男鬼太太
         MWife = 0,
+        //金鱼
+        Fish = 2,
         //女鬼太太
         MGirl = 1
     }

@@ -149,44 +149,53 @@ namespace Game.Tests
             Assert.True(Ghost.view.gameObject.activeSelf);
         }
 
-        [Fact]
-        public void ScriptedEventsDriveTheGhostOfNodeOne()
+        // Opens node 0's door with its key, as the player does, and waits for node 1's ghosts.
+        static void EnterNodeOne()
         {
-            EnterLevelAndWaitForPatrol();
+            TestGame.EnterLevel();
             AIBase first = Ghost;
-            TestGame.PropEvent("100");
+            TestGame.TakeProp(1);
+            TestGame.TapProp(2);
+            TestGame.Click(TestGame.View<KnapsackUI>(WinName.KnapsackUI).useButton);
             Assert.True(Engine.RunUntil(() => Ghost != first && Ghost?.view != null, 5));
+        }
+
+        static AIBase NodeAI(int id) => Battle.GetCtrl<BattleAICtrl>().curNodeAI[id].ai;
+
+        [Fact]
+        public void PropsOfNodeOneSendTheScriptedEventsToItsGhost()
+        {
+            EnterNodeOne();
             Vector3 creat = new Vector3(10, 0, 20);
             Engine.Run(1);
             Assert.Equal(creat, View.position);
-            TestGame.PropEvent("122");
+            TestGame.TakeProp(40);
             Engine.Run(0.5f);
             Assert.Equal(AIAnimState.Walk, Anim);
             Assert.True(View.position.z < 19.6f);
-            TestGame.PropEvent("111");
-            Assert.True(Engine.RunUntil(() => View.position.y == -1000, 1));
-            TestGame.PropEvent("112");
+            TestGame.TakeProp(41);
             Assert.True(Engine.RunUntil(() => !Ghost.view.IsActive(), 1));
-            TestGame.PropEvent("110");
+            TestGame.TakeProp(42);
             Assert.True(Engine.RunUntil(() => Ghost.view.IsActive(), 1));
-            TestGame.PropEvent("112");
-            Engine.Run(0.6f);
+            TestGame.TakeProp(43);
+            Assert.True(Engine.RunUntil(() => View.position.y == -1000, 1));
             AITransform old = Ghost.view;
-            TestGame.PropEvent("114");
+            TestGame.TakeProp(44);
             Assert.True(Engine.RunUntil(() => Ghost.view != old, 1));
-            Assert.False(old.IsActive());
-            Assert.True(Ghost.view.IsActive());
+            Assert.False(old);
+            Assert.Equal(3, Battle.aiTransform.GetComponentsInChildren<AITransform>().Length);
             Assert.Equal(creat, View.position);
+            // The new body walks its route by its own tree.
+            Engine.Run(1);
+            Assert.Equal(AIAnimState.Walk, Anim);
+            Assert.True(View.position.z < 19.5f, View.position.ToString());
         }
 
         [Fact]
         public void GhostGotUpByEvent13IdlesSwitchingItsIdleAnimationUntilItSeesThePlayer()
         {
-            EnterLevelAndWaitForPatrol();
-            AIBase first = Ghost;
-            TestGame.PropEvent("100");
-            Assert.True(Engine.RunUntil(() => Ghost != first && Ghost?.view != null, 5));
-            TestGame.PropEvent("113");
+            EnterNodeOne();
+            TestGame.TakeProp(45);
             Assert.Equal(AIAnimState.Specified, Anim);
             Assert.True(Engine.RunUntil(() => Anim == AIAnimState.Idle, 5));
             Assert.Equal(BehaviorName.Default_LadyGhost2, Ghost.AiCtrl.BehavCtrl.BtInfo.BtName);
@@ -203,6 +212,35 @@ namespace Game.Tests
             Engine.Run(0.2f);
             Assert.Equal(BehaviorName.Default_LadyGhost1, Ghost.AiCtrl.BehavCtrl.BtInfo.BtName);
             Assert.Equal(AIAnimState.Threaten, Anim);
+        }
+
+        [Fact]
+        public void TheLittleGirlOfNodeOneWalksHerRouteAndLooksUpAtThePlayerSheSees()
+        {
+            EnterNodeOne();
+            AIBase girl = NodeAI(2);
+            Assert.IsType<LittleGirl>(girl);
+            Transform v = girl.view.transform;
+            Assert.Equal("MGirl(Clone)", v.name);
+            Assert.True(Engine.RunUntil(() => Near(v.position, new Vector3(-10, 0, 45)), 10));
+            Engine.Step();
+            Assert.Equal(AIAnimState.Idle, girl.AiCtrl.AnimCtrl.currentAnim);
+            Assert.True(Engine.RunUntil(() => Near(v.position, new Vector3(-10, 0, 50)), 10));
+            Role.ChangeTrans(v.position + v.forward * 5, Vector3.zero);
+            Engine.Run(0.2f);
+            Assert.Equal(AIAnimState.Specified, girl.AiCtrl.AnimCtrl.currentAnim);
+        }
+
+        [Fact]
+        public void TheFishOfNodeOneSwimsItsRouteToAndFroWithoutStopping()
+        {
+            EnterNodeOne();
+            AIBase fish = NodeAI(3);
+            Assert.IsType<Fish>(fish);
+            Transform v = fish.view.transform;
+            Assert.Equal("Fish(Clone)", v.name);
+            Assert.True(Engine.RunUntil(() => Near(v.position, new Vector3(35, 0, 50)), 10));
+            Assert.True(Engine.RunUntil(() => Near(v.position, new Vector3(30, 0, 50)), 5.2f));
         }
 
         [Fact]
