@@ -181,6 +181,10 @@ public enum PropsName
 	Taser_Body = 63,
 	YaoPing02 = 64,
     huaping = 65,
+    DoorJiaoXue = 66,
+    DoorPropShackles = 67,
+    ADTV = 68,
+    Bed = 69,
 }
 
 /// <summary>

@@ -213,8 +213,8 @@ namespace UnityEngine
                 return Convert.ChangeType(v.GetDouble(), type);
             if (IsUnityRef(type))
             {
-                // A string is the path of an object made earlier in this prefab, from its root.
-                Transform found = v.ValueKind == JsonValueKind.String ? owner?.root.Find(v.GetString()) : null;
+                // A string is the path of an object made earlier in this prefab, from its root ("" is the root itself).
+                Transform found = v.ValueKind != JsonValueKind.String ? null : v.GetString() == "" ? owner?.root : owner?.root.Find(v.GetString());
                 if (found != null)
                     return Ref(found.gameObject.GetComponent(type == typeof(GameObject) ? typeof(Transform) : type), type);
                 Type t = FindType(v.TryGetProperty("component", out JsonElement c) ? c.GetString() : null) ?? type;

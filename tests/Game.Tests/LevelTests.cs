@@ -205,7 +205,7 @@ namespace Game.Tests
             Assert.False(old);
             Assert.Same(Role, Assert.Single(Battle.roleTransform.GetComponentsInChildren<Role>()));
             Assert.Single(Battle.aiTransform.GetComponentsInChildren<AITransform>());
-            Assert.Equal(15, Battle.propsTransform.GetComponentsInChildren<PropsView>().Length);
+            Assert.Equal(25, Battle.propsTransform.GetComponentsInChildren<PropsView>().Length); // 27 props, two of them start hidden
             Assert.Equal(3, Role.hp);
             EffectBase hit = Battle.GetCtrl<BattleEffectCtrl>().Play(EffectName.CupHit, Battle.effectTransform).effect;
             Assert.True(hit && hit.gameObject.activeInHierarchy);
