@@ -15,13 +15,6 @@ namespace Game.Tests
         static PropsView View(int id) => TestGame.PropView(id);
         static WinName Current => UIController.Instance.currentUI.winName;
 
-        static List<string> Sent()
-        {
-            var sent = new List<string>();
-            EventCenter.GetEvent<GameEvent<string, PropsModel>>(ConstKey.Event_PropsEvent).Register((id, m) => sent.Add(id));
-            return sent;
-        }
-
         static void Walk(Vector3 to, float y = 0)
         {
             Role.ChangeTrans(to, new Vector3(0, y, 0));
@@ -32,7 +25,7 @@ namespace Game.Tests
         public void TheTriggerSetsTheTeachingDoorKnockingAndTheChainedDoorShakingUntilTheDoorIsOpened()
         {
             TestGame.EnterLevel();
-            List<string> sent = Sent();
+            List<string> sent = TestGame.SentPropEvents();
             var knock = ((DoorJiaoXue)View(17)).au.audioSource;
             var chain = ((DoorPropShackles)View(18)).au.audioSource;
             Walk(new Vector3(0, 0, 8));
@@ -71,7 +64,7 @@ namespace Game.Tests
         public void TheLandlineShowsTheFigureWhichOnceSeenSendsItsEventAndHides()
         {
             TestGame.EnterLevel();
-            List<string> sent = Sent();
+            List<string> sent = TestGame.SentPropEvents();
             PropsView figure = View(20);
             Assert.False(figure.gameObject.activeSelf);
             TestGame.TapProp(22);
@@ -122,7 +115,7 @@ namespace Game.Tests
         public void TheTvOffersNoAdUntilOneIsCachedAndTheWatchedAdOpensTheSuitcase()
         {
             TestGame.EnterLevel();
-            List<string> sent = Sent();
+            List<string> sent = TestGame.SentPropEvents();
             ADTVProp tv = (ADTVProp)View(25);
             AndroidJavaClass.Calls.Clear();
             TestGame.TapProp(25);

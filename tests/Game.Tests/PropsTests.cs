@@ -31,13 +31,6 @@ namespace Game.Tests
 
         static int Playing<T>() where T : EffectBase => Battle.effectTransform.GetComponentsInChildren<T>(true).Count(e => e.gameObject.activeSelf);
 
-        static List<string> Sent()
-        {
-            var sent = new List<string>();
-            EventCenter.GetEvent<GameEvent<string, PropsModel>>(ConstKey.Event_PropsEvent).Register((id, m) => sent.Add(id));
-            return sent;
-        }
-
         [Fact]
         public void WalkingToTheKeyShowsItsMarkerAndTakingItPutsItInTheBackpack()
         {
@@ -76,7 +69,7 @@ namespace Game.Tests
         public void TheKeyUnlocksTheDoorFromTheBackpackAndTheDoorOpensAndCloses()
         {
             TestGame.EnterLevel();
-            List<string> sent = Sent();
+            List<string> sent = TestGame.SentPropEvents();
             DoorProp door = (DoorProp)View(2);
             Assert.True(door.isLock);
             Assert.Same(View(1), door.unlockProp.Single().view);
@@ -260,7 +253,7 @@ namespace Game.Tests
         public void ThePhoneTurnsTheTvOnAndTurningItOffSendsTheNodeEvent()
         {
             TestGame.EnterLevel();
-            List<string> sent = Sent();
+            List<string> sent = TestGame.SentPropEvents();
             TVProp tv = (TVProp)View(11);
             UnityEngine.AudioSource ring = View(10).GetComponent<UnityEngine.AudioSource>();
             Assert.True(ring.isPlaying && ring.loop);
@@ -321,7 +314,7 @@ namespace Game.Tests
         public void CuttingTheWireAndPoweringTheSocketFromTheBackpackSendTheirEvents()
         {
             TestGame.EnterLevel();
-            List<string> sent = Sent();
+            List<string> sent = TestGame.SentPropEvents();
             WireProp wire = (WireProp)View(12);
             ElectricProp socket = (ElectricProp)View(14);
             PropsView cutters = View(13), plug = View(15);

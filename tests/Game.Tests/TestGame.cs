@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -63,6 +64,14 @@ namespace Game.Tests
 
         // What a prop sends when it fires the event id.
         public static void PropEvent(string id) => EventCenter.Dispatch<string, PropsModel>(ConstKey.Event_PropsEvent, id, null);
+
+        // The ids of the prop events sent from now on.
+        public static List<string> SentPropEvents()
+        {
+            var sent = new List<string>();
+            EventCenter.GetEvent<GameEvent<string, PropsModel>>(ConstKey.Event_PropsEvent).Register((id, m) => sent.Add(id));
+            return sent;
+        }
 
         public static PropsView PropView(int id) => BattleController.Instance.GetCtrl<BattlePropsCtrl>().GetProps(id).view;
 
