@@ -28,6 +28,7 @@ public class PlayeSpecifiedAnim : MAction
             // Only the LookedUpWalk animation starts a sound, and it is kept so OnUpdate can stop
             // it when the task ends.
             audioSource = Singleton<AudioController>.Instance.PlayOneShot(AudioName.LittleGirlLookUp, transform);
+            EventCenter.Dispatch<float>(ConstKey.Event_UIShowGirl, animTime);
         }
         UnityEngine.Debug.Log("画画结束动画的总时间：" + animTime);
     }

@@ -226,9 +226,14 @@ namespace Game.Tests
             Engine.Step();
             Assert.Equal(AIAnimState.Idle, girl.AiCtrl.AnimCtrl.currentAnim);
             Assert.True(Engine.RunUntil(() => Near(v.position, new Vector3(-10, 0, 50)), 10));
+            int shakes = Handheld.vibrations;
             Role.ChangeTrans(v.position + v.forward * 5, Vector3.zero);
-            Engine.Run(0.2f);
+            Engine.Run(0.05f);
             Assert.Equal(AIAnimState.Specified, girl.AiCtrl.AnimCtrl.currentAnim);
+            // Her picture pops up on GameUI with a shake, then hides when its tween ends.
+            Assert.True(Hud.girlUI.activeSelf);
+            Assert.Equal(shakes + 1, Handheld.vibrations);
+            Assert.True(Engine.RunUntil(() => !Hud.girlUI.activeSelf, 0.5f));
         }
 
         [Fact]
