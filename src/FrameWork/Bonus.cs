@@ -64,17 +64,15 @@ namespace FrameWork
         }
 
         /// <summary>
-        /// Returns the smaller order rather than a sign. With orders 2 and 5 it returns 2, which
-        /// means "greater", whichever way round they are compared, so sorting does not follow
-        /// order.
+        /// Compares by order: the smaller order sorts first.
         /// </summary>
         public int CompareTo(Bonus other)
         {
             if (other.order > order)
             {
-                return order;
+                return -1;
             }
-            return other.order;
+            return other.order < order ? 1 : 0;
         }
     }
 }

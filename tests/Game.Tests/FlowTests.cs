@@ -16,6 +16,14 @@ namespace Game.Tests
         static float MusicVolume => GameObject.Find("Music").GetComponent<UnityEngine.AudioSource>().volume;
 
         [Fact]
+        public void BonusesSortByOrder()
+        {
+            var list = new System.Collections.Generic.List<Bonus> { new Bonus { order = 5 }, new Bonus { order = 2 }, new Bonus { order = 9 }, new Bonus { order = 3 } };
+            list.Sort();
+            Assert.Equal(new[] { 2, 3, 5, 9 }, list.Select(b => b.order));
+        }
+
+        [Fact]
         public void TheSoundSwitchSilencesTheSoundsAndLeavesTheMusic()
         {
             TestGame.Boot();

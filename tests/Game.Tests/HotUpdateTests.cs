@@ -179,6 +179,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnUnloadedAssetLeavesTheCacheAndAMissingOneCallsBackEmpty()
+        {
+            TestGame.Boot();
+            WriteBundles(Ghost);
+            var loader = new AssetLoader(AssetBundle.LoadFromFileAsync(HUtils.DataPath + Ghost.Item1).assetBundle, Ghost.Item1);
+            var got = new List<UnityEngine.Object>();
+            loader.LoadAsset("Ghost", null, (o, a) => got.Add(o), true);
+            Assert.True(Engine.RunUntil(() => got.Count == 1, 1));
+            Assert.True(loader.UnLoadAsset(got[0]));
+            // Not from the cache: a cached asset comes back at once.
+            loader.LoadAsset("Ghost", null, (o, a) => got.Add(o), true);
+            Assert.Single(got);
+            Assert.True(Engine.RunUntil(() => got.Count == 2, 1));
+
+            loader.LoadAsset("Nothing", null, (o, a) => got.Add(o), true);
+            Assert.True(Engine.RunUntil(() => got.Count == 3, 1), "no answer for a missing asset");
+            Assert.Null(got[2]);
+            Assert.Contains("Nothing", errors.ToString());
+        }
+
+        [Fact]
         public void TheBootLoadsTheDependencyBundlesAndABResManagerUnloadsACategory()
         {
             TestGame.Reset();

@@ -115,6 +115,8 @@ namespace Game.Tests
             Assert.Equal(2, Node.ID);
             AnimatorObject scene = Battle.animatorTransform.GetComponentInChildren<AnimatorObject>();
             Assert.Equal("Ending", scene.key);
+            // The GameOver scene hands the screen back to the UI camera.
+            Assert.True(UIController.Instance.commpont.UICamera.gameObject.activeSelf);
             Engine.Run(2);
             Assert.Equal(2, Node.ID);
 
@@ -160,6 +162,47 @@ namespace Game.Tests
             var props = EventCenter.GetEvent<GameEvent<string, PropsModel>>(ConstKey.Event_PropsEvent);
             var heard = (Delegate)props.GetType().GetField("m_action", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(props);
             Assert.DoesNotContain(heard.GetInvocationList(), d => d.Target is BattlePlayerCtrl);
+        }
+
+        [Fact]
+        public void LeavingWithTheCupInHandFromTheCabinetDropsEveryBuff()
+        {
+            Boot();
+            Enter();
+            TestGame.TapProp(4);
+            TestGame.TapProp(3);
+            Role role = Role;
+            Assert.Equal(new[] { BuffID.ThrowWeapon, BuffID.Hide }, role.buff.Select(b => b.buffID));
+            TestGame.Settings();
+            TestGame.Click(TestGame.View<BattleSetUI>(WinName.BattleSetUI).backBtn);
+            Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10), "the menu did not open");
+            Assert.Empty(role.buff);
+        }
+
+        [Fact]
+        public void ACurvedFreezeAboveOrderZeroEndsByItself()
+        {
+            Boot();
+            Enter();
+            Battle.GetCtrl<BattleTimerCtrl>().FreezeEnvironment(0.2f, 1, false, new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)), 0.5f);
+            Engine.Run(0.3f);
+            Assert.True(Time.timeScale < 1);
+            Engine.Run(0.5f);
+            Assert.Equal(1, Time.timeScale);
+        }
+
+        [Fact]
+        public void EnteringTwiceWhileTheSceneLoadsLoadsTheLevelOnce()
+        {
+            Boot();
+            Engine.Run(0.5f);
+            m_nodes.Clear();
+            Battle.EnterBattle(100102, false);
+            Battle.EnterBattle(100102, false);
+            Assert.True(Engine.RunUntil(() => TestGame.InLevel, 20), "the level did not start");
+            Engine.Run(1);
+            Assert.Equal(new[] { "->0" }, m_nodes);
+            Assert.Single(Battle.roleTransform.GetComponentsInChildren<Role>());
         }
 
         [Fact]

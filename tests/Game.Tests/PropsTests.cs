@@ -195,6 +195,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EachStackedCartridgeHasTheItemsUses()
+        {
+            TestGame.EnterLevel();
+            ViewTakeProp cartridge = (ViewTakeProp)View(9);
+            cartridge.useCount = 2;
+            TestGame.TakeProp(9);
+            Backpack.AddProp(cartridge);
+            for (int i = 0; i < 3; i++)
+                Backpack.UseProp(cartridge);
+            Assert.Equal((1, 1), (Backpack.propsViews.Single().count, Backpack.propsViews.Single().useCount));
+            Backpack.UseProp(cartridge);
+            Assert.Empty(Backpack.propsViews);
+        }
+
+        [Fact]
         public void MedicineHealsOnlyBelowFullHealth()
         {
             TestGame.EnterLevel();

@@ -22,6 +22,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void InitCompleteHandlersSeeTheUIPartsThatStay()
+        {
+            TestGame.Reset();
+            UICommpont seen = null;
+            UIController.Instance.OnUIMgrInitComplete += () => seen = UIController.Instance.commpont;
+            new UnityEngine.GameObject("GamePlay").AddComponent<GamePlay>();
+            Assert.True(UnityEngine.Engine.RunUntil(() => TestGame.MenuOpen, 15), "MainUI did not open");
+            Assert.Same(UIController.Instance.commpont, seen);
+        }
+
+        [Fact]
         public void ASecondRunReadsTheSavedRowsInsteadOfTheDefaults()
         {
             TestGame.Boot();

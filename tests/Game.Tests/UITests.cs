@@ -2,6 +2,7 @@ using System.Linq;
 using FrameWork;
 using FrameWork.Battle;
 using FrameWork.UI;
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -151,9 +152,27 @@ namespace Game.Tests
             UI.FreezeUI(Menu);
             UI.UnFreezeUI(key);
             Assert.True(UI.isFreezed);
+            // Keys destroyed while they hold the freeze do not keep it.
+            GameObject a = new GameObject("a"), b = new GameObject("b");
+            UI.FreezeUI(a);
+            UI.FreezeUI(b);
+            Object.Destroy(a);
+            Object.Destroy(b);
+            Engine.Step();
             UI.UnFreezeUI(Menu);
             Assert.False(UI.isFreezed);
             Assert.False(UI.commpont.Mask.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void UIPlayHooksItsCallbacksOntoTheTween()
+        {
+            TestGame.Boot();
+            var log = new System.Collections.Generic.List<string>();
+            UIPlay play = new UIPlay(TweenerType.None, null).OnStart(() => log.Add("start")).OnComplete(() => log.Add("complete"));
+            play.AddTweener(Menu.textGrop.DOFade(0, 0.2f));
+            Engine.Run(0.5f);
+            Assert.Equal(new[] { "start", "complete" }, log);
         }
 
         [Fact]

@@ -67,7 +67,10 @@ namespace FrameWork.Battle
                         Singleton<FrameWork.UI.UIController>.Instance.commpont.UICamera.gameObject.SetActive(true);
                         Player.player.role.gameObject.SetActive(false);
                     }
-                    Singleton<FrameWork.UI.UIController>.Instance.commpont.UICamera.gameObject.SetActive(false);
+                    else
+                    {
+                        Singleton<FrameWork.UI.UIController>.Instance.commpont.UICamera.gameObject.SetActive(false);
+                    }
                 }
                 else
                 {

@@ -190,9 +190,10 @@ namespace FrameWork.Battle
         }
 
         /// <summary>
-        /// Matches by model.ID. Spends one use. Once uses run out, a copy is removed instead, and
-        /// the last copy removes the slot. Example: useCount 3 and count 2 give uses 3 -&gt; 2
-        /// -&gt; 1, then count 2 -&gt; 1, then the slot goes. Later copies get only one use each.
+        /// Matches by model.ID. Spends one use. Once uses run out, a copy is removed instead and
+        /// the next copy gets the item's useCount, and the last copy removes the slot. Example:
+        /// useCount 3 and count 2 give uses 3 -&gt; 2 -&gt; 1, then count 2 -&gt; 1 with uses 3,
+        /// then 3 -&gt; 2 -&gt; 1, then the slot goes.
         /// </summary>
         public void UseProp(PropsGameObj.ViewTakeProp prop)
         {
@@ -209,6 +210,7 @@ namespace FrameWork.Battle
                         else
                         {
                             propsViews[i].count -= 1;
+                            propsViews[i].useCount = propsViews[i].propsView.useCount;
                         }
                     }
                     else

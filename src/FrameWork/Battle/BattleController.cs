@@ -203,6 +203,7 @@ namespace FrameWork.Battle
             _mCtrlProcedure = procedure;
             if (m_gameStation != GameStation.Loading)
             {
+                m_gameStation = GameStation.Loading;
                 m_mission = mi;
                 GameLevelInfo levelData = m_mission.levelData;
                 // New sequences are taken for each entry; any earlier node run still holding the

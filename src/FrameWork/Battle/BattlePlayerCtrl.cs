@@ -97,10 +97,11 @@ namespace FrameWork.Battle
 
         public override void OnExit(OutGameStation station)
         {
-            // RemoveBuff may change the buff list while this loop runs over it.
-            for(int i = 0; i < Player.player.role.buff.Count; i++)
+            // RemoveBuff changes the buff list (leaving Hide also ends Hiding), so a copy is walked.
+            Buff[] buffs = Player.player.role.buff.ToArray();
+            for(int i = 0; i < buffs.Length; i++)
             {
-                Player.player.role.RemoveBuff(Player.player.role.buff[i].buffID);
+                Player.player.role.RemoveBuff(buffs[i].buffID);
             }
             Player.player.role = null;
             // Unregisters the handler StartBattle registered; without this a later battle would

@@ -38,15 +38,15 @@ namespace FrameWork.Battle
             {
                 if (propsList[i].playerTake)
                 {
-                    if (propsList[i].isActive)
-                    {
-                        propsList[i].UnloadView();
-                    }
                     PropsInfoItem item = events.propsInfo.propsList.Find(m_item=> m_item.ID == propsList[i].ID);
                     if(item == null)
                     {
                         GameDebug.LogError(string.Format("节点{0}没有找到ID是{1}的投掷物品", events.ID, propsList[i].ID));
                         continue;
+                    }
+                    if (propsList[i].isActive)
+                    {
+                        propsList[i].UnloadView();
                     }
                     propsList[i].ChangeInfo(item, BattleController.Instance.propsTransform);
                 }

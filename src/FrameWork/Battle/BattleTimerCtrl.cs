@@ -132,9 +132,8 @@ namespace FrameWork.Battle
                 (float value) => { Time.fixedDeltaTime = value * 0.02f; Time.timeScale = value; },
                     target, duationTime).SetUpdate(true).SetEase(curve).OnComplete(() =>
                     {
-                        // When a curved freeze ends, it unfreezes at order 0, which a higher-order
-                        // freeze still blocks.
-                        UnFreezeEnvironment();
+                        // When a curved freeze ends, it unfreezes at its own order.
+                        UnFreezeEnvironment(order);
                     }).SetAutoKill(true);
             }
             else

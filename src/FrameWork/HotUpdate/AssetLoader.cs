@@ -76,6 +76,14 @@ namespace FrameWork.HotUpdate
                     // asset's chapter and bundle name to ResMgr.Dispose.
                     GamePlay.Instance.StartCoroutine(Dis(assetName));
                 }
+                else
+                {
+                    GameDebug.LogError("Error::" + assetName);
+                    if (callBack != null)
+                    {
+                        callBack(null, args);
+                    }
+                }
             }
             else
             {
@@ -100,9 +108,9 @@ namespace FrameWork.HotUpdate
             {
                 Resources.UnloadAsset(asset);
 
-                if (_ht.Contains(asset))
+                if (_ht.Contains(asset.name))
                 {
-                    _ht.Remove(asset);
+                    _ht.Remove(asset.name);
                 }
                 return true;
             }

@@ -85,11 +85,10 @@ namespace FrameWork.UI
                 UIModel model = new UIModel((WinName)(i));
                 m_windows.Add((WinName)(i), model);
             }
-            // Handlers run before m_commpont is replaced below, so they still see the instance
-            // created at field initialisation.
-            OnUIMgrInitComplete?.Invoke();
             m_commpont = new UICommpont();
             m_commpont.parent3D.OnGameStart(process);
+            // Handlers run once m_commpont is replaced, so they see the instance that stays.
+            OnUIMgrInitComplete?.Invoke();
             process.SetComplete();
             return process;
         }
@@ -151,15 +150,15 @@ namespace FrameWork.UI
         }
 
         /// <summary>
-        /// Drops keys that have become null so they do not keep the mask shown.
+        /// Drops keys that have become null or been destroyed so they do not keep the mask shown.
         /// </summary>
         private void ClearFreezeList()
         {
             for (int i = 0; i < m_freezeList.Count; i++)
             {
-                if (m_freezeList[i] == null)
+                if (m_freezeList[i] == null || m_freezeList[i].Equals(null))
                 {
-                    m_freezeList.Remove(m_freezeList[i]);
+                    m_freezeList.RemoveAt(i--);
                 }
             }
         }

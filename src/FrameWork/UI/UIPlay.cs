@@ -30,7 +30,6 @@ namespace FrameWork.UI
         public UIPlay OnComplete(TweenCallback callBack)
         {
             m_completeAction = callBack;
-            Dispose();
             return this;
         }
 
