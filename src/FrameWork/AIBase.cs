@@ -177,7 +177,7 @@ namespace FrameWork{
             if((string)args[1] != null)
             {
                var wt= Util.ToEnum<AISpecifiedAnimName>(args[1].ToString()).ToString();
-                yield return AiCtrl.AnimCtrl.OnSpecified(wt, true, 0.1f);
+                yield return CoroutineUtil.WaitTime(AiCtrl.AnimCtrl.OnSpecified(wt, true, 0.1f));
             }
             
             if (AiCtrl.BehavCtrl != null && AiInfo.isActiveBTWhenCreate && AiInfo.behaviorID != BehaviorName.Default)
@@ -254,9 +254,9 @@ namespace FrameWork{
         /// <param name="props"></param>
         public virtual void OnHit(PropsView props)
         {
-            // Only a taser hit kills. isDead is set at once so other code sees the death before
-            // the fade-out ends.
-            if (props is TaserProp )
+            // Only a taser hit kills, and only once. isDead is set at once so other code sees the
+            // death before the fade-out ends.
+            if (props is TaserProp && !isDead)
             {
                 isDead = true;
                 MonoSingleton<GamePlay>.Instance.StartCoroutine(Rebron());

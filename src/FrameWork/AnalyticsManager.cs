@@ -328,9 +328,8 @@ namespace FrameWork
         {
             if (currentEvent != null)
             {
-                // Finishes the previous step with the ":start----LorroFen" name, so it matches the
-                // name StartLevel used for it.
-                UmengBase.GetInstance().FinishLevel(currentEvent.EventID + ":start----LorroFen");
+                // Finishes the previous step under its bare EventID, the name StartLevel used for it.
+                UmengBase.GetInstance().FinishLevel(currentEvent.EventID);
                 GameDebug.Log(currentEvent.EventID + ":succeed----LorroFen");
             }
             // The search starts from 0 here, so entering a node can move the cursor backward.
@@ -340,7 +339,7 @@ namespace FrameWork
                 {
                     index = i;
                     currentEvent = analyticsContainer.infos[i];
-                    UmengBase.GetInstance().StartLevel(currentEvent.EventID + ":start----LorroFen");
+                    UmengBase.GetInstance().StartLevel(currentEvent.EventID);
                     GameDebug.Log(currentEvent.EventID + ":start----LorroFen");
                     break;
                 }
@@ -359,9 +358,9 @@ namespace FrameWork
             {
                 GameDebug.Log(currentEvent.EventID + ":succeed----LorroFen");
             }
-            // Searches from the cursor onward and sends nothing to Umeng, only logs. If index is
-            // still -1, infos[-1] throws.
-            for (int i = index; i < analyticsContainer.infos.Count; i++)
+            // Searches from the cursor onward (from 0 before any lookup) and sends nothing to
+            // Umeng, only logs.
+            for (int i = Math.Max(index, 0); i < analyticsContainer.infos.Count; i++)
             {
                 if (analyticsContainer.infos[i].TaskID == id)
                 {
@@ -411,7 +410,7 @@ namespace FrameWork
                 GameDebug.Log(currentEvent.EventID + ":failed----LorroFen");
                 // Fails the level under the same name used to start it, and
                 // LorroFenPlayerResurrection starts it again under that name.
-                UmengBase.GetInstance().FailLevel(currentEvent.EventID + ":start----LorroFen");
+                UmengBase.GetInstance().FailLevel(currentEvent.EventID);
             }
         }
 
@@ -423,7 +422,7 @@ namespace FrameWork
             if (currentEvent != null)
             {
                 GameDebug.Log(currentEvent.EventID + ":start----LorroFen");
-                UmengBase.GetInstance().StartLevel(currentEvent.EventID + ":start----LorroFen");
+                UmengBase.GetInstance().StartLevel(currentEvent.EventID);
             }
         }
 

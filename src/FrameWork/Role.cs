@@ -440,16 +440,18 @@ namespace FrameWork
 
         public void Hide(PropsGameObj.HideProp prop)
         {
-            // For beds the reposition runs after the squat animation completes, so the controller
-            // is re-enabled before the player is actually moved.
+            // For beds the reposition runs after the squat animation completes, by which time the
+            // controller is enabled again, so it is turned off around that move as well.
             characterController.enabled = false;
             if (prop is PropsGameObj.BedProp)
             {
                 Player.player.role.animCtrl.Play(RoleAnimType.Squat, "Default", false).OnComplete(() =>
                 {
                     cameraRoot.DOLocalRotate(Vector3.zero, 0.2f);
+                    characterController.enabled = false;
                     transform.position = prop.hideTrans.position;
                     transform.eulerAngles = prop.hideTrans.eulerAngles;
+                    characterController.enabled = true;
                 });
             }
             else
@@ -504,7 +506,8 @@ namespace FrameWork
             lightPoint.gameObject.SetActive(false);
             weaponPoint.gameObject.SetActive(false);
             // A hidden player gets the bed or cabinet death animation; the hide state is cleared
-            // right away, before those coroutines finish.
+            // right away, before those coroutines finish; the light and weapon that leaving it turns
+            // back on are hidden again.
             if (ContainBuff(BuffID.Hide))
             {
                 PropsGameObj.HideProp hideProp = BattleController.Instance.GetCtrl<BattleBackpackCtrl>().hideProp;
@@ -517,6 +520,8 @@ namespace FrameWork
                     StartCoroutine(CabinetDieConroution(target, hideProp));
                 }
                 RemoveBuff(BuffID.Hide);
+                lightPoint.gameObject.SetActive(false);
+                weaponPoint.gameObject.SetActive(false);
                 BattleController.Instance.GetCtrl<BattleBackpackCtrl>().hideProp.showInteractionUI = true;
                 BattleController.Instance.GetCtrl<BattleBackpackCtrl>().hideProp = null;
                 return;
@@ -796,10 +801,12 @@ namespace FrameWork
         public void OnDestroy()
         {
             GameDebug.Log("玩家被销毁");
-            // RemoveBuff shrinks the list while iterating forward, so this pass can skip entries.
-            for (int i = 0; i < buff.Count; i++)
+            EventCenter.GetEvent<GameEvent<AIBase, AIState>>("AiChangeStation").Unregister(AiChangeStation);
+            // RemoveBuff shrinks the list (leaving Hide also drops Hiding), so the first entry is
+            // taken until none is left.
+            while (buff.Count > 0)
             {
-                RemoveBuff(buff[i].buffID);
+                RemoveBuff(buff[0].buffID);
             }
             UIController.Instance.Get(WinName.GameUI).GetEntityBase<GameUI>().BackToMain();
         }
@@ -810,9 +817,8 @@ namespace FrameWork
             {
                 return;
             }
-            // audioIndex is shared with climb sounds; a value past walkAudio's length after
-            // climbing would be out of range, since it wraps only after being used.
-            audioSource.audioSource.PlayOneShot(walkAudio[audioIndex]);
+            // audioIndex is shared with climb sounds, so it is wrapped to walkAudio's length here.
+            audioSource.audioSource.PlayOneShot(walkAudio[audioIndex % walkAudio.Length]);
             audioIndex++;
             if (audioIndex >= walkAudio.Length)
                 audioIndex = 0;
@@ -824,7 +830,7 @@ namespace FrameWork
 
         public void PlayClimbAudio()
         {
-            audioSource.audioSource.PlayOneShot(climbAudio[audioIndex]);
+            audioSource.audioSource.PlayOneShot(climbAudio[audioIndex % climbAudio.Length]);
             audioIndex++;
             if (audioIndex >= climbAudio.Length)
                 audioIndex = 0;

@@ -150,9 +150,12 @@ namespace Game.Tests
         }
 
         // Opens node 0's door with its key, as the player does, and waits for node 1's ghosts.
-        static void EnterNodeOne()
+        static void EnterNodeOne(bool enter = true)
         {
-            TestGame.EnterLevel();
+            if (enter)
+            {
+                TestGame.EnterLevel();
+            }
             AIBase first = Ghost;
             TestGame.TakeProp(1);
             TestGame.TapProp(2);
@@ -189,6 +192,24 @@ namespace Game.Tests
             Engine.Run(1);
             Assert.Equal(AIAnimState.Walk, Anim);
             Assert.True(View.position.z < 19.5f, View.position.ToString());
+        }
+
+        [Fact]
+        public void AHiddenGhostShownByEvent10PlaysItsAnimationBeforeItsRouteStarts()
+        {
+            TestGame.EnterLevel();
+            // Node 1's ghost starts hidden with its tree on, and event 10 shows it being born.
+            GameTaskAIInfo data = Battle.ctrlProcedure.eventCtrl.currEvent.nextTask[0].aiInfo.AiItem[0];
+            data.isHide = true;
+            data.registerEvent.RemoveAll(e => e.ID == "122");
+            data.registerEvent.Find(e => e.ID == "110").eventArgs[0].arg2 = "M_wife_born";
+            EnterNodeOne(false);
+            TestGame.TakeProp(42);
+            Assert.True(Engine.RunUntil(() => Ghost.view.IsActive(), 1));
+            Assert.Equal(AIAnimState.Specified, Anim);
+            Engine.Run(0.8f);
+            Assert.Equal(AIAnimState.Specified, Anim);
+            Assert.True(Engine.RunUntil(() => Anim == AIAnimState.Walk, 0.5f));
         }
 
         [Fact]
@@ -260,8 +281,11 @@ namespace Game.Tests
             Assert.True(ghost.isDead);
             Engine.Step();
             Assert.Equal(AIAnimState.Death, Anim);
+            // A second taser hit during the fade does not start the death over.
+            ghost.OnHit(TestGame.PropView(8));
             Material skin = ghost.view.Render.GetComponent<SkinnedMeshRenderer>().material;
             Assert.True(Engine.RunUntil(() => ghost.AiCtrl == null, 5));
+            Engine.Run(0.1f);
             Assert.Equal(1f, skin.GetFloat("_Alpha"), 3);
             Assert.True(ghost.view == null);
             Assert.Null(Ghost);
