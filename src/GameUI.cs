@@ -63,7 +63,7 @@ public class GameUI : UIViewBase
         hideBtn.AddListener(HideBtn);
         fireBtn.AddListener(FireBtn);
         
-        // This registration is undone in OnDestroy; Event_OnNextNode registered below is not.
+        // This registration and Event_OnNextNode's below are undone in OnDestroy.
         EventCenter.GetEvent<GameEvent<float>>("Event_UIShowGirl").Register(UIShowGirl);
 
         leftJoyStick.AddDragDown(StartMove);
@@ -119,6 +119,7 @@ public class GameUI : UIViewBase
     void OnDestroy()
     {
         EventCenter.GetEvent<GameEvent<float>>("Event_UIShowGirl").Unregister(UIShowGirl);
+        EventCenter.GetEvent<GameEvent<GameNodeEvent,GameNodeEvent>>("Event_OnNextNode").Unregister(OnNextEvent);
         leftJoyStick.ClearDragDown();
         leftJoyStick.ClearDrag(RoleMove);
         leftJoyStick.ClearDragUp(StopMove);

@@ -39,9 +39,8 @@ public class InteractionUICtrl : MonoBehaviour
     {
 	    for (int i = 0; i < refreshList.Count; i++)
 	    {
-		    // Squared distance is passed on, so InteractionUIItem compares it against
-		    // interactionDis as a squared value.
-		    float range =  (Player.player.role.roleCamera.transform.position - refreshList[i].prop.lookPoint.position).sqrMagnitude;
+		    // The distance is passed on, and InteractionUIItem compares it against interactionDis.
+		    float range =  (Player.player.role.roleCamera.transform.position - refreshList[i].prop.lookPoint.position).magnitude;
 	        refreshList[i].Refresh(GetUIPos(refreshList[i].prop.lookPoint.position),range);
 	        if (!refreshList[i].gameObject.activeSelf)
 	        {

@@ -29,6 +29,11 @@ public class InteractionUIItem : MonoBehaviour,IPoolObject
 		OnLanguageChanged(LanguageController.Instance.currentLanguage);
 	}
 
+	void OnDestroy()
+	{
+		LanguageController.Instance.onLanguageChanged -= OnLanguageChanged;
+	}
+
 	private void OnLanguageChanged(string obj)
 	{
 		UseLanguageChange(obj);
@@ -59,7 +64,6 @@ public class InteractionUIItem : MonoBehaviour,IPoolObject
     // Use this for initialization
     public void Start ()
 	{
-		interactionDis = Player.player.role.interactionDistance;
 		hand.GetComponent<UIBtnBase>().AddListener(InteractionBtn);
 	}
 
@@ -142,6 +146,7 @@ public class InteractionUIItem : MonoBehaviour,IPoolObject
 		// but hidden.
 		if (prop is MessageProp)
 		{
+			interactionDis = Player.player.role.interactionDistance;
 			hand.sprite = hadnSprit[2];
 			text.text = prop.GetComponent<MessageProp>().PropMessage;
 			text.gameObject.SetActive(false);
@@ -150,8 +155,7 @@ public class InteractionUIItem : MonoBehaviour,IPoolObject
 		{
 			if (prop is ThrowProp)
 			{
-				// Throwable props get one extra unit of interaction range; Refresh compares this
-				// against a squared distance.
+				// Throwable props get one extra unit of interaction range.
 				interactionDis = Player.player.role.interactionDistance + 1;
 			}
 			else

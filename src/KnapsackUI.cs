@@ -30,6 +30,7 @@ public class KnapsackUI : UIViewBase
     /// Every handler that indexes items with selectID relies on -1 meaning no selection.
     /// </summary>
     private int selectID = -1;
+    private bool showSetting;
 
     protected override void OnChildStart()
     {
@@ -189,13 +190,15 @@ public class KnapsackUI : UIViewBase
 
     public void OpenDescribe()
     {
-        // Assumes an item is selected; with selectID at -1 the index is out of range.
+        // Needs an item selected; with selectID at -1 there is nothing to describe.
+        if (selectID == -1) return;
         describeText.text = items[selectID].prop.PropDescirbe;
         propName.text = items[selectID].prop.PropName;
         describeBtn.gameObject.SetActive(true);
         itemGrop.SetActive(false);
         renderImage.gameObject.SetActive(false);
         closeButton.gameObject.SetActive(false);
+        showSetting = settingBtn.gameObject.activeSelf;
         settingBtn.gameObject.SetActive(false);
     }
 
@@ -205,7 +208,7 @@ public class KnapsackUI : UIViewBase
         itemGrop.SetActive(true);
         renderImage.gameObject.SetActive(true);
         closeButton.gameObject.SetActive(true);
-        settingBtn.gameObject.SetActive(true);
+        settingBtn.gameObject.SetActive(showSetting);
         describeText.text = "";
         propName.text = "";
     }

@@ -14,7 +14,7 @@ public class LadyGhost : AIBase
     public LadyGhost(AIInfo aiInfo, Transform parent)
     {
         Init(aiInfo, parent);
-        // These hooks are made in the constructor and removed in the finalizer.
+        // These hooks are made in the constructor and dropped once the ghost is unloaded.
         MonoSingleton<GamePlay>.Instance.OnGameUpdate += CheckPlayer;
         MonoSingleton<GamePlay>.Instance.StartCoroutine(PlayWalkAudio());
         EventCenter.GetEvent<GameEvent<Buff>>("OnPlayerRemoveBuff").Register(OnPlayerRemoveBuff);
@@ -28,7 +28,7 @@ public class LadyGhost : AIBase
 
     void OnPlayerRemoveBuff(Buff buff)
     {
-        if (view == null || view.IsActive() == false || view.HeadPoint == null)
+        if (view == null || view.IsActive() == false || view.HeadPoint == null || isDead)
             return;
         if (buff.buffID == BuffID.Hide)
         {
@@ -51,6 +51,8 @@ public class LadyGhost : AIBase
         while (true)
         {
             yield return CoroutineUtil.WaitTime(1);
+            if (AiInfo.ai != this)
+                yield break;
             // Checks once a second and skips while the controllers or view are not ready.
             if (AiCtrl == null || AiCtrl.MoveCtrl == null || aiView == null)
                 continue;
@@ -64,6 +66,13 @@ public class LadyGhost : AIBase
 
     public void CheckPlayer()
     {
+        // Unloaded: its AIInfo no longer holds it, so the ghost lets go of its hooks.
+        if (AiInfo.ai != this)
+        {
+            MonoSingleton<GamePlay>.Instance.OnGameUpdate -= CheckPlayer;
+            EventCenter.GetEvent<GameEvent<Buff>>("OnPlayerRemoveBuff").Unregister(OnPlayerRemoveBuff);
+            return;
+        }
         // Does nothing while the view is missing or inactive, or while the ghost is dead.
         if (view == null || view.IsActive() == false || view.HeadPoint == null || isDead)
             return;
@@ -81,10 +90,6 @@ public class LadyGhost : AIBase
     ~LadyGhost()
     {
         GameDebug.Log("~LadyGhost() Run");
-        MonoSingleton<GamePlay>.Instance.OnGameUpdate -= CheckPlayer;
-        // This stops every coroutine on the shared GamePlay instance, not only this ghost's walk
-        // sound.
-        MonoSingleton<GamePlay>.Instance.StopAllCoroutines();
     }
 
     public override void Clear()

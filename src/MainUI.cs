@@ -19,6 +19,7 @@ public class MainUI : UIViewBase
     public CanvasGroup textGrop;
     public Image mask;
     public AnimationCurve btnCurve;
+    private Coroutine openAnim;
     protected override void OnChildStart()
     {
         base.OnChildStart();
@@ -44,22 +45,24 @@ public class MainUI : UIViewBase
     public override void Refresh(params object[] args)
     {
         base.Refresh(args);
-        // Each Refresh replays the intro. OnCloseStart restores the opaque mask and hidden text so
-        // it starts from the same state.
-        GamePlay.Instance.StartCoroutine(OpenAnim());
+        // Each Refresh replays the intro. OnCloseStart stops it and restores the opaque mask and
+        // hidden text so it starts from the same state.
+        openAnim = GamePlay.Instance.StartCoroutine(OpenAnim());
     }
 
     IEnumerator OpenAnim()
     {
         // The mask fades to clear over one second, then the text fades in over the next second.
-        mask.DOColor(new Color(0f, 0f, 0f, 0), 1);
+        mask.DOColor(new Color(0f, 0f, 0f, 0), 1).SetId(GetInstanceID());
         yield return new WaitForSeconds(1);
-        textGrop.DOFade(1, 1);
+        textGrop.DOFade(1, 1).SetId(GetInstanceID());
     }
 
     public override void OnCloseStart()
     {
         base.OnCloseStart();
+        if (openAnim != null) GamePlay.Instance.StopCoroutine(openAnim);
+        DOTween.Kill(GetInstanceID());
         mask.color = new Color(0f, 0f, 0f, 1f);
         textGrop.alpha = 0;
         btnStart.transform.localScale = Vector3.one;

@@ -70,6 +70,8 @@ public class ProducerUI : UIViewBase
             scrollTweener.Kill(false);
             scrollTweener = null;
         }
+        cameraMove?.Kill(false);
+        bgMoveTweener?.Kill(false);
     }
 
     public void SkipAnimation()

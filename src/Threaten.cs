@@ -20,6 +20,7 @@ public class Threaten : MAction
         if (AiCtrl.FightingCtrl.canThreaten)
         {
             GameDebug.Log($"AI:{ActionOwner.view.name} Threaten!!!");
+            flag = false;
             base.OnStart();
             AiCtrl.MoveCtrl.PauseMove();
             transform.LookAt(Player.player.role.transform);
@@ -30,13 +31,14 @@ public class Threaten : MAction
         }
         else
         {
+            threatenTime = 0;
             flag = true;
         }
     }
 
     public override TaskStatus OnUpdate()
     {
-        // threatenTime stays zero when no threat played, so this branch is skipped and the flag
+        // threatenTime is zero when no threat played, so this branch is skipped and the flag
         // branch ends the task.
         if (threatenTime != 0 && Time.time - ActionStartTime >= threatenTime)
         {

@@ -509,9 +509,13 @@ namespace Outset
                     {
                         continue;
                     }
-                    // Each line needs an '='; the key is lowercased, the value keeps its case and
-                    // is not trimmed after the '='.
+                    // A line without '=' is skipped; the key is lowercased, the value keeps its case
+                    // and is not trimmed after the '='.
                     int a = tempLine.IndexOf('=');
+                    if (a < 0)
+                    {
+                        continue;
+                    }
                     string key = "";
                     string value = "";
                     key = tempLine.Substring(0, a).ToLower();

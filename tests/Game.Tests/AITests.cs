@@ -132,6 +132,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GhostThreatensInFullAgainOnceItsCooldownIsOver()
+        {
+            EnterLevelAndWaitForPatrol();
+            Role.ChangeTrans(View.position + View.forward * 4, Vector3.zero);
+            Engine.Step();
+            Assert.Equal(AIAnimState.Threaten, Anim);
+            Role.ChangeTrans(new Vector3(-40, 0, -40), Vector3.zero);
+            Engine.Run(2);
+            // Seen again within the cooldown: no threat, the ghost walks on.
+            Role.ChangeTrans(View.position + View.forward * 4, Vector3.zero);
+            Engine.Run(0.5f);
+            Assert.Equal(AIAnimState.Walk, Anim);
+            Role.ChangeTrans(new Vector3(-40, 0, -40), Vector3.zero);
+            Assert.True(Engine.RunUntil(() => Ghost.AiCtrl.FightingCtrl.canThreaten, 10));
+            Role.ChangeTrans(View.position + View.forward * 4, Vector3.zero);
+            Engine.Run(0.5f);
+            Assert.Equal(AIAnimState.Threaten, Anim);
+        }
+
+        [Fact]
         public void PlayerInReachDiesAndRespawnsWithOneHpLess()
         {
             EnterLevelAndWaitForPatrol();
@@ -149,8 +169,8 @@ namespace Game.Tests
             Assert.True(Ghost.view.gameObject.activeSelf);
         }
 
-        // Opens node 0's door with its key, as the player does, and waits for node 1's ghosts.
-        static void EnterNodeOne()
+        // Opens node 0's door with its key, as the player does, and waits for node 1's ghosts; gives node 0's ghost, weakly held.
+        static WeakReference EnterNodeOne()
         {
             TestGame.EnterLevel();
             AIBase first = Ghost;
@@ -158,6 +178,17 @@ namespace Game.Tests
             TestGame.TapProp(2);
             TestGame.Click(TestGame.View<KnapsackUI>(WinName.KnapsackUI).useButton);
             Assert.True(Engine.RunUntil(() => Ghost != first && Ghost?.view != null, 5));
+            return new WeakReference(first);
+        }
+
+        [Fact]
+        public void NodeZerosGhostIsLetGoOnceNodeOneReplacesIt()
+        {
+            WeakReference first = EnterNodeOne();
+            Engine.Run(1.1f);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.False(first.IsAlive);
         }
 
         static AIBase NodeAI(int id) => Battle.GetCtrl<BattleAICtrl>().curNodeAI[id].ai;

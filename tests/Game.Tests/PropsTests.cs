@@ -47,6 +47,10 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => { stick.OnDrag(new PointerEventData(null)); return Marker(key).hand.gameObject.activeSelf; }, 3));
             stick.OnPointerUp(new PointerEventData(null));
             Engine.Run(0.2f);
+            // Reach is the role's 1.5 m from the eye.
+            Role.ChangeTrans(key.lookPoint.position - new Vector3(0, 0, 1.45f), Vector3.zero);
+            Engine.Step();
+            Assert.True(Marker(key).hand.gameObject.activeSelf);
             Assert.True(Role.transform.position.z > 0 && Vector3.Distance(Role.transform.position, key.transform.position) <= Role.visionDistance);
             Assert.Equal(key.PropName, Marker(key).text.text);
 

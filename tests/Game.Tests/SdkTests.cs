@@ -105,7 +105,7 @@ namespace Game.Tests
             Assert.Equal("开始", loc.GetText("start"));
 
             string dir = Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "lang")).FullName;
-            File.WriteAllText(Path.Combine(dir, "content_en.dat"), "// menu\nTitle=Night=Fall\n");
+            File.WriteAllText(Path.Combine(dir, "content_en.dat"), "// menu\nTitle=Night=Fall\nno equals sign\n");
             File.WriteAllText(Path.Combine(dir, "content_ch_s.dat"), "title=夜\n");
             loc.RefreshLanguageDic();
             loc = Localization.Instance;

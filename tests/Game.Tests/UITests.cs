@@ -65,6 +65,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnUnloadedHudNoLongerTakesTheNextNode()
+        {
+            TestGame.EnterLevel();
+            GameUI hud = TestGame.View<GameUI>(WinName.GameUI);
+            string text = hud.missionText.text;
+            UI.UnLoadUI(WinName.GameUI);
+            Engine.Step();
+            TestGame.PropEvent("100");
+            Engine.Run(1.5f);
+            Assert.Equal(1, BattleController.Instance.ctrlProcedure.eventCtrl.currEvent.ID);
+            Assert.Equal(text, hud.missionText.text);
+        }
+
+        [Fact]
         public void DlcButtonOpensThePopupAndItsButtonClosesIt()
         {
             TestGame.Boot();
