@@ -87,12 +87,9 @@ namespace PropsGameObj
         //接受道具
         public override void Interactive(ViewTakeProp prop)
         {
-            // The item is used whether or not its arg1 matches; on a mismatch it is simply
-            // consumed.
-            prop.Use();
-
             if (prop.model.info.arg1 == model.info.arg1)
             {
+                prop.Use();
                 // With no slots the item is hidden. Otherwise it goes into the first empty slot,
                 // and if every slot is full it stays where it is.
                 if (putinTrans.Count > 0)

@@ -130,9 +130,9 @@ namespace PropsGameObj
 
         public override void Interactive(ViewTakeProp prop)
         {
-            prop.Use();
             if (prop.model.info.arg1 == model.info.arg1)
             {
+                prop.Use();
                 // Any matching item unlocks the door, and just one entry is dropped from
                 // unlockProp.
                 isLock = false;
@@ -207,8 +207,9 @@ namespace PropsGameObj
             }
 
             // This is set after the tween starts, so inActivity stays true until EndActivity runs
-            // on completion. The Animation mode relies on the listeners added in Start.
-            inActivity = true;
+            // on completion. The Animation mode relies on the listeners added in Start. Switch
+            // starts no tween, so it is not marked as moving.
+            inActivity = interactionType != InteractionType.Switch;
 
             //s触发关联道具的东西
             if (model != null)
@@ -230,14 +231,17 @@ namespace PropsGameObj
             {
                 case InteractionType.Movement:
 
-                    // The target is 30% of (closeValue - openValue) as an absolute local value,
-                    // not a point between the two. For example, open (0,90,0) and close (0,0,0)
-                    // give (0,-27,0).
-                    m_transform.DOLocalMove((closeValue - openValue) * 0.3f, time).SetEase(curve).OnComplete(EndActivity);
+                    // The target is 30% of the way from closeValue to openValue. For example,
+                    // open (0,90,0) and close (0,0,0) give (0,27,0).
+                    m_transform.DOLocalMove(closeValue + (openValue - closeValue) * 0.3f, time).SetEase(curve).OnComplete(EndActivity);
                     break;
                 case InteractionType.Rotation:
                     GameDebug.Log("Door HelfOpen");
-                    m_transform.DOLocalRotate((closeValue - openValue) * 0.3f, time).SetEase(curve).OnComplete(EndActivity);
+                    m_transform.DOLocalRotate(closeValue + (openValue - closeValue) * 0.3f, time).SetEase(curve).OnComplete(EndActivity);
+                    break;
+                default:
+                    // No tween runs here, so nothing else would clear inActivity.
+                    EndActivity();
                     break;
             }
 

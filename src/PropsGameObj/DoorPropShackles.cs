@@ -16,6 +16,7 @@ namespace PropsGameObj
         private bool playAnimation = false;
         public FrameWork.AudioSource au;
         bool isShake = false;
+        bool shaking = false;
         public override void OnEventGet(string eventID, PropsModel source, string arg1, string arg2)
         {
             base.OnEventGet(eventID, source, arg1, arg2);
@@ -42,7 +43,12 @@ namespace PropsGameObj
             if (arg2 == "0")
             {
                 isShake = true;
-                Singleton<BattleController>.Instance.StartCoroutine(PlayShakeAnima());
+                // A loop that is still running goes on, so only one loop shakes the door.
+                if (!shaking)
+                {
+                    shaking = true;
+                    Singleton<BattleController>.Instance.StartCoroutine(PlayShakeAnima());
+                }
             }
             if (arg2 == "1"&& m_animation != null)
             {
@@ -87,6 +93,10 @@ namespace PropsGameObj
                 {
                     Singleton<BattleController>.Instance.StartCoroutine(PlayShakeAnima());
                 }
+            }
+            else
+            {
+                shaking = false;
             }
         }
     }

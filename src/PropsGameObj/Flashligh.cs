@@ -29,6 +29,7 @@ namespace PropsGameObj
         private bool lowPower;
 
         private int shakeCount;
+        private bool tilted;
         /// <summary>
         /// Window for counting shakes; it only starts counting down after the first shake, so 3
         /// shakes must fall within about 1s of each other.
@@ -104,11 +105,19 @@ namespace PropsGameObj
         {
             if (lowPower)
             {
-                // A gyroscope Y reading above 0.8 counts as a shake; it is checked every frame, so
-                // one long swing can add several shakes.
+                // A gyroscope Y reading rising above 0.8 counts as one shake, however many frames
+                // it stays there.
                 if (Singleton<DeviceInfo>.Instance.GetGyrocsopeY() > 0.8f)
                 {
-                    Shake();
+                    if (!tilted)
+                    {
+                        Shake();
+                    }
+                    tilted = true;
+                }
+                else
+                {
+                    tilted = false;
                 }
 
                 if (shakeCount > 0 && timeLimit > 0f)
@@ -263,7 +272,7 @@ namespace PropsGameObj
                     StopAllCoroutines();
                 }
             }
-            if (eventID == "23")
+            if (eventID == "23" && isClose)
             {
                 m_light.intensity = lightIntensity;
                 isClose = false;

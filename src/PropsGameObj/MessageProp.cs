@@ -62,6 +62,11 @@ namespace PropsGameObj
             }
         }
 
+        private void OnDestroy()
+        {
+            Singleton<LanguageController>.Instance.onLanguageChanged -= OnLanguageChanged;
+        }
+
         public override void Pick()
         {
             Singleton<UIController>.Instance.Get(WinName.LookUpUI).Open(TweenerType.None);

@@ -36,11 +36,9 @@ namespace PropsGameObj
 
         public override void Interactive(ViewTakeProp prop)
         {            
-            // The offered item is used and hidden even when its arg1 does not match, so a wrong
-            // item is still consumed.
-            prop.Use();         
             if(prop.model.info.arg1 == model.info.arg1)
             {
+                prop.Use();
                 isLock = false;
                 if (unlockProp.Count > 0)
                 {
@@ -53,11 +51,12 @@ namespace PropsGameObj
                 {
                     for (int i = 0; i < putinTrans.Count; i++)
                     {
-                        // Places the item under the first slot that already has children.
-                        if (putinTrans[i].childCount > 0)
+                        // Places the item under the first empty slot, where it stays.
+                        if (putinTrans[i].childCount == 0)
                         {
                             Util.SetParentZero(prop.transform,putinTrans[i]);
-                            break;
+                            prop.showInteractionUI = false;
+                            return;
                         }
                     }
                 }

@@ -47,9 +47,10 @@ namespace PropsGameObj
 
                 // This throws if there are no doors or all of them are null. Turning the NavMesh
                 // obstacle off for 20 s lets agents path through the door.
-                nearestDoor.GetComponent<UnityEngine.AI.NavMeshObstacle>().enabled = false;
+                var obstacle = nearestDoor.GetComponent<UnityEngine.AI.NavMeshObstacle>();
+                obstacle.enabled = false;
                 var timer = new Timer(20);
-                timer.OnComplete += () => { nearestDoor.GetComponent<UnityEngine.AI.NavMeshObstacle>().enabled = true; };
+                timer.OnComplete += () => { obstacle.enabled = true; };
                 timer.Start();
             }
                
@@ -91,9 +92,10 @@ namespace PropsGameObj
             }
             // Same rule as above but measured from the guard, and the obstacle comes back after 10
             // s.
-            nearestDoor.GetComponent<UnityEngine.AI.NavMeshObstacle>().enabled = false;
+            var obstacle = nearestDoor.GetComponent<UnityEngine.AI.NavMeshObstacle>();
+            obstacle.enabled = false;
             var timer = new Timer(10);
-            timer.OnComplete += () => { nearestDoor.GetComponent<UnityEngine.AI.NavMeshObstacle>().enabled = true; };
+            timer.OnComplete += () => { obstacle.enabled = true; };
             timer.Start();
 
             return nearestDoor;

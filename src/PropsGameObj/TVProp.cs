@@ -31,12 +31,16 @@ namespace PropsGameObj
         {
             base.Update();
             // After the player turns it off, 30s of being off restarts the current effect; m_time
-            // is reset only on turn-off, and it stops counting once the effect shows.
+            // is reset on turn-off and when the restart begins, and it stops counting once the
+            // effect shows.
             if (show&&!showEffect)
             {
                 m_time+= Time.deltaTime;
                 if(m_time>=openTime)
+                {
+                    m_time = 0f;
                     StartCoroutine(ChangeEffect(0, effectId));
+                }
             }
         }
 

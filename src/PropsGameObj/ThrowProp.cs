@@ -5,7 +5,7 @@ using UnityEngine;
 namespace PropsGameObj
 {
     [ExecuteInEditMode]
-    [RequireComponent(typeof(ThrowProp))]
+    [RequireComponent(typeof(Rigidbody))]
     public class ThrowProp : PropsView
     {
         [Tooltip("可空缺使用挂载物体刚体")]
@@ -76,8 +76,6 @@ namespace PropsGameObj
                     collision.transform.GetComponentInParent<AITransform>().parent.OnHit(this);
                 }
                 inActivity = false;
-                // Marks the item as taken before unloading so it is not offered again.
-                model.playerTake = true;
                 if (isPick)
                 {
                     FrameWork.AudioSource audioSource = Singleton<AudioController>.Instance.PlayOneShot(hitAudio.name, collision.transform.position);
@@ -89,6 +87,8 @@ namespace PropsGameObj
                     Singleton<BattleController>.Instance.GetCtrl<BattleEffectCtrl>().Play(effectName, transform.position, transform.eulerAngles);
                     if (model != null)
                     {
+                        // Marks the item as taken before unloading so it is not offered again.
+                        model.playerTake = true;
                         model.UnloadView();
                     }
                     else

@@ -105,10 +105,10 @@ namespace PropsGameObj
 
         public override void Interactive(ViewTakeProp prop)
         {
-            prop.Use();
-            // Props match on arg1; a prop that does not match is still used up and hidden.
+            // Props match on arg1; only a matching prop is used.
             if (prop.model.info.arg1 == model.info.arg1)
             {
+                prop.Use();
                 isLock = false;
                 if (unlockProp.Count > 0)
                 {

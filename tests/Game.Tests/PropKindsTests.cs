@@ -44,6 +44,66 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EnteringTheTriggerAgainKeepsTheChainedDoorToOneShakeLoop()
+        {
+            TestGame.EnterLevel();
+            List<string> sent = TestGame.SentPropEvents();
+            var chain = ((DoorPropShackles)View(18)).au.audioSource;
+            Walk(new Vector3(0, 0, 8));
+            Walk(new Vector3(0, 0, 4));
+            Engine.Run(1.9f);
+            Walk(new Vector3(0, 0, 8));
+            Assert.Equal(new[] { "151", "151" }, sent);
+            // One loop is silent for 2 s twice in every 7 s; a second loop out of step fills those gaps.
+            float silent = 0, longest = 0;
+            for (int i = 0; i < 80; i++)
+            {
+                Engine.Run(0.1f);
+                silent = chain.isPlaying ? 0 : silent + 0.1f;
+                longest = System.Math.Max(longest, silent);
+            }
+            Assert.True(longest > 1.8f, "longest silence " + longest);
+        }
+
+        [Fact]
+        public void TheLandlineMadeALockedSocketTakesOnlyItsKeyIntoTheEmptySlot()
+        {
+            TestGame.EnterLevel();
+            // The landline as a locked socket for the door key, with a full slot and an empty one.
+            OnlyInteractionProp socket = (OnlyInteractionProp)View(22);
+            socket.model.info.arg1 = "door1";
+            socket.model.info.arg2 = "1";
+            socket.isLock = socket.putin = true;
+            socket.putinTrans = new List<Transform> { new GameObject("full").transform, new GameObject("empty").transform };
+            new GameObject("plug").transform.SetParent(socket.putinTrans[0]);
+            TestGame.TakeProp(6);
+            TestGame.TakeProp(1);
+            Role.ChangeHp(-2);
+            // Opened once from its button first: the stand-in's unopened slots carry blank props.
+            TestGame.Click(TestGame.View<GameUI>(WinName.GameUI).bagBtn);
+            Engine.Run(0.2f);
+            KnapsackUI bag = TestGame.View<KnapsackUI>(WinName.KnapsackUI);
+            TestGame.Click(bag.closeButton);
+            Engine.Run(0.2f);
+
+            TestGame.TapProp(22);
+            TestGame.Click(bag.items[0].btn);
+            Engine.Run(0.2f);
+            TestGame.Click(bag.useButton);
+            Engine.Run(0.2f);
+            Assert.Equal(2, Role.hp);
+            Assert.True(socket.isLock);
+
+            TestGame.TapProp(22);
+            TestGame.Click(bag.useButton);
+            Engine.Run(0.2f);
+            Assert.False(socket.isLock);
+            Assert.Same(socket.putinTrans[1], View(1).transform.parent);
+            Assert.True(View(1).gameObject.activeSelf);
+            Assert.Null(TestGame.Marker(View(1)));
+        }
+
+        [Fact]
         public void TheBucketFishShowsOnTheTriggerItsTapReportsTheLookAndItHidesWhenTheDoorOpens()
         {
             TestGame.EnterLevel();

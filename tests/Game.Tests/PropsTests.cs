@@ -98,6 +98,46 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MedicineUsedFromTheBackpackOfTheLockedDoorHealsOnceAndLeavesItLocked()
+        {
+            TestGame.EnterLevel();
+            TestGame.TakeProp(6);
+            Role.ChangeHp(-2);
+            // Opened once from its button first: the stand-in's unopened slots carry blank props.
+            Press(Hud.bagBtn);
+            Press(Bag.closeButton);
+            TestGame.TapProp(2);
+            Press(Bag.items[0].btn);
+            Press(Bag.useButton);
+            Assert.Equal(2, Role.hp);
+            Assert.True(((DoorProp)View(2)).isLock);
+        }
+
+        [Fact]
+        public void EventFiveTurnsTheDoorPartlyOpenTowardItsOpenSide()
+        {
+            TestGame.EnterLevel();
+            DoorProp door = (DoorProp)View(2);
+            door.OnEventGet("5", null, "0", "0.2");
+            Engine.Run(0.5f);
+            Assert.Equal(27, door.m_transform.localEulerAngles.y, 1);
+        }
+
+        [Fact]
+        public void ADoorThatOnlySwitchesIsNotLeftMoving()
+        {
+            TestGame.EnterLevel();
+            DoorProp door = (DoorProp)View(17);
+            door.interactionType = DoorProp.InteractionType.Switch;
+            TestGame.TapProp(17);
+            Assert.True(door.isOpen);
+            Assert.False(door.InActivity);
+            door.OnEventGet("5", null, "0", "0");
+            Engine.Run(0.3f);
+            Assert.False(door.InActivity);
+        }
+
+        [Fact]
         public void HidingInTheCabinetAndComingOutWithTheHideButton()
         {
             TestGame.EnterLevel();
@@ -282,7 +322,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheFlashlightGoesToTheLightPointFlickersWhenDrainedAndAShakeRechargesIt()
+        public void TheFlashlightGoesToTheLightPointFlickersWhenDrainedAndThreeShakesRechargeIt()
         {
             TestGame.EnterLevel();
             Flashligh light = (Flashligh)View(7);
@@ -303,9 +343,18 @@ namespace Game.Tests
             Assert.True(light.m_light.intensity > 0.9f);
             Assert.True(Engine.RunUntil(() => light.m_light.intensity < 0.5f, 4));
 
+            // A tilt held for some frames is one shake; three shakes recharge it.
             Input.gyro.rotationRateUnbiased = new Vector3(0, 1, 0);
             Engine.Run(0.1f);
             Input.gyro.rotationRateUnbiased = Vector3.zero;
+            Assert.True(Engine.RunUntil(() => light.m_light.intensity < 0.5f, 5));
+            for (int i = 0; i < 3; i++)
+            {
+                Input.gyro.rotationRateUnbiased = new Vector3(0, 1, 0);
+                Engine.Step();
+                Input.gyro.rotationRateUnbiased = Vector3.zero;
+                Engine.Step();
+            }
             Assert.Equal(1, light.m_light.intensity);
             Assert.False(Engine.RunUntil(() => light.m_light.intensity < 1, 10));
         }
