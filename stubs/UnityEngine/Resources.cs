@@ -164,15 +164,17 @@ namespace UnityEngine
         static Type ElementType(Type t) => t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
 
         // Applies json's "fields" to a component or asset; then a component's serialized fields still null get blank children (GameObject/Component), empty
-        // arrays and lists, or new [Serializable] objects, as Unity never leaves them null.
+        // arrays and lists, or new [Serializable] objects, as Unity never leaves them null; a field the json gives as null stays null.
         static void Apply(object target, JsonElement json, Transform owner, int depth)
         {
-            if (json.ValueKind == JsonValueKind.Object && json.TryGetProperty("fields", out JsonElement values))
+            JsonElement values = default;
+            bool given = json.ValueKind == JsonValueKind.Object && json.TryGetProperty("fields", out values);
+            if (given)
                 ApplyFields(target, values, owner, depth);
             if (owner == null || depth > 3)
                 return;
             foreach (FieldInfo f in Serialized(target.GetType()))
-                if (f.GetValue(target) == null)
+                if (f.GetValue(target) == null && !(given && values.TryGetProperty(f.Name, out _)))
                 {
                     Type e = ElementType(f.FieldType);
                     if (typeof(Component).IsAssignableFrom(f.FieldType) && !typeof(Transform).IsAssignableFrom(f.FieldType) && owner.gameObject.GetComponent(f.FieldType) != null)

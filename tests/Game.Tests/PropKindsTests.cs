@@ -79,14 +79,8 @@ namespace Game.Tests
             TestGame.TakeProp(6);
             TestGame.TakeProp(1);
             Role.ChangeHp(-2);
-            // Opened once from its button first: the stand-in's unopened slots carry blank props.
-            TestGame.Click(TestGame.View<GameUI>(WinName.GameUI).bagBtn);
-            Engine.Run(0.2f);
-            KnapsackUI bag = TestGame.View<KnapsackUI>(WinName.KnapsackUI);
-            TestGame.Click(bag.closeButton);
-            Engine.Run(0.2f);
-
             TestGame.TapProp(22);
+            KnapsackUI bag = TestGame.View<KnapsackUI>(WinName.KnapsackUI);
             TestGame.Click(bag.items[0].btn);
             Engine.Run(0.2f);
             TestGame.Click(bag.useButton);

@@ -107,9 +107,6 @@ namespace Game.Tests
             TestGame.EnterLevel();
             TestGame.TakeProp(6);
             Role.ChangeHp(-2);
-            // Opened once from its button first: the stand-in's unopened slots carry blank props.
-            Press(Hud.bagBtn);
-            Press(Bag.closeButton);
             TestGame.TapProp(2);
             Press(Bag.items[0].btn);
             Press(Bag.useButton);
