@@ -95,8 +95,7 @@ namespace FrameWork{
                 // These two behaviours get their opening pose right after load.
                 if(AiCtrl.BehavCtrl !=null && AiCtrl.BehavCtrl.BtInfo != null)
                 {
-                    var temp = AiCtrl.BehavCtrl.BtInfo.BtName;
-                    switch (temp)
+                    switch (AiCtrl.BehavCtrl.BtInfo.BtName)
                     {
                         case BehaviorName.Default_LadyGhostGuide:
                             AiCtrl.AnimCtrl.OnIdle(AIIdleAnimName.M_wife_idle_teach.ToString(), false, 0.1f);

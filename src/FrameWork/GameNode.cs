@@ -215,8 +215,7 @@ namespace FrameWork
         {
             for (int i = 0; i < aiInfo.AiItem.Length; i++)
             {
-                GameTaskAIInfo temp = new GameTaskAIInfo(aiInfo.AiItem[i]);
-                this.AiItem.Add(temp);
+                this.AiItem.Add(new GameTaskAIInfo(aiInfo.AiItem[i]));
             }
         }
     }

@@ -18,8 +18,7 @@ namespace FrameWork.HotUpdate
             url = serverUrl + HUtils.GetPlatform() + "/" + path;
             if (path.Contains("/"))
             {
-                string temp = path.Substring(0, path.LastIndexOf('/'));
-                localPath = HUtils.DataPath + temp;
+                localPath = HUtils.DataPath + path.Substring(0, path.LastIndexOf('/'));
             }
             else
             {
