@@ -175,8 +175,8 @@ namespace FrameWork{
             // animation.
             if((string)args[1] != null)
             {
-               var wt= Util.ToEnum<AISpecifiedAnimName>(args[1].ToString()).ToString();
-                yield return CoroutineUtil.WaitTime(AiCtrl.AnimCtrl.OnSpecified(wt, true, 0.1f));
+               var animName= Util.ToEnum<AISpecifiedAnimName>(args[1].ToString()).ToString();
+                yield return CoroutineUtil.WaitTime(AiCtrl.AnimCtrl.OnSpecified(animName, true, 0.1f));
             }
             
             if (AiCtrl.BehavCtrl != null && AiInfo.isActiveBTWhenCreate && AiInfo.behaviorID != BehaviorName.Default)

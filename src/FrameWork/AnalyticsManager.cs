@@ -155,9 +155,9 @@ namespace FrameWork
             // Fail is sent twice, first with no parameters and then with the node ID.
             TraceEvent("Fail", null);
             GameDebug.Log("AnalyticsManager:Fail");
-            Dictionary<string, string> param1 = new Dictionary<string, string>();
-            param1.Add(strNodeID, Singleton<FrameWork.Battle.BattleController>.Instance.ctrlProcedure.eventCtrl.currEvent.ID.ToString());
-            TraceEvent("Fail", param1);
+            Dictionary<string, string> nodeParam = new Dictionary<string, string>();
+            nodeParam.Add(strNodeID, Singleton<FrameWork.Battle.BattleController>.Instance.ctrlProcedure.eventCtrl.currEvent.ID.ToString());
+            TraceEvent("Fail", nodeParam);
             GameDebug.Log("AnalyticsManager:Fail;节点:" + Singleton<FrameWork.Battle.BattleController>.Instance.ctrlProcedure.eventCtrl.currEvent.ID);
         }
 

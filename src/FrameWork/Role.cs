@@ -185,11 +185,11 @@ namespace FrameWork
                 string[] pos = arg1.Split('#');
                 if (pos.Length > 0)
                 {
-                    Vector3 ro = Util.ToVector(pos[0], '_');
+                    Vector3 position = Util.ToVector(pos[0], '_');
                     // The CharacterController must be disabled while teleporting, otherwise it
                     // overrides the direct position write.
                     characterController.enabled = false;
-                    transform.position = ro;
+                    transform.position = position;
                     characterController.enabled = true;
                 }
                 if (pos.Length > 1)

@@ -42,10 +42,10 @@ namespace FrameWork.HotUpdate
             // Takes only the first asset name, so the bundle must hold at least one asset.
             var assetName = assetBundle.GetAllAssetNames()[0];
 
-            var request2 = assetBundle.LoadAssetAsync(assetName);
-            yield return request2;
+            var assetRequest = assetBundle.LoadAssetAsync(assetName);
+            yield return assetRequest;
 
-            callBack(request2.asset, this);
+            callBack(assetRequest.asset, this);
         }
 
         /// <summary>

@@ -252,9 +252,9 @@ namespace FrameWork.UI
             if (camera == null)
                 return Vector2.zero;
             // The result is local to the canvas rect, not in screen pixels.
-            Vector2 v1;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(commpont.UICanvas.transform as RectTransform, camera.WorldToScreenPoint(pos), commpont.UICanvas.worldCamera, out v1);
-            return v1;
+            Vector2 localPoint;
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(commpont.UICanvas.transform as RectTransform, camera.WorldToScreenPoint(pos), commpont.UICanvas.worldCamera, out localPoint);
+            return localPoint;
         }
 
         public void ResoutUi(UIOption option)
