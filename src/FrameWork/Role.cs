@@ -517,7 +517,7 @@ namespace FrameWork
                 }
                 else if (hideProp is PropsGameObj.CabinetProp)
                 {
-                    StartCoroutine(CabinetDieConroution(target, hideProp));
+                    StartCoroutine(CabinetDieCoroutine(target, hideProp));
                 }
                 RemoveBuff(BuffID.Hide);
                 lightPoint.gameObject.SetActive(false);
@@ -526,7 +526,7 @@ namespace FrameWork
                 BattleController.Instance.GetCtrl<BattleBackpackCtrl>().hideProp = null;
                 return;
             }
-            StartCoroutine(NormalDieCoroution(target));
+            StartCoroutine(NormalDieCoroutine(target));
         }
 
 
@@ -552,10 +552,10 @@ namespace FrameWork
             UIController.Instance.commpont.BlackMaskChange.Open(0.25f);
             yield return new WaitForSeconds(0.25f);
 
-            string aniamName = "MWifeAttack";
+            string animName = "MWifeAttack";
             if (ContainBuff(BuffID.Hide) && BattleController.Instance.GetCtrl<BattleBackpackCtrl>().hideProp is PropsGameObj.BedProp)
             {
-                aniamName = "MWifeAttackDown";
+                animName = "MWifeAttackDown";
                 AnimatorObject att = Resources.Load<AnimatorObject>(string.Format("AnimatorPrefab/{0}", "MWifeAttackDown"));
                 timeline = GameObject.Instantiate(att, BattleController.Instance.animatorTransform, true);
                 timeline.transform.position = BattleController.Instance.GetCtrl<BattleBackpackCtrl>().hideProp.openPoint;
@@ -563,7 +563,7 @@ namespace FrameWork
             }
             else
             {
-                aniamName = "MWifeAttack";
+                animName = "MWifeAttack";
                 AnimatorObject att = Resources.Load<AnimatorObject>(string.Format("AnimatorPrefab/{0}", "MWifeAttack"));
                 timeline = GameObject.Instantiate(att, BattleController.Instance.animatorTransform, true);
                 timeline.transform.position = target.view.transform.position;
@@ -571,8 +571,8 @@ namespace FrameWork
             }
             timeline.OnComplete(() =>
             {
-                EventCenter.Dispatch<string>("Event_NodeAnimatorFinish", aniamName);
-                LocalFileMgr.Record(aniamName);
+                EventCenter.Dispatch<string>("Event_NodeAnimatorFinish", animName);
+                LocalFileMgr.Record(animName);
                 StartCoroutine(WaitAlive(target, timeline));
             });
             roleCamera.gameObject.SetActive(false);
@@ -586,7 +586,7 @@ namespace FrameWork
         /// The AI position is captured before the fade, so the cutscene plays where the attacker
         /// stood at the moment of death.
         /// </summary>
-        IEnumerator NormalDieCoroution(AIBase target)
+        IEnumerator NormalDieCoroutine(AIBase target)
         {
             Vector3 pos = target.view.transform.position;
 
@@ -595,8 +595,8 @@ namespace FrameWork
             UIController.Instance.commpont.BlackMaskChange.Open(0.25f);
             yield return new WaitForSeconds(0.25f);
 
-            string aniamName = "MWifeAttack";
-            AnimatorObject att = Resources.Load<AnimatorObject>(string.Format("AnimatorPrefab/{0}", aniamName));
+            string animName = "MWifeAttack";
+            AnimatorObject att = Resources.Load<AnimatorObject>(string.Format("AnimatorPrefab/{0}", animName));
             AnimatorObject timeline = GameObject.Instantiate(att, BattleController.Instance.animatorTransform, true);
             timeline.transform.position = pos;
             // Look target keeps the attacker's height so the cutscene turns only around the
@@ -605,8 +605,8 @@ namespace FrameWork
 
             timeline.OnComplete(() =>
             {
-                EventCenter.Dispatch<string>("Event_NodeAnimatorFinish", aniamName);
-                LocalFileMgr.Record(aniamName);
+                EventCenter.Dispatch<string>("Event_NodeAnimatorFinish", animName);
+                LocalFileMgr.Record(animName);
                 StartCoroutine(WaitAlive(target, timeline));
             });
             roleCamera.gameObject.SetActive(false);
@@ -623,8 +623,8 @@ namespace FrameWork
             UIController.Instance.commpont.BlackMaskChange.Open(0.25f);
             yield return new WaitForSeconds(0.25f);
 
-            string aniamName = "MWifeAttackDown";
-            AnimatorObject att = Resources.Load<AnimatorObject>(string.Format("AnimatorPrefab/{0}", aniamName));
+            string animName = "MWifeAttackDown";
+            AnimatorObject att = Resources.Load<AnimatorObject>(string.Format("AnimatorPrefab/{0}", animName));
             AnimatorObject timeline = GameObject.Instantiate(att, BattleController.Instance.animatorTransform, true);
             timeline.transform.position = hideProp.openPoint;
             timeline.transform.eulerAngles = hideProp.attackTrans.eulerAngles;
@@ -633,8 +633,8 @@ namespace FrameWork
             timeline.OnComplete(() =>
             {
 
-                EventCenter.Dispatch<string>("Event_NodeAnimatorFinish", aniamName);
-                LocalFileMgr.Record(aniamName);
+                EventCenter.Dispatch<string>("Event_NodeAnimatorFinish", animName);
+                LocalFileMgr.Record(animName);
                 StartCoroutine(WaitAlive(target, timeline));
             });
             roleCamera.gameObject.SetActive(false);
@@ -649,7 +649,7 @@ namespace FrameWork
         /// The cabinet door opens a second before the fade, then closes once the cutscene has
         /// started.
         /// </summary>
-        IEnumerator CabinetDieConroution(AIBase target, PropsGameObj.HideProp hideProp)
+        IEnumerator CabinetDieCoroutine(AIBase target, PropsGameObj.HideProp hideProp)
         {
             MoveAllLadyGhost();
             isDead = true;
@@ -658,15 +658,15 @@ namespace FrameWork
             UIController.Instance.commpont.BlackMaskChange.Open(0.25f);
             yield return new WaitForSeconds(0.25f);
 
-            string aniamName = "MWifeAttack";
-            AnimatorObject att = Resources.Load<AnimatorObject>(string.Format("AnimatorPrefab/{0}", aniamName));
+            string animName = "MWifeAttack";
+            AnimatorObject att = Resources.Load<AnimatorObject>(string.Format("AnimatorPrefab/{0}", animName));
             AnimatorObject timeline = GameObject.Instantiate(att, BattleController.Instance.animatorTransform, true);
             timeline.transform.position = hideProp.openPoint;
             timeline.transform.eulerAngles = hideProp.attackTrans.eulerAngles;
             timeline.OnComplete(() =>
             {
-                EventCenter.Dispatch<string>("Event_NodeAnimatorFinish", aniamName);
-                LocalFileMgr.Record(aniamName);
+                EventCenter.Dispatch<string>("Event_NodeAnimatorFinish", animName);
+                LocalFileMgr.Record(animName);
                 StartCoroutine(WaitAlive(target, timeline));
             });
             roleCamera.gameObject.SetActive(false);
