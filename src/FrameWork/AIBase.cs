@@ -13,7 +13,7 @@ namespace FrameWork{
     {
         public AITransform aiView;
         public int ID { get; set; }
-        private Transform thisParenTransform;
+        private Transform thisParentTransform;
         public AIInfo AiInfo { get; protected set; }
         public AiController AiCtrl { get; set; }
         public AIState  state { get; protected set; }
@@ -47,7 +47,7 @@ namespace FrameWork{
         {
           
             this.AiInfo = info;
-            this.thisParenTransform = parent;
+            this.thisParentTransform = parent;
             LoadView(parent);
         }
 
@@ -84,7 +84,7 @@ namespace FrameWork{
         {
             if (transform != null)
             {
-                // A new instance is made on every load. WaitDelayRebron calls LoadView again, so
+                // A new instance is made on every load. WaitDelayReborn calls LoadView again, so
                 // each revival makes a fresh view and a fresh AiController.
                 view = MonoBehaviour.Instantiate(transform,arg2[0] as Transform);
                 view.Init(this);
@@ -136,14 +136,14 @@ namespace FrameWork{
                     MonoSingleton<GamePlay>.Instance.StartCoroutine(WaitDelayBlinkFaraway(Util.ToFloat(args[0])));
                     break;
                 case "12": //AI在视野中死亡第二种方式射灯隐藏
-                    MonoSingleton<GamePlay>.Instance.StartCoroutine(WaitDelayDispear(Util.ToFloat(args[0])));
+                    MonoSingleton<GamePlay>.Instance.StartCoroutine(WaitDelayDisappear(Util.ToFloat(args[0])));
                     break;
                 case "13":
 
                     MonoSingleton<GamePlay>.Instance.StartCoroutine(WaitDelayEvent13(args));
                     break;
                 case "14":            
-                    MonoSingleton<GamePlay>.Instance.StartCoroutine(WaitDelayRebron(Util.ToFloat(args[0])));
+                    MonoSingleton<GamePlay>.Instance.StartCoroutine(WaitDelayReborn(Util.ToFloat(args[0])));
                     break;
                 case "22":
                     AiCtrl.BehavCtrl.StartBehavior();
@@ -198,7 +198,7 @@ namespace FrameWork{
             }
         }
         
-        IEnumerator WaitDelayDispear(float delay)
+        IEnumerator WaitDelayDisappear(float delay)
         {
             yield return CoroutineUtil.WaitTime(delay);
             // It is hidden only if the view still exists and is active, because it may have been
@@ -209,12 +209,12 @@ namespace FrameWork{
             }
         }
 
-        IEnumerator WaitDelayRebron(float delay)
+        IEnumerator WaitDelayReborn(float delay)
         {
             yield return CoroutineUtil.WaitTime(delay);
             AiCtrl.ClearCtrls();
             aiView.Dispose();
-            LoadView(thisParenTransform);
+            LoadView(thisParentTransform);
             AiCtrl.BehavCtrl.StartBehavior();
         }
     
@@ -258,16 +258,16 @@ namespace FrameWork{
             if (props is TaserProp && !isDead)
             {
                 isDead = true;
-                MonoSingleton<GamePlay>.Instance.StartCoroutine(Rebron());
+                MonoSingleton<GamePlay>.Instance.StartCoroutine(Reborn());
             }
         }
 
         public  void AIDeathTest()
         {
-            MonoSingleton<GamePlay>.Instance.StartCoroutine(Rebron());
+            MonoSingleton<GamePlay>.Instance.StartCoroutine(Reborn());
         }
 
-        public IEnumerator Rebron()
+        public IEnumerator Reborn()
         {
             AiCtrl.BehavCtrl.PauseBehavior();
             AiCtrl.MoveCtrl.StopMove();
@@ -304,11 +304,11 @@ namespace FrameWork{
             Vector3 dirNonNorm = target.position - from;
             Ray ray = new Ray(from, dirNonNorm);
             RaycastHit hit;
-            bool isHited = Physics.Raycast(ray, out hit, 1000, mask);
+            bool isHit = Physics.Raycast(ray, out hit, 1000, mask);
             GameDebug.DrawLine(ray.origin, hit.point,Color.blue);
             // True means something blocks the view. Hitting nothing at all within 1000 units also
             // counts as blocked.
-            if (isHited && hit.collider.CompareTag("Player"))
+            if (isHit && hit.collider.CompareTag("Player"))
             {
                 return false;
             }
