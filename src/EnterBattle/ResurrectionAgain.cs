@@ -153,7 +153,7 @@ namespace EnterBattle
         {
             Singleton<UIController>.Instance.commpont.commonPoupu.Close();
 
-            Singleton<AnalyticsManager>.Instance.GemOver();
+            Singleton<AnalyticsManager>.Instance.GameOver();
             Player.player.role.animCtrl.Play(RoleAnimType.DrugNo, "Default", false).OnComplete(delegate ()
             {
                 Singleton<UIController>.Instance.commpont.BlackMaskChange.Black();

@@ -11,7 +11,7 @@ namespace FrameWork
     /// </summary>
     public class AnalyticsManager : Singleton<AnalyticsManager>
     {
-        private int _plyerDieCount;
+        private int _playerDieCount;
 
         const string strDeadCount = "DeadCount";
         const string strEventID = "EventID";
@@ -32,7 +32,7 @@ namespace FrameWork
         {
             get
             {
-                return _plyerDieCount;
+                return _playerDieCount;
             }
         }
 
@@ -87,7 +87,7 @@ namespace FrameWork
 
         public void EnterGame()
         {
-            _plyerDieCount = 0;
+            _playerDieCount = 0;
         }
 
         public void TraceEvent(string EventName, Dictionary<string, string> param)
@@ -99,10 +99,10 @@ namespace FrameWork
         /// <summary>
         /// 死亡
         /// </summary>
-        public void PlayrDie()
+        public void PlayerDie()
         {
             // Count for this run; EnterGame resets it to 0.
-            _plyerDieCount += 1;
+            _playerDieCount += 1;
             TraceEvent("Dead", null);
             GameDebug.Log("AnalyticsManager:Dead");
             Dictionary<string, string> param = new Dictionary<string, string>();
@@ -146,7 +146,7 @@ namespace FrameWork
         /// <summary>
         /// 失败
         /// </summary>
-        public void GemOver()
+        public void GameOver()
         {
             Dictionary<string, string> param = new Dictionary<string, string>();
             param.Add(strDeadCount, PlayerDieCount.ToString());

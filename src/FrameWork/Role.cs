@@ -489,7 +489,7 @@ namespace FrameWork
                 return;
             }
             //SDK+ 打点记录单局玩家死亡
-            AnalyticsManager.Instance.PlayrDie();
+            AnalyticsManager.Instance.PlayerDie();
 
             aitarget = target;
             playerDie = true;
