@@ -52,16 +52,16 @@ namespace FrameWork.Battle
         /// "BattleController"; the child lookups below depend on it and return null when a child is
         /// missing.
         /// </summary>
-        private Transform m_tranform;
+        private Transform m_transform;
         public Transform transform
         {
             get
             {
-                if (m_tranform == null)
+                if (m_transform == null)
                 {
-                    m_tranform = GameObject.Find("BattleController").transform;
+                    m_transform = GameObject.Find("BattleController").transform;
                 }
-                return m_tranform;
+                return m_transform;
             }
         }
 
