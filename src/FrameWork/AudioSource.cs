@@ -38,17 +38,17 @@ namespace FrameWork
             // Volume follows the setting of the source's type (music or sound), here and on each
             // volume change of that type.
             audioSource.volume = type == AudioType.Music ? Singleton<AudioController>.Instance.musicVolume : Singleton<AudioController>.Instance.soundVolume;
-            Singleton<AudioController>.Instance.onVolumeChanged += OnVolumChanged;
+            Singleton<AudioController>.Instance.onVolumeChanged += OnVolumeChanged;
         }
 
         private void OnDestroy()
         {
             // Unsubscribe so the controller singleton does not keep calling a destroyed component.
-            Singleton<AudioController>.Instance.onVolumeChanged -= OnVolumChanged;
+            Singleton<AudioController>.Instance.onVolumeChanged -= OnVolumeChanged;
             audioDic.Remove(ID);
         }
 
-        private void OnVolumChanged(AudioType arg1, float arg2)
+        private void OnVolumeChanged(AudioType arg1, float arg2)
         {
             if (arg1 == type)
                 audioSource.volume = arg2;
@@ -71,7 +71,7 @@ namespace FrameWork
         /// <summary>
         /// Only adds to onComplete; nothing in this class raises it.
         /// </summary>
-        public void OnComplee(Action callback)
+        public void OnComplete(Action callback)
         {
             onComplete += callback;
         }
