@@ -80,7 +80,7 @@ namespace FrameWork.HotUpdate
         /// <summary>
         /// Returns null, not an empty array, when there is no manifest or abName is null or empty.
         /// </summary>
-        public string[] RetrivaAllAssetName(string abName)
+        public string[] RetrieveAllAssetName(string abName)
         {
             string[] strArr = null;
             if (_manifestObj != null && !string.IsNullOrEmpty(abName))

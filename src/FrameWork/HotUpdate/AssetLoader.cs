@@ -121,7 +121,7 @@ namespace FrameWork.HotUpdate
             }
         }
 
-        public string[] RetrivaAllAssetName()
+        public string[] RetrieveAllAssetName()
         {
             return _currentAssetBundle.GetAllAssetNames();
         }

@@ -71,7 +71,7 @@ namespace FrameWork.HotUpdate
             }
 
             ABRelation tempRelation = dicABRelation[abPath];
-            string[] dependence = ABManifestLoader.GetInstance().RetrivaAllAssetName(abPath);
+            string[] dependence = ABManifestLoader.GetInstance().RetrieveAllAssetName(abPath);
             foreach (string temppath in dependence)
             {
                 tempRelation.AddDepence(temppath);

@@ -103,11 +103,11 @@ namespace FrameWork.HotUpdate
                 _assetLoader = null;
             }
         }
-        public string[] RetrivaAllAssetName()
+        public string[] RetrieveAllAssetName()
         {
             if (_assetLoader != null)
             {
-                return _assetLoader.RetrivaAllAssetName();
+                return _assetLoader.RetrieveAllAssetName();
             }
             else
                 return null;
