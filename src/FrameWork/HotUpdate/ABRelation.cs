@@ -8,7 +8,7 @@ namespace FrameWork.HotUpdate
     public class ABRelation
     {
         private string m_abName;
-        private List<string> m_depences = new List<string>();
+        private List<string> m_dependences = new List<string>();
         private List<string> m_references = new List<string>();
 
         public ABRelation(string abName)
@@ -16,11 +16,11 @@ namespace FrameWork.HotUpdate
             m_abName = abName;
         }
 
-        public void AddDepence(string abName)
+        public void AddDependence(string abName)
         {
-            if (!m_depences.Contains(abName))
+            if (!m_dependences.Contains(abName))
             {
-                m_depences.Add(abName);
+                m_dependences.Add(abName);
             }
         }
 

@@ -20,7 +20,7 @@ namespace FrameWork.HotUpdate
 
         public List<AssetBundle> prefabABCacheList = new List<AssetBundle>();
 
-        private int asynLoadSuccessCount = 0;
+        private int asyncLoadSuccessCount = 0;
         private int dependsCount = 0;
         private AsyncLoadProcess asyncLoad;
         private AssetBundlePath curPath;
@@ -78,7 +78,7 @@ namespace FrameWork.HotUpdate
         /// </summary>
         void OnLoadedAssetbundleAsync(AssetBundleLoader bundle)
         {
-            asynLoadSuccessCount += 1;
+            asyncLoadSuccessCount += 1;
 
             if (assetBundleCacheList == null)
                 assetBundleCacheList = new List<AssetBundleLoader>();
@@ -98,10 +98,10 @@ namespace FrameWork.HotUpdate
                     break;
             }
 
-            if (asynLoadSuccessCount >= dependsCount)
+            if (asyncLoadSuccessCount >= dependsCount)
             {
                 asyncLoad.SetComplete();
-                asynLoadSuccessCount = 0;
+                asyncLoadSuccessCount = 0;
                 dependsCount = 0;
                 asyncLoad = null;
             }

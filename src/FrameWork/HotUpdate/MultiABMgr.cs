@@ -74,7 +74,7 @@ namespace FrameWork.HotUpdate
             string[] dependence = ABManifestLoader.GetInstance().RetrieveAllAssetName(abPath);
             foreach (string temppath in dependence)
             {
-                tempRelation.AddDepence(temppath);
+                tempRelation.AddDependence(temppath);
                 yield return LoadReference(temppath, abPath);
             }
 
