@@ -44,7 +44,7 @@ namespace Game.Tests
                 onDownloadStart = i => log.Add("start"),
                 onDownloading = i => progress?.Add(i.progress),
                 onDownloadSuccess = i => log.Add("success " + i.savePath),
-                onDownloadFaild = e => log.Add("fail " + e),
+                onDownloadFailed = e => log.Add("fail " + e),
             };
             d.StartDownload();
             Assert.True(StepUntil(() => log.Count > 1), "download did not end");

@@ -11,7 +11,7 @@ namespace FrameWork.HotUpdate
         public Action<DownloadItem> onDownloadStart;
         public Action<DownloadItem> onDownloading;
         public Action<DownloadItem> onDownloadSuccess;
-        public Action<string> onDownloadFaild;
+        public Action<string> onDownloadFailed;
 
         public string url { get; private set; }
         public string savePath { get; private set; }

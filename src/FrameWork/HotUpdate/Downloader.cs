@@ -11,7 +11,7 @@ namespace FrameWork.HotUpdate
         public Action<DownloadItem> onDownloadStart;
         public Action<DownloadItem> onDownloading;
         public Action<DownloadItem> onDownloadSuccess;
-        public Action<string> onDownloadFaild;
+        public Action<string> onDownloadFailed;
         public static string serverUrl = "http://203.0.113.10:8080/updateServer/";
         public Downloader(string path)
         {
@@ -31,7 +31,7 @@ namespace FrameWork.HotUpdate
             item.onDownloadStart += onDownloadStart;
             item.onDownloading += onDownloading;
             item.onDownloadSuccess += onDownloadSuccess;
-            item.onDownloadFaild += onDownloadFaild;
+            item.onDownloadFailed += onDownloadFailed;
             item.StartDownload();
         }
     }

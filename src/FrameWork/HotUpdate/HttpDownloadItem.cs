@@ -7,7 +7,7 @@ namespace FrameWork.HotUpdate
 {
     /// <summary>
     /// Downloads over HTTP. A coroutine on GamePlay polls the request, so every callback runs in a frame.
-    /// An HTTP error status or a failed connection calls onDownloadFaild with the reason.
+    /// An HTTP error status or a failed connection calls onDownloadFailed with the reason.
     /// </summary>
     public class HttpDownloadItem : DownloadItem
     {
@@ -32,7 +32,7 @@ namespace FrameWork.HotUpdate
             }
             if (request.IsFaulted || !request.Result.IsSuccessStatusCode)
             {
-                onDownloadFaild?.Invoke(url + ": " + (request.IsFaulted ? request.Exception.GetBaseException().Message : (int)request.Result.StatusCode + " " + request.Result.ReasonPhrase));
+                onDownloadFailed?.Invoke(url + ": " + (request.IsFaulted ? request.Exception.GetBaseException().Message : (int)request.Result.StatusCode + " " + request.Result.ReasonPhrase));
                 yield break;
             }
             long length = request.Result.Content.Headers.ContentLength ?? 0;
@@ -51,7 +51,7 @@ namespace FrameWork.HotUpdate
                     }
                     if (read.IsFaulted)
                     {
-                        onDownloadFaild?.Invoke(url + ": " + read.Exception.GetBaseException().Message);
+                        onDownloadFailed?.Invoke(url + ": " + read.Exception.GetBaseException().Message);
                         yield break;
                     }
                     if (read.Result == 0)
