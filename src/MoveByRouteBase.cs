@@ -20,6 +20,6 @@ public class MoveByRouteBase : MAction
     protected void StartMove()
     {
         AiCtrl.AnimCtrl.OnWalk(AIWalkAnimName.M_wife_walk01.ToString());
-        AiCtrl.MoveCtrl.MoveTo(pathInfo[moveIndex].pos.ToPostion());
+        AiCtrl.MoveCtrl.MoveTo(pathInfo[moveIndex].pos.ToPosition());
     }
 }

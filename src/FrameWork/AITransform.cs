@@ -31,7 +31,7 @@ namespace FrameWork
 
         public void ResetPosition()
         {
-            GetComponent<NavMeshAgent>().Warp(m_creatPoint.ToPostion());
+            GetComponent<NavMeshAgent>().Warp(m_creatPoint.ToPosition());
             transform.eulerAngles = m_creatPoint.ToRotation();
         }
 

@@ -50,7 +50,7 @@ namespace FrameWork
             // playerPos is text with '#' and '_' as separators, parsed into a matrix that holds
             // both the start position and rotation.
             Matrix4x4 mat = levelData.playerPos.ToMatrix4x4('#', '_');
-            pos = mat.ToPostion();
+            pos = mat.ToPosition();
             dir = mat.ToRotation();
 
             // One node for each config entry, in the same order.

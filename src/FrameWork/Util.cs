@@ -91,7 +91,7 @@ namespace FrameWork
             return matrix;
         }
 
-        public static Vector3 ToPostion(this Matrix4x4 matrix)
+        public static Vector3 ToPosition(this Matrix4x4 matrix)
         {
             Vector4 row = matrix.GetRow(0);
             return new Vector3(row.x, row.y, row.z);
