@@ -109,8 +109,8 @@ namespace FrameWork.Battle
         /// 游戏环境冻结,用于播放因果胶囊的暂时冻结
         /// </summary>
         /// <param name="target">冻结目标时间倍速</param>
-        /// <param name="duationTime">冻结时间</param>
-        public TweenerCore<float, float, FloatOptions> FreezeEnvironment(float target = 0f, int order = 0, bool includePlayer = false, AnimationCurve curve = null, float duationTime = 0f)
+        /// <param name="durationTime">冻结时间</param>
+        public TweenerCore<float, float, FloatOptions> FreezeEnvironment(float target = 0f, int order = 0, bool includePlayer = false, AnimationCurve curve = null, float durationTime = 0f)
         {
             // Clamp with order as the max only lifts negatives to 0; for example -3 becomes 0 and
             // 5 stays 5.
@@ -126,11 +126,11 @@ namespace FrameWork.Battle
             {
                 return null;
             }
-            if (curve != null && duationTime != 0f)
+            if (curve != null && durationTime != 0f)
             {
                 m_timeScaleAnimator = DOTween.To(() => Time.timeScale,
                 (float value) => { Time.fixedDeltaTime = value * 0.02f; Time.timeScale = value; },
-                    target, duationTime).SetUpdate(true).SetEase(curve).OnComplete(() =>
+                    target, durationTime).SetUpdate(true).SetEase(curve).OnComplete(() =>
                     {
                         // When a curved freeze ends, it unfreezes at its own order.
                         UnFreezeEnvironment(order);

@@ -113,7 +113,7 @@ namespace FrameWork.UI
         /// 锁定UI
         /// </summary>
         /// <param name="key">锁定内容</param>
-        public Tweener FreezeUI(object key,Color startColor, Color endColor, float duation)
+        public Tweener FreezeUI(object key,Color startColor, Color endColor, float duration)
         {
             ClearFreezeList();
             if (!m_freezeList.Contains(key))
@@ -121,7 +121,7 @@ namespace FrameWork.UI
                 m_freezeList.Add(key);
                 Util.OnActive(m_commpont.Mask.gameObject, true);
                 m_commpont.Mask.color = startColor;
-                return m_commpont.Mask.DOColor(endColor, duation);
+                return m_commpont.Mask.DOColor(endColor, duration);
             }
             // Returns null when the key already holds the freeze, so callers must check before
             // chaining on the tween.
@@ -273,9 +273,9 @@ namespace FrameWork.UI
             lastWin.Open(option.tweenType, lastWin.winName);
         }
 
-        public void OpenLoading(bool showLoding = false)
+        public void OpenLoading(bool showLoading = false)
         {
-            commpont.UiLoading.Open(showLoding);
+            commpont.UiLoading.Open(showLoading);
         }
 
         public void CloseLoading(float defaultTime = 0.5f, Action callback = null)
