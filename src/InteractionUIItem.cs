@@ -205,7 +205,7 @@ public class InteractionUIItem : MonoBehaviour,IPoolObject
 					}
 					else
 					{
-						text.text= prop.unlockProp[0].view.PropUnlockDescirbe;
+						text.text= prop.unlockProp[0].view.PropUnlockDescribe;
 					}
 					text.gameObject.SetActive(true);
 				}

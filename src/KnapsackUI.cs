@@ -192,7 +192,7 @@ public class KnapsackUI : UIViewBase
     {
         // Needs an item selected; with selectID at -1 there is nothing to describe.
         if (selectID == -1) return;
-        describeText.text = items[selectID].prop.PropDescirbe;
+        describeText.text = items[selectID].prop.PropDescribe;
         propName.text = items[selectID].prop.PropName;
         describeBtn.gameObject.SetActive(true);
         itemGrop.SetActive(false);

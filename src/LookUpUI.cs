@@ -48,11 +48,11 @@ public class LookUpUI : UIViewBase
                     break;
                 case PropsView.PropType.Message:
                     propMessagePanel.SetActive(true);
-                    ShowMessage(propView.PropDescirbe);
+                    ShowMessage(propView.PropDescribe);
                     break;
                 case PropsView.PropType.ViewOnly:
                     isView = true;
-                    describeText.text = propView.PropDescirbe;
+                    describeText.text = propView.PropDescribe;
                     putdownBtn.gameObject.SetActive(true);
                     viewPropPanel.SetActive(true);
                     // The starting angles are recorded only for ViewOnly props.
@@ -62,7 +62,7 @@ public class LookUpUI : UIViewBase
                     break;
                 case PropsView.PropType.ViewTack:
                     isView = true;
-                    describeText.text = propView.PropDescirbe;
+                    describeText.text = propView.PropDescribe;
                     tackBtn.gameObject.SetActive(true);
                     viewPropPanel.SetActive(true);
                     canDrag = true;

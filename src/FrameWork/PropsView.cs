@@ -53,8 +53,8 @@ namespace FrameWork
         public bool IsLocking { get { return isLock || locking; } }
         public bool InActivity { get { return inActivity; } set { inActivity = value; } }
         public string PropName { get { return LanguageController.Instance.GetContent(m_name); } }
-        public string PropDescirbe { get { return LanguageController.Instance.GetContent(describe); } }
-        public string PropUnlockDescirbe { get { return LanguageController.Instance.GetContent(unlockDescribe); } }
+        public string PropDescribe { get { return LanguageController.Instance.GetContent(describe); } }
+        public string PropUnlockDescribe { get { return LanguageController.Instance.GetContent(unlockDescribe); } }
 
         public bool showInteractionUI
         {

@@ -59,7 +59,7 @@ namespace Game.Tests
             Assert.Equal(WinName.LookUpUI, Current);
             Assert.True(Role.ContainBuff(BuffID.LookUp));
             Assert.Same(key, Backpack.showProp);
-            Assert.Equal(key.PropDescirbe, LookUp.describeText.text);
+            Assert.Equal(key.PropDescribe, LookUp.describeText.text);
             Assert.False(LookUp.putdownBtn.gameObject.activeSelf);
             Press(LookUp.tackBtn);
             Assert.Equal(WinName.GameUI, Current);
