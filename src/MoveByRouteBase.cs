@@ -12,7 +12,7 @@ public class MoveByRouteBase : MAction
     public override void OnStart()
     {
         base.OnStart();
-        pathInfo = ActionOwner.AiInfo.info.patroPoints;
+        pathInfo = ActionOwner.AiInfo.info.patrolPoints;
         moveIndex = 0;
         StartMove();
     }

@@ -249,7 +249,7 @@ namespace FrameWork
 		public List<GameTaskAiPointInfo> attackPoints = new List<GameTaskAiPointInfo>();//AI攻击的坐标点位置
 		public List<GameTaskAiPointInfo> hidePoints = new List<GameTaskAiPointInfo>();  //AI隐藏的坐标点位置
 		public List<GameTaskAiPointInfo> retreatPoints = new List<GameTaskAiPointInfo>();//AI撤退的坐标点位置
-		public List<GameTaskAiPointInfo> patroPoints = new List<GameTaskAiPointInfo>(); //AI巡逻的坐标点位置
+		public List<GameTaskAiPointInfo> patrolPoints = new List<GameTaskAiPointInfo>(); //AI巡逻的坐标点位置
 
 		public GameTaskAIInfo(GameAIData_1 info)
         {
@@ -320,7 +320,7 @@ namespace FrameWork
 
             for (int i = 0; i < info.patrolPoints.Length; i++)
             {
-                this.patroPoints.Add(new GameTaskAiPointInfo(info.patrolPoints[i]));
+                this.patrolPoints.Add(new GameTaskAiPointInfo(info.patrolPoints[i]));
             }
         }
     }
@@ -382,9 +382,7 @@ namespace FrameWork
                     // is not a GamePointFuncition, leaves function null with no error.
                     functions[i].function = Assembly.GetExecutingAssembly().CreateInstance("Game.AIBehaviorTree.PointAction." + info.functions[i].functionName) as GamePointFuncition;
                     this.functions[i].functionArg1 = info.functions[i].functionArg1;
-                    // functronArg2 is spelled this way here and must stay so to match any code
-                    // that reads it.
-                    this.functions[i].functronArg2 = info.functions[i].functionArg2;
+                    this.functions[i].functionArg2 = info.functions[i].functionArg2;
                 }
             }
         }
@@ -394,7 +392,7 @@ namespace FrameWork
     {
         public GamePointFuncition function;
         public string functionArg1;
-        public string functronArg2;
+        public string functionArg2;
     }
     #endregion
 
@@ -525,7 +523,7 @@ namespace FrameWork
     {
         public int ID;
         public PropsName name;
-        public InHeritState inHeristate;
+        public InHeritState inheritState;
         public Vector3 pos;
         public Vector3 dir;
         public string arg1;
@@ -545,7 +543,7 @@ namespace FrameWork
             this.dir = Util.ToVector(data.dir, '_');
             this.name = Util.ToEnum<PropsName>(data.propName);
             this.creatState = data.creatState;
-            this.inHeristate = Util.ToEnum<InHeritState>(data.inheritState);
+            this.inheritState = Util.ToEnum<InHeritState>(data.inheritState);
             this.arg1 = data.arg1;
             this.arg2 = data.arg2;
             this.arg3 = data.arg3;

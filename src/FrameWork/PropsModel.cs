@@ -38,19 +38,19 @@ namespace FrameWork
         public void ChangeInfo(PropsInfoItem info, Transform parent)
         {
             this.info = info;
-            if (isActive && (info.inHeristate == InHeritState.New || info.inHeristate == InHeritState.Delete))
+            if (isActive && (info.inheritState == InHeritState.New || info.inheritState == InHeritState.Delete))
             {
                 UnloadView();
             }
-            if (info.inHeristate == InHeritState.Delete)
+            if (info.inheritState == InHeritState.Delete)
             {
                 return;
             }
-            if (!isActive && info.inHeristate != InHeritState.Stay)
+            if (!isActive && info.inheritState != InHeritState.Stay)
             {
                 LoadView(parent);
             }
-            else if (info.inHeristate == InHeritState.Modify)
+            else if (info.inheritState == InHeritState.Modify)
             {
                 Place(parent);
             }
