@@ -10,14 +10,14 @@ namespace FrameWork
     {
         public string name;
         public float value;
-        public string discription;
+        public string description;
         public int order;
 
         public Bonus(float value)
         {
             name = string.Empty;
             this.value = value;
-            discription = string.Empty;
+            description = string.Empty;
             order = 0;
         }
 

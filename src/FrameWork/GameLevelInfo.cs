@@ -21,7 +21,7 @@ namespace FrameWork
         /// <summary>
         /// 关卡描述
         /// </summary>
-        public string discription;
+        public string description;
         /// <summary>
         /// 进入关卡的Animator状态
         /// <para>在模型骨骼中找GameLevel控制器中的状态（代表此关卡开始之前预留一段可操作过场动画）</para>
@@ -45,7 +45,7 @@ namespace FrameWork
             levelID = levelData.levelID;
             title = levelData.title;
             sceneName = levelData.sceneName.ToEnum<SceneName>();
-            discription = levelData.discription;
+            description = levelData.description;
             enterAnimator = levelData.enterAnimator;
             // playerPos is text with '#' and '_' as separators, parsed into a matrix that holds
             // both the start position and rotation.

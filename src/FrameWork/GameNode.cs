@@ -22,7 +22,7 @@ namespace FrameWork
         public string teachID;                                          //教学引导内容的ID
         public bool isMissionStart;                                     //该节点是否是任务开始的节点
         public float timeMax;                                           //任务时间限制（若时间为-1 则代表该节点对时间无任务限制）
-        public string discription;                                      //任务节点为阶段提示描述
+        public string description;                                      //任务节点为阶段提示描述
         public AudioName musicName;              //该节点的背景音乐
         public List<GameNodeEvent> nextTask;                            //连接的下个节点
         public List<GameNodeEvent> previousTask;                        //连接的上个节点
@@ -41,7 +41,7 @@ namespace FrameWork
             this.title = data.title;
             this.nodeType = (FrameWork.NodeType)data.nodeType;
             this.animatorKey = data.animatorKey;
-            this.discription = data.discription;
+            this.description = data.description;
             this.isTeachNode = data.isTeachNode;
             this.teachID = data.teachID;
 			this.isMissionStart = data.isMissionStart;
@@ -486,7 +486,7 @@ namespace FrameWork
 			this.ID = cell.ID;
 			this.arg1 = cell.arg1;
 			this.arg2 = cell.arg2;
-			this.description = cell.descritpion;
+			this.description = cell.description;
 			this.tips = cell.tips;
 		}
 		/// <summary>

@@ -59,7 +59,7 @@ namespace FrameWork.Battle
 
                     // A step described as "GameOver" ends the session and returns the game UI to
                     // the main screen.
-                    if (events.discription == "GameOver")
+                    if (events.description == "GameOver")
                     {
                         Singleton<AnalyticsManager>.Instance.GameEnd();
                         Singleton<FrameWork.UI.UIController>.Instance.Get(WinName.GameUI).Close(UI.TweenerType.None);

@@ -13,7 +13,7 @@ namespace FrameWork.Data
         public int levelID;//关卡ID
         public string title;//关卡连接符
         public string sceneName; //使用资料包场景名称
-        public string discription;
+        public string description;
         public string enterAnimator;
 		public string playerPos;
 		public GameNodeData[] nodeData;
@@ -29,7 +29,7 @@ namespace FrameWork.Data
         public int nodeType;
         public string animatorKey;
 		public string title;
-        public string discription;
+        public string description;
 		/// <summary>
 		/// The rest of the node fields hold timing, music and the player, AI, task and props setup
 		/// for this step.
@@ -235,7 +235,7 @@ namespace FrameWork.Data
         public string taskID;
         public string arg1;
         public string arg2;
-        public string descritpion;
+        public string description;
         public string tips;
     }
     #endregion

@@ -30,7 +30,7 @@ namespace FrameWork.MapEditor
             GameLevelData l_result = default(GameLevelData);
 
             l_result.levelID = id;
-            l_result.discription = discription;
+            l_result.description = discription;
             l_result.sceneName = sceneName;
             l_result.title = title;
             l_result.enterAnimator = enterAnimator;

@@ -57,7 +57,7 @@ namespace FrameWork.MapEditor
                 nodeType = this.nodeType,
                 animatorKey = this.animatorKey,
                 title = this.title,
-                discription=this.discription,
+                description=this.discription,
                 previousNode = this.previousNode,
                 nextNode = this.nextNode,
                 isTeachNode = this.isTeachNode,

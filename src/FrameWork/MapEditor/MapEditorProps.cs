@@ -50,7 +50,7 @@ namespace FrameWork.MapEditor
             data.taskID = this.taskID;
             data.arg1 = this.arg1;
             data.arg2 = this.arg2;
-            data.descritpion = this.description;
+            data.description = this.description;
             data.tips = tips;
 
             return data;
