@@ -533,7 +533,7 @@ namespace FrameWork
         public int creatParentID;                              //该道具生成时的父对象ID
         public PropsCreatState creatState;				//创建道具后的状态如阅读 、被摧毁、被捡起
 		public bool isHide;
-		public List<PropsEvent> disptchEvent = new List<PropsEvent>();
+		public List<PropsEvent> dispatchEvent = new List<PropsEvent>();
 		public List<PropsEvent> registerEvent = new List<PropsEvent>();
 
 		public PropsInfoItem(GamePropsData_1 data)
@@ -568,7 +568,7 @@ namespace FrameWork
             for (int i = 0; i < data.dispatchProps.Length; i++)
             {
                 var e = new PropsEvent(data.dispatchProps[i]);
-                this.disptchEvent.Add(e);
+                this.dispatchEvent.Add(e);
             }
 
             for (int i = 0; i < data.registerProps.Length; i++)

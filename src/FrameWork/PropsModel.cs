@@ -98,9 +98,9 @@ namespace FrameWork
         /// Each dispatch event whose condition the view confirms sends its event arguments, each
         /// with its rate; a count above 0 caps how often an event or argument is sent.
         /// </summary>
-        public void DisptchEvent()
+        public void DispatchEvent()
         {
-            foreach (PropsEvent e in info.disptchEvent)
+            foreach (PropsEvent e in info.dispatchEvent)
             {
                 view.JudgePredicate(e.ID, OnPredicate, e, e.arg1, e.arg2);
             }

@@ -33,7 +33,7 @@ namespace PropsGameObj
             if (Util.ToBool(result))
             {
                 openTv = false;
-                model.DisptchEvent();
+                model.DispatchEvent();
             }
         }
 

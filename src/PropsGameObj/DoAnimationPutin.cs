@@ -49,7 +49,7 @@ namespace PropsGameObj
 
                 if (model != null)
                 {
-                    model.DisptchEvent();
+                    model.DispatchEvent();
                 }
             }
         }

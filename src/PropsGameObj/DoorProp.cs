@@ -214,7 +214,7 @@ namespace PropsGameObj
             //s触发关联道具的东西
             if (model != null)
             {
-                model.DisptchEvent();
+                model.DispatchEvent();
             }
 
             yield return 0;
@@ -246,7 +246,7 @@ namespace PropsGameObj
             }
 
             // This is called without a null check on model, unlike DoAction.
-            model.DisptchEvent();
+            model.DispatchEvent();
             yield return 0;
         }
 

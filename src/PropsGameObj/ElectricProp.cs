@@ -80,7 +80,7 @@ namespace PropsGameObj
                 }
 
                 // An event is sent on every matching insertion, not only on the final one.
-                model.DisptchEvent();
+                model.DispatchEvent();
             }
 
             inActivity = false;

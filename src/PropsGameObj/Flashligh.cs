@@ -177,7 +177,7 @@ namespace PropsGameObj
 
             Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().lightProp = this;
 
-            model.DisptchEvent();
+            model.DispatchEvent();
         }
 
         public override void Discard()

@@ -18,7 +18,7 @@ namespace PropsGameObj
                     if (!inVision)
                     {
                         inVision = true;
-                        model.DisptchEvent();
+                        model.DispatchEvent();
                       
                     }
                 }

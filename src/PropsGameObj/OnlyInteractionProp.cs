@@ -30,7 +30,7 @@ namespace PropsGameObj
             if (canInteraction && !isLock)
             {
                 showInteractionUI = false;
-                model.DisptchEvent();
+                model.DispatchEvent();
             }
         }
 

@@ -56,7 +56,7 @@ namespace PropsGameObj
                 effects[effectId].SetActive(false);
                 showEffect = false;
                 showInteractionUI = false;
-                model.DisptchEvent();
+                model.DispatchEvent();
             }
         }
 

@@ -21,7 +21,7 @@ namespace PropsGameObj
             if (other.tag == "Player")
             {
                 isIn = true;
-                model.DisptchEvent();
+                model.DispatchEvent();
             }
         }
 

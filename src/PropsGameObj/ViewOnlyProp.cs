@@ -62,7 +62,7 @@ namespace PropsGameObj
             Player.player.role.AddBuff(BuffID.LookUp, 0f);
             if (model != null)
             {
-                model.DisptchEvent();
+                model.DispatchEvent();
             }
             Singleton<AnalyticsManager>.Instance.CheckProp(AnalyticsManager.EventType.CheckProp, m_name.ToString());
         }

@@ -58,7 +58,7 @@ namespace PropsGameObj
             Player.player.role.AddBuff(BuffID.LookUp, 0f);
             if (model != null)
             {
-                model.DisptchEvent();
+                model.DispatchEvent();
             }
         }
 

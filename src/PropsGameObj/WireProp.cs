@@ -44,7 +44,7 @@ namespace PropsGameObj
         public override void Interactive(ViewTakeProp prop)
         {
             // The wire only unlocks once every prop in unlockProp has been used on it. A matching
-            // prop that is not in the list still fires DisptchEvent.
+            // prop that is not in the list still fires DispatchEvent.
             if (prop.model.info.arg1 == model.info.arg1)
             {
                 if (unlockProp.Contains(prop.model))
@@ -69,7 +69,7 @@ namespace PropsGameObj
                     base.gameObject.SetActive(false);
                     prop.HideProp();
                 }
-                model.DisptchEvent();
+                model.DispatchEvent();
             }
             inActivity = false;
         }
