@@ -165,9 +165,9 @@ namespace FrameWork
         }
 
         /// <summary>
-        /// Calls onGetDisptchEvent(disptchEvent) when the condition iD holds for this prop.
+        /// Calls onGetDispatchEvent(dispatchEvent) when the condition iD holds for this prop.
         /// </summary>
-        public virtual void JudgePredicate(string iD, Action<PropsEvent> onGetDisptchEvent, PropsEvent disptchEvent, string arg1, string arg2)
+        public virtual void JudgePredicate(string iD, Action<PropsEvent> onGetDispatchEvent, PropsEvent dispatchEvent, string arg1, string arg2)
         {
         }
 

@@ -149,17 +149,17 @@ namespace PropsGameObj
 
 
 
-        public override void JudgePredicate(string iD, System.Action<PropsEvent> onGetDisptchEvent, PropsEvent disptchEvent, string arg1, string arg2)
+        public override void JudgePredicate(string iD, System.Action<PropsEvent> onGetDispatchEvent, PropsEvent dispatchEvent, string arg1, string arg2)
         {
             if (iD == "2")
             {
-                onGetDisptchEvent(disptchEvent);
+                onGetDispatchEvent(dispatchEvent);
             }
             if (iD == "3")
             {
                 if (!isLock)
                 {
-                    onGetDisptchEvent(disptchEvent);
+                    onGetDispatchEvent(dispatchEvent);
                 }
             }
         }

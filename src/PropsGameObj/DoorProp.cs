@@ -272,7 +272,7 @@ namespace PropsGameObj
             inActivity = false;
         }
 
-        public override void JudgePredicate(string iD, System.Action<PropsEvent> onGetDisptchEvent, PropsEvent disptchEvent, string arg1, string arg2)
+        public override void JudgePredicate(string iD, System.Action<PropsEvent> onGetDispatchEvent, PropsEvent dispatchEvent, string arg1, string arg2)
         {
 
             // Predicates 2, 4 and 5 pass only while the door is moving. 4 passes while it closes
@@ -280,28 +280,28 @@ namespace PropsGameObj
             if (iD == "2" && inActivity)
             {
                 //门正在活动
-                onGetDisptchEvent(disptchEvent);
+                onGetDispatchEvent(dispatchEvent);
             }
             if (iD == "3")
             {
                 //门没有锁
                 if (!isLock)
                 {
-                    onGetDisptchEvent(disptchEvent);
+                    onGetDispatchEvent(dispatchEvent);
                 }
             }
             if (iD == "4" && inActivity)
             {
                 if (!isOpen)
                 {
-                    onGetDisptchEvent(disptchEvent);
+                    onGetDispatchEvent(dispatchEvent);
                 }
             }
             if (iD == "5" && inActivity)
             {
                 if (isOpen)
                 {
-                    onGetDisptchEvent(disptchEvent);
+                    onGetDispatchEvent(dispatchEvent);
                 }
             }
 

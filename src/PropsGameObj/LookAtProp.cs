@@ -32,11 +32,11 @@ namespace PropsGameObj
             }
         }
 
-        public override void JudgePredicate(string iD, Action<PropsEvent> onGetDisptchEvent, PropsEvent disptchEvent, string arg1, string arg2)
+        public override void JudgePredicate(string iD, Action<PropsEvent> onGetDispatchEvent, PropsEvent dispatchEvent, string arg1, string arg2)
         {
             if (iD == "8")
             {
-                onGetDisptchEvent(disptchEvent);
+                onGetDispatchEvent(dispatchEvent);
             }
         }
 

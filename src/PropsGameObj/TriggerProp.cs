@@ -38,13 +38,13 @@ namespace PropsGameObj
         }
 
 
-        public override void JudgePredicate(string iD, Action<PropsEvent> onGetDisptchEvent, PropsEvent disptchEvent, string arg1, string arg2)
+        public override void JudgePredicate(string iD, Action<PropsEvent> onGetDispatchEvent, PropsEvent dispatchEvent, string arg1, string arg2)
         {
             if (iD == "1")
             {
                 if (isIn)
                 {
-                    onGetDisptchEvent(disptchEvent);
+                    onGetDispatchEvent(dispatchEvent);
                 }
             }
         }

@@ -97,12 +97,12 @@ namespace PropsGameObj
             Pick();
         }
 
-        public override void JudgePredicate(string iD, Action<PropsEvent> onGetDisptchEvent, PropsEvent disptchEvent, string arg1, string arg2)
+        public override void JudgePredicate(string iD, Action<PropsEvent> onGetDispatchEvent, PropsEvent dispatchEvent, string arg1, string arg2)
         {
             // Only condition "2" is answered, and it is answered every time it is asked.
             if (iD == "2")
             {
-                onGetDisptchEvent(disptchEvent);
+                onGetDispatchEvent(dispatchEvent);
             }
         }
 

@@ -74,24 +74,24 @@ namespace PropsGameObj
             inActivity = false;
         }
 
-        public override void JudgePredicate(string iD, Action<PropsEvent> onGetDisptchEvent, PropsEvent disptchEvent, string arg1, string arg2)
+        public override void JudgePredicate(string iD, Action<PropsEvent> onGetDispatchEvent, PropsEvent dispatchEvent, string arg1, string arg2)
         {
             if (iD == "2" && !isLock)
             {
                 GameDebug.Log("条件2:剪断了线");
-                onGetDisptchEvent(disptchEvent);
+                onGetDispatchEvent(dispatchEvent);
             }
             // "12" answers for a cut wire that is not Green, and "13" for a cut Green wire; both
             // are false while the wire is locked.
             if (iD == "12" && !isLock && wireColor != WireColor.Green)
             {
                 GameDebug.Log("条件12:剪断了红色或黄色的线");
-                onGetDisptchEvent(disptchEvent);
+                onGetDispatchEvent(dispatchEvent);
             }
             if (iD == "13" && !isLock && wireColor == WireColor.Green)
             {
                 GameDebug.Log("条件12:剪断了绿色的线");
-                onGetDisptchEvent(disptchEvent);
+                onGetDispatchEvent(dispatchEvent);
             }
         }
 
