@@ -323,35 +323,35 @@ public class GameUI : UIViewBase
         {
             case 0: 
                 // At zero both masks are shown at full alpha with no fade.
-                UIController.Instance.commpont.PlayerHPMask1.gameObject.SetActive(true);
-                UIController.Instance.commpont.PlayerHPMask2.alpha = 1;
-                UIController.Instance.commpont.PlayerHPMask2.gameObject.SetActive(true);
+                UIController.Instance.component.PlayerHPMask1.gameObject.SetActive(true);
+                UIController.Instance.component.PlayerHPMask2.alpha = 1;
+                UIController.Instance.component.PlayerHPMask2.gameObject.SetActive(true);
                 break;
             case 1:
                 heartLines[0].SetActive(false);
                 heartLines[1].SetActive(false);
                 heartLines[2].SetActive(true);
-                UIController.Instance.commpont.PlayerHPMask1.gameObject.SetActive(true);
+                UIController.Instance.component.PlayerHPMask1.gameObject.SetActive(true);
                 // At one heart the second mask fades out over 1 s and is then disabled, leaving
                 // only the first mask.
-                UIController.Instance.commpont.PlayerHPMask2.DOFade(0, 1).OnComplete(() =>
+                UIController.Instance.component.PlayerHPMask2.DOFade(0, 1).OnComplete(() =>
                 {
-                    UIController.Instance.commpont.PlayerHPMask2.gameObject.SetActive(false);
+                    UIController.Instance.component.PlayerHPMask2.gameObject.SetActive(false);
                 });
                 break;
             case 2:
                 heartLines[0].SetActive(false);
                 heartLines[1].SetActive(true);
                 heartLines[2].SetActive(false);
-                UIController.Instance.commpont.PlayerHPMask1.gameObject.SetActive(false);
-                UIController.Instance.commpont.PlayerHPMask2.gameObject.SetActive(false);
+                UIController.Instance.component.PlayerHPMask1.gameObject.SetActive(false);
+                UIController.Instance.component.PlayerHPMask2.gameObject.SetActive(false);
                 break;
             case 3:
                 heartLines[0].SetActive(true);
                 heartLines[1].SetActive(false);
                 heartLines[2].SetActive(false);
-                UIController.Instance.commpont.PlayerHPMask1.gameObject.SetActive(false);
-                UIController.Instance.commpont.PlayerHPMask2.gameObject.SetActive(false);
+                UIController.Instance.component.PlayerHPMask1.gameObject.SetActive(false);
+                UIController.Instance.component.PlayerHPMask2.gameObject.SetActive(false);
                 break;
         }
     }
@@ -366,8 +366,8 @@ public class GameUI : UIViewBase
         throwBtn.gameObject.SetActive(false);
         fireBtn.gameObject.SetActive(false);                
         leftJoyStick.gameObject.SetActive(true);
-        UIController.Instance.commpont.PlayerHPMask1.gameObject.SetActive(false);
-        UIController.Instance.commpont.PlayerHPMask2.gameObject.SetActive(false);
+        UIController.Instance.component.PlayerHPMask1.gameObject.SetActive(false);
+        UIController.Instance.component.PlayerHPMask2.gameObject.SetActive(false);
     }
     #endregion
 }

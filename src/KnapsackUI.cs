@@ -135,7 +135,7 @@ public class KnapsackUI : UIViewBase
         renderImage.gameObject.SetActive(false);
         items[id].bg.SetActive(false);
         // Hide the prop only while it is still parented under Battle3D.
-        if (items[id].prop.transform.parent == UIController.Instance.commpont.Battle3D) items[id].prop.HideProp();
+        if (items[id].prop.transform.parent == UIController.Instance.component.Battle3D) items[id].prop.HideProp();
         propDescribe.text = "";
         propDescribe.gameObject.SetActive(false);
     }

@@ -108,7 +108,7 @@ public class MainUI : UIViewBase
 
     private void CloseCommonPopup()
     {
-        UIController.Instance.commpont.commonPoupu.Close();
+        UIController.Instance.component.commonPoupu.Close();
     }
 
 

@@ -17,7 +17,7 @@ namespace EnterBattle
                 Singleton<UIController>.Instance.currentUI.Close(TweenerType.None);
             }
             // Starts the black mask effect with the value 3 while the animation runs.
-            Singleton<UIController>.Instance.commpont.BlackMaskChange.Resurrection(3);
+            Singleton<UIController>.Instance.component.BlackMaskChange.Resurrection(3);
             Singleton<AudioController>.Instance.PlayOneShot(AudioName.Resurrection);
             Singleton<AudioController>.Instance.PlayOneShot(AudioName.Alarmclock);
             // Unlike EnterGame, this starts at once with no pause and always uses the normal

@@ -35,7 +35,7 @@ namespace EnterBattle
             {
                 Singleton<UIController>.Instance.currentUI.Close(FrameWork.UI.TweenerType.None);
             }
-            Singleton<UIController>.Instance.commpont.BlackMaskChange.Resurrection(3f);
+            Singleton<UIController>.Instance.component.BlackMaskChange.Resurrection(3f);
             Singleton<AudioController>.Instance.PlayOneShot(AudioName.ResurrectionAgain);
             Singleton<AudioController>.Instance.PlayOneShot(AudioName.Alarmclock);
             // hp picks the branch: above 1, exactly 1 and exactly 0 each get their own animation.
@@ -55,7 +55,7 @@ namespace EnterBattle
                         if (!Singleton<NewHandController>.Instance.IsPass("HpTeach"))
                         {
                             Singleton<NewHandController>.Instance.Play("HpTeach");
-                            Singleton<UIController>.Instance.commpont.teachPoupu.Open(TeachPopup.TeachType.hp);
+                            Singleton<UIController>.Instance.component.teachPoupu.Open(TeachPopup.TeachType.hp);
                         }
                         // lightEventClose keeps the light off when a level event has closed it;
                         // the weapon is always restored.
@@ -142,7 +142,7 @@ namespace EnterBattle
         {
             UACommunication.Instance.AddReward(ADEnd);
             SDKMessage.GetInstance().MyAdSDKBase.PlayRewardAd(E_AdScene.Resurrection);
-            Singleton<UIController>.Instance.commpont.commonPoupu.Close();
+            Singleton<UIController>.Instance.component.commonPoupu.Close();
         }
 
         /// <summary>
@@ -151,13 +151,13 @@ namespace EnterBattle
         /// </summary>
         public void BackMain()
         {
-            Singleton<UIController>.Instance.commpont.commonPoupu.Close();
+            Singleton<UIController>.Instance.component.commonPoupu.Close();
 
             Singleton<AnalyticsManager>.Instance.GameOver();
             Player.player.role.animCtrl.Play(RoleAnimType.DrugNo, "Default", false).OnComplete(delegate ()
             {
-                Singleton<UIController>.Instance.commpont.BlackMaskChange.Black();
-                Singleton<UIController>.Instance.commpont.BlackMaskChange.ShowEndText();
+                Singleton<UIController>.Instance.component.BlackMaskChange.Black();
+                Singleton<UIController>.Instance.component.BlackMaskChange.ShowEndText();
                 // The coroutine runs on BattleController because this class is not a MonoBehaviour
                 // and cannot start coroutines itself.
                 Singleton<FrameWork.Battle.BattleController>.Instance.StartCoroutine(WaitBackToMain());
@@ -169,7 +169,7 @@ namespace EnterBattle
             // Leaves the end text on screen for 4 seconds before leaving the battle.
             yield return new WaitForSeconds(4f);
             Singleton<FrameWork.Battle.BattleController>.Instance.BackToMain();
-            Singleton<UIController>.Instance.commpont.BlackMaskChange.Close(0.25f);
+            Singleton<UIController>.Instance.component.BlackMaskChange.Close(0.25f);
         }
 
         /// <summary>

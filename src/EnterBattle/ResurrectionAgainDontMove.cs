@@ -20,7 +20,7 @@ namespace EnterBattle
             {
                 Singleton<UIController>.Instance.currentUI.Close(FrameWork.UI.TweenerType.None);
             }
-            Singleton<UIController>.Instance.commpont.BlackMaskChange.Resurrection(3f);
+            Singleton<UIController>.Instance.component.BlackMaskChange.Resurrection(3f);
             Singleton<AudioController>.Instance.PlayOneShot(AudioName.ResurrectionAgain);
             Singleton<AudioController>.Instance.PlayOneShot(AudioName.Alarmclock);
             // Control returns only after both the animation and the FOV tween finish; NextAction

@@ -18,7 +18,7 @@ namespace EnterBattle
             {
                 Singleton<UIController>.Instance.currentUI.Close(FrameWork.UI.TweenerType.None);
             }
-            Singleton<UIController>.Instance.commpont.BlackMaskChange.Resurrection(3f);
+            Singleton<UIController>.Instance.component.BlackMaskChange.Resurrection(3f);
             Singleton<AudioController>.Instance.PlayOneShot(AudioName.Resurrection);
             Singleton<AudioController>.Instance.PlayOneShot(AudioName.Alarmclock);
             Player.player.role.animCtrl.Play(RoleAnimType.Resurrection, "Default", false).OnComplete(delegate ()

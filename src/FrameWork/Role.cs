@@ -153,7 +153,7 @@ namespace FrameWork
                     lightEventClose = false;
                     break;
                 case "24":
-                    UIController.Instance.commpont.WhiteMaskChange.Event24(Util.ToFloat(arg1));
+                    UIController.Instance.component.WhiteMaskChange.Event24(Util.ToFloat(arg1));
                     break;
                 case "25":
                     AudioController.Instance.Play(AudioName.BGGrilDie);
@@ -239,7 +239,7 @@ namespace FrameWork
                     if (!NewHandController.Instance.IsPass("HideTeach"))
                     {
                         NewHandController.Instance.Play("HideTeach");
-                        UIController.Instance.commpont.teachPoupu.Open(TeachPopup.TeachType.hide);
+                        UIController.Instance.component.teachPoupu.Open(TeachPopup.TeachType.hide);
                     }
                 }
                 if (buff.buffID == BuffID.ThrowWeapon)
@@ -247,7 +247,7 @@ namespace FrameWork
                     if (!NewHandController.Instance.IsPass("ThrowPropTeach"))
                     {
                         NewHandController.Instance.Play("ThrowPropTeach");
-                        UIController.Instance.commpont.teachPoupu.Open(TeachPopup.TeachType.throwProp);
+                        UIController.Instance.component.teachPoupu.Open(TeachPopup.TeachType.throwProp);
                     }
                 }
                 BattleController.Instance.OnAddBuff(buff);
@@ -549,7 +549,7 @@ namespace FrameWork
             AnimatorObject timeline;
             MoveAllLadyGhost();
             isDead = true;
-            UIController.Instance.commpont.BlackMaskChange.Open(0.25f);
+            UIController.Instance.component.BlackMaskChange.Open(0.25f);
             yield return new WaitForSeconds(0.25f);
 
             string animName = "MWifeAttack";
@@ -579,7 +579,7 @@ namespace FrameWork
             timeline.Play();
 
             yield return new WaitForSeconds(0.1f);
-            UIController.Instance.commpont.BlackMaskChange.Close(0.25f);
+            UIController.Instance.component.BlackMaskChange.Close(0.25f);
         }
 
         /// <summary>
@@ -592,7 +592,7 @@ namespace FrameWork
 
             MoveAllLadyGhost();
             isDead = true;
-            UIController.Instance.commpont.BlackMaskChange.Open(0.25f);
+            UIController.Instance.component.BlackMaskChange.Open(0.25f);
             yield return new WaitForSeconds(0.25f);
 
             string animName = "MWifeAttack";
@@ -613,14 +613,14 @@ namespace FrameWork
             timeline.Play();
 
             yield return new WaitForSeconds(0.1f);
-            UIController.Instance.commpont.BlackMaskChange.Close(0.25f);
+            UIController.Instance.component.BlackMaskChange.Close(0.25f);
         }
 
         IEnumerator BedDieCoroutine(AIBase target, PropsGameObj.HideProp hideProp)
         {
             MoveAllLadyGhost();
             isDead = true;
-            UIController.Instance.commpont.BlackMaskChange.Open(0.25f);
+            UIController.Instance.component.BlackMaskChange.Open(0.25f);
             yield return new WaitForSeconds(0.25f);
 
             string animName = "MWifeAttackDown";
@@ -641,7 +641,7 @@ namespace FrameWork
             timeline.Play();
 
             yield return new WaitForSeconds(0.1f);
-            UIController.Instance.commpont.BlackMaskChange.Close(0.25f);
+            UIController.Instance.component.BlackMaskChange.Close(0.25f);
         }
 
 
@@ -655,7 +655,7 @@ namespace FrameWork
             isDead = true;
             BattleController.Instance.GetCtrl<BattleBackpackCtrl>().hideProp.GetComponent<PropsGameObj.CabinetProp>().OpenDoor();
             yield return new WaitForSeconds(1f);
-            UIController.Instance.commpont.BlackMaskChange.Open(0.25f);
+            UIController.Instance.component.BlackMaskChange.Open(0.25f);
             yield return new WaitForSeconds(0.25f);
 
             string animName = "MWifeAttack";
@@ -673,14 +673,14 @@ namespace FrameWork
             timeline.Play();
             hideProp.GetComponent<PropsGameObj.CabinetProp>().CloseDoor();
             yield return new WaitForSeconds(0.1f);
-            UIController.Instance.commpont.BlackMaskChange.Close(0.25f);
+            UIController.Instance.component.BlackMaskChange.Close(0.25f);
         }
         /// <summary>
         /// Blocks respawn until the death ad ends; with no cached ad it continues at once.
         /// </summary>
         IEnumerator WaitAlive(AIBase target, AnimatorObject timeline)
         {
-            UIController.Instance.commpont.BlackMaskChange.Black();
+            UIController.Instance.component.BlackMaskChange.Black();
             waitAD = true;
             if (SDKMessage.GetInstance().MyAdSDKBase.IsAdCache(E_AdScene.Dead))
             {
@@ -701,7 +701,7 @@ namespace FrameWork
 
             roleCamera.gameObject.SetActive(true);
             Destroy(timeline.gameObject);
-            UIController.Instance.commpont.BlackMaskChange.ShowText();
+            UIController.Instance.component.BlackMaskChange.ShowText();
             yield return new WaitForSeconds(4f);
 
             // Runs after about 4.3 seconds of black screen with text; hp drops by one only here,

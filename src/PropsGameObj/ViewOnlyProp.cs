@@ -47,7 +47,7 @@ namespace PropsGameObj
             }
             // Reparenting under Battle3D zeroes the local transform, so the prop sits at that
             // node's origin while it is being viewed.
-            Util.SetParentZero(base.transform, Singleton<UIController>.Instance.commpont.Battle3D);
+            Util.SetParentZero(base.transform, Singleton<UIController>.Instance.component.Battle3D);
             Transform[] componentsInChildren = base.transform.GetComponentsInChildren<Transform>();
             foreach (Transform transform in componentsInChildren)
             {
@@ -58,7 +58,7 @@ namespace PropsGameObj
             Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().showProp = this;
             // The inspect node is pushed viewDistance forward along its local z, so a larger value
             // shows the prop farther away.
-            Singleton<UIController>.Instance.commpont.Battle3D.localPosition = new Vector3(0f, 0f, viewDistance);
+            Singleton<UIController>.Instance.component.Battle3D.localPosition = new Vector3(0f, 0f, viewDistance);
             Player.player.role.AddBuff(BuffID.LookUp, 0f);
             if (model != null)
             {

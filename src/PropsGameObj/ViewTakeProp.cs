@@ -47,14 +47,14 @@ namespace PropsGameObj
                     lowPolygon.SetActive(false);
                 }
             }
-            Util.SetParentZero(base.transform, Singleton<UIController>.Instance.commpont.Battle3D);
+            Util.SetParentZero(base.transform, Singleton<UIController>.Instance.component.Battle3D);
             Transform[] componentsInChildren = base.transform.GetComponentsInChildren<Transform>();
             foreach (Transform transform in componentsInChildren)
             {
                 transform.gameObject.layer = LayerMask.NameToLayer("ViewProp");
             }
             Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().showProp = this;
-            Singleton<UIController>.Instance.commpont.Battle3D.localPosition = new Vector3(0f, 0f, viewDistance);
+            Singleton<UIController>.Instance.component.Battle3D.localPosition = new Vector3(0f, 0f, viewDistance);
             Player.player.role.AddBuff(BuffID.LookUp, 0f);
             if (model != null)
             {
@@ -184,13 +184,13 @@ namespace PropsGameObj
 
         public void ShowProp()
         {
-            Util.SetParentZero(base.transform, Singleton<UIController>.Instance.commpont.Battle3D);
+            Util.SetParentZero(base.transform, Singleton<UIController>.Instance.component.Battle3D);
             Transform[] componentsInChildren = base.transform.GetComponentsInChildren<Transform>();
             foreach (Transform transform in componentsInChildren)
             {
                 transform.gameObject.layer = LayerMask.NameToLayer("ViewProp");
             }
-            Singleton<UIController>.Instance.commpont.Battle3D.localPosition = new Vector3(0f, 0f, viewDistance);
+            Singleton<UIController>.Instance.component.Battle3D.localPosition = new Vector3(0f, 0f, viewDistance);
             base.gameObject.SetActive(true);
         }
 

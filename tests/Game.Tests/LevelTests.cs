@@ -116,7 +116,7 @@ namespace Game.Tests
             AnimatorObject scene = Battle.animatorTransform.GetComponentInChildren<AnimatorObject>();
             Assert.Equal("Ending", scene.key);
             // The GameOver scene hands the screen back to the UI camera.
-            Assert.True(UIController.Instance.commpont.UICamera.gameObject.activeSelf);
+            Assert.True(UIController.Instance.component.UICamera.gameObject.activeSelf);
             Engine.Run(2);
             Assert.Equal(2, Node.ID);
 

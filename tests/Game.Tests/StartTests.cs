@@ -26,10 +26,10 @@ namespace Game.Tests
         {
             TestGame.Reset();
             UICommpont seen = null;
-            UIController.Instance.OnUIMgrInitComplete += () => seen = UIController.Instance.commpont;
+            UIController.Instance.OnUIMgrInitComplete += () => seen = UIController.Instance.component;
             new UnityEngine.GameObject("GamePlay").AddComponent<GamePlay>();
             Assert.True(UnityEngine.Engine.RunUntil(() => TestGame.MenuOpen, 15), "MainUI did not open");
-            Assert.Same(UIController.Instance.commpont, seen);
+            Assert.Same(UIController.Instance.component, seen);
         }
 
         [Fact]

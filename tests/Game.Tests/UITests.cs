@@ -23,14 +23,14 @@ namespace Game.Tests
             TestGame.Boot();
             TestGame.Click(Menu.btnStart);
             Assert.True(UI.isFreezed);
-            Assert.True(UI.commpont.Mask.gameObject.activeSelf);
+            Assert.True(UI.component.Mask.gameObject.activeSelf);
             Engine.Run(0.5f);
             Assert.InRange(Menu.textGrop.alpha, 0.01f, 0.99f);
             Assert.Equal(100101, BattleController.Instance.mission.missionID);
             Assert.True(Engine.RunUntil(() => BattleController.Instance.mission.missionID == 100102, 1));
             Assert.Equal(0, Menu.textGrop.alpha);
             Assert.False(UI.isFreezed);
-            Assert.False(UI.commpont.Mask.gameObject.activeSelf);
+            Assert.False(UI.component.Mask.gameObject.activeSelf);
         }
 
         [Fact]
@@ -84,7 +84,7 @@ namespace Game.Tests
         {
             TestGame.Boot();
             TestGame.Click(Menu.btnStart1);
-            CommonPoupu popup = UI.commpont.commonPoupu;
+            CommonPoupu popup = UI.component.commonPoupu;
             Assert.True(popup.gameObject.activeInHierarchy);
             Assert.Equal("Coming soon", popup.title.text);
             Assert.Equal("This mode is not ready yet", popup.content.text);
@@ -134,7 +134,7 @@ namespace Game.Tests
             TestGame.Click(TestGame.View<BattleSetUI>(WinName.BattleSetUI).backBtn);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10));
             Assert.True(Menu.markBtn.gameObject.activeSelf);
-            CommonPoupu popup = UI.commpont.commonPoupu;
+            CommonPoupu popup = UI.component.commonPoupu;
             Assert.Equal(("Enjoying the game? Please rate it", "Rate"), (popup.title.text, popup.buttonTexts[1].text));
             AndroidJavaClass.Calls.Clear();
             TestGame.Click(popup.buttons[1]);
@@ -175,7 +175,7 @@ namespace Game.Tests
             Engine.Step();
             UI.UnFreezeUI(Menu);
             Assert.False(UI.isFreezed);
-            Assert.False(UI.commpont.Mask.gameObject.activeSelf);
+            Assert.False(UI.component.Mask.gameObject.activeSelf);
         }
 
         [Fact]
@@ -214,12 +214,12 @@ namespace Game.Tests
             UIModel victory = UI.Get(WinName.VictoryUI);
             Assert.Same(victory, UI.currentUI);
             TestGame.Click(victory.GetEntityBase<VictoryUI>().backBtn);
-            Assert.True(UI.commpont.UiLoading.gameObject.activeSelf);
+            Assert.True(UI.component.UiLoading.gameObject.activeSelf);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 5));
             Engine.Run(0.6f);
-            Assert.False(UI.commpont.UiLoading.gameObject.activeSelf);
+            Assert.False(UI.component.UiLoading.gameObject.activeSelf);
             Assert.Equal(new[] { WinName.MainUI }, Stack);
-            Assert.False(UI.commpont.commonPoupu.gameObject.activeSelf);
+            Assert.False(UI.component.commonPoupu.gameObject.activeSelf);
         }
     }
 }

@@ -64,12 +64,12 @@ namespace FrameWork.Battle
                         Singleton<AnalyticsManager>.Instance.GameEnd();
                         Singleton<FrameWork.UI.UIController>.Instance.Get(WinName.GameUI).Close(UI.TweenerType.None);
                         Singleton<FrameWork.UI.UIController>.Instance.Get(WinName.GameUI).GetEntityBase<GameUI>().BackToMain();
-                        Singleton<FrameWork.UI.UIController>.Instance.commpont.UICamera.gameObject.SetActive(true);
+                        Singleton<FrameWork.UI.UIController>.Instance.component.UICamera.gameObject.SetActive(true);
                         Player.player.role.gameObject.SetActive(false);
                     }
                     else
                     {
-                        Singleton<FrameWork.UI.UIController>.Instance.commpont.UICamera.gameObject.SetActive(false);
+                        Singleton<FrameWork.UI.UIController>.Instance.component.UICamera.gameObject.SetActive(false);
                     }
                 }
                 else

@@ -416,7 +416,7 @@ namespace FrameWork.Battle
         //回到主界面
         public BattleProcedure BackToMain()
         {
-            UIController.Instance.commpont.UICamera.gameObject.SetActive(true);
+            UIController.Instance.component.UICamera.gameObject.SetActive(true);
             UIController.Instance.OpenLoading(false);
             UIController.Instance.UnLoadAllUI();
             MapSceneProps.propsList.Clear();
@@ -443,7 +443,7 @@ namespace FrameWork.Battle
         void ClosePopup()
         {
             UmengBase.GetInstance().EventObject("rate_2");
-            UIController.Instance.commpont.commonPoupu.Close();
+            UIController.Instance.component.commonPoupu.Close();
         }
     }
 

@@ -50,11 +50,11 @@ namespace FrameWork.UI
         private List<WinActionInfo> m_recordWin = new List<WinActionInfo>();
         public List<UIModel> winList { get { return m_winPool; } }
         public event Action<WinName> onOpenUI;
-        UICommpont m_commpont = new UICommpont();
+        UICommpont m_component = new UICommpont();
         /// <summary>
         // 公共组件
         /// </summary>
-        public UICommpont commpont { get { return m_commpont; } }
+        public UICommpont component { get { return m_component; } }
 
         /// <summary>
         ///界面是否处于锁定状态
@@ -85,9 +85,9 @@ namespace FrameWork.UI
                 UIModel model = new UIModel((WinName)(i));
                 m_windows.Add((WinName)(i), model);
             }
-            m_commpont = new UICommpont();
-            m_commpont.parent3D.OnGameStart(process);
-            // Handlers run once m_commpont is replaced, so they see the instance that stays.
+            m_component = new UICommpont();
+            m_component.parent3D.OnGameStart(process);
+            // Handlers run once m_component is replaced, so they see the instance that stays.
             OnUIMgrInitComplete?.Invoke();
             process.SetComplete();
             return process;
@@ -105,7 +105,7 @@ namespace FrameWork.UI
             {
                 m_freezeList.Add(key);
 
-                Util.OnActive(m_commpont.Mask.gameObject, true);
+                Util.OnActive(m_component.Mask.gameObject, true);
             }
         }
 
@@ -119,9 +119,9 @@ namespace FrameWork.UI
             if (!m_freezeList.Contains(key))
             {
                 m_freezeList.Add(key);
-                Util.OnActive(m_commpont.Mask.gameObject, true);
-                m_commpont.Mask.color = startColor;
-                return m_commpont.Mask.DOColor(endColor, duration);
+                Util.OnActive(m_component.Mask.gameObject, true);
+                m_component.Mask.color = startColor;
+                return m_component.Mask.DOColor(endColor, duration);
             }
             // Returns null when the key already holds the freeze, so callers must check before
             // chaining on the tween.
@@ -144,8 +144,8 @@ namespace FrameWork.UI
 
             if (m_freezeList.Count == 0)
             {
-                Util.OnActive(m_commpont.Mask.gameObject, false);
-                m_commpont.Mask.color = new Color(0, 0, 0, 0);
+                Util.OnActive(m_component.Mask.gameObject, false);
+                m_component.Mask.color = new Color(0, 0, 0, 0);
             }
         }
 
@@ -182,7 +182,7 @@ namespace FrameWork.UI
             // The mask goes after the current window so it draws on top; this needs at least one
             // window in the stack.
             currentUI.gameObject.transform.SetAsLastSibling();
-            m_commpont.Mask.transform.SetAsLastSibling();
+            m_component.Mask.transform.SetAsLastSibling();
         }
 
         public void LoadUI(WinName name, Action<UIViewBase> callBack)
@@ -243,7 +243,7 @@ namespace FrameWork.UI
         //打开通用窗口
         public void OpenCommonPopup(int title, int sprite, int content, int poupuType, params CommonPoupu.ButtonOption [] buttonOption)
         {
-            commpont.commonPoupu.Open(title, sprite, content, poupuType, buttonOption);
+            component.commonPoupu.Open(title, sprite, content, poupuType, buttonOption);
         }
 
         //3D转UI
@@ -253,7 +253,7 @@ namespace FrameWork.UI
                 return Vector2.zero;
             // The result is local to the canvas rect, not in screen pixels.
             Vector2 localPoint;
-            RectTransformUtility.ScreenPointToLocalPointInRectangle(commpont.UICanvas.transform as RectTransform, camera.WorldToScreenPoint(pos), commpont.UICanvas.worldCamera, out localPoint);
+            RectTransformUtility.ScreenPointToLocalPointInRectangle(component.UICanvas.transform as RectTransform, camera.WorldToScreenPoint(pos), component.UICanvas.worldCamera, out localPoint);
             return localPoint;
         }
 
@@ -275,12 +275,12 @@ namespace FrameWork.UI
 
         public void OpenLoading(bool showLoading = false)
         {
-            commpont.UiLoading.Open(showLoading);
+            component.UiLoading.Open(showLoading);
         }
 
         public void CloseLoading(float defaultTime = 0.5f, Action callback = null)
         {
-            commpont.UiLoading.Close(defaultTime, callback);
+            component.UiLoading.Close(defaultTime, callback);
         }
 
 

@@ -44,7 +44,7 @@ namespace FrameWork.UI
 
         private void OnLoadView(UIViewBase prefab)
         {
-            m_viewBase = Object.Instantiate(prefab, UIController.Instance.commpont.UICanvas.transform, false);
+            m_viewBase = Object.Instantiate(prefab, UIController.Instance.component.UICanvas.transform, false);
             m_viewBase.Init(this);
             Show(false);
         }
