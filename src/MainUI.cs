@@ -108,7 +108,7 @@ public class MainUI : UIViewBase
 
     private void CloseCommonPopup()
     {
-        UIController.Instance.component.commonPoupu.Close();
+        UIController.Instance.component.commonPopup.Close();
     }
 
 

@@ -55,7 +55,7 @@ namespace EnterBattle
                         if (!Singleton<NewHandController>.Instance.IsPass("HpTeach"))
                         {
                             Singleton<NewHandController>.Instance.Play("HpTeach");
-                            Singleton<UIController>.Instance.component.teachPoupu.Open(TeachPopup.TeachType.hp);
+                            Singleton<UIController>.Instance.component.teachPopup.Open(TeachPopup.TeachType.hp);
                         }
                         // lightEventClose keeps the light off when a level event has closed it;
                         // the weapon is always restored.
@@ -142,7 +142,7 @@ namespace EnterBattle
         {
             UACommunication.Instance.AddReward(ADEnd);
             SDKMessage.GetInstance().MyAdSDKBase.PlayRewardAd(E_AdScene.Resurrection);
-            Singleton<UIController>.Instance.component.commonPoupu.Close();
+            Singleton<UIController>.Instance.component.commonPopup.Close();
         }
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace EnterBattle
         /// </summary>
         public void BackMain()
         {
-            Singleton<UIController>.Instance.component.commonPoupu.Close();
+            Singleton<UIController>.Instance.component.commonPopup.Close();
 
             Singleton<AnalyticsManager>.Instance.GameOver();
             Player.player.role.animCtrl.Play(RoleAnimType.DrugNo, "Default", false).OnComplete(delegate ()

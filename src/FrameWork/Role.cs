@@ -239,7 +239,7 @@ namespace FrameWork
                     if (!NewHandController.Instance.IsPass("HideTeach"))
                     {
                         NewHandController.Instance.Play("HideTeach");
-                        UIController.Instance.component.teachPoupu.Open(TeachPopup.TeachType.hide);
+                        UIController.Instance.component.teachPopup.Open(TeachPopup.TeachType.hide);
                     }
                 }
                 if (buff.buffID == BuffID.ThrowWeapon)
@@ -247,7 +247,7 @@ namespace FrameWork
                     if (!NewHandController.Instance.IsPass("ThrowPropTeach"))
                     {
                         NewHandController.Instance.Play("ThrowPropTeach");
-                        UIController.Instance.component.teachPoupu.Open(TeachPopup.TeachType.throwProp);
+                        UIController.Instance.component.teachPopup.Open(TeachPopup.TeachType.throwProp);
                     }
                 }
                 BattleController.Instance.OnAddBuff(buff);

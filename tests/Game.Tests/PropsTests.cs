@@ -148,7 +148,7 @@ namespace Game.Tests
             Assert.Same(cabinet, Backpack.hideProp);
             Assert.Equal(cabinet.hideTrans.position, Role.transform.position);
             Assert.True(Hud.hideBtn.gameObject.activeSelf);
-            Assert.True(UIController.Instance.component.teachPoupu.gameObject.activeSelf);
+            Assert.True(UIController.Instance.component.teachPopup.gameObject.activeSelf);
             Assert.Null(Marker(cabinet));
             // The ghost's patrol passes 8 to 13 m away, facing the cabinet: its walls hide the player.
             AIBase ghost = Battle.GetCtrl<BattleAICtrl>().GetAI(ai => true)[0];

@@ -82,7 +82,7 @@ namespace Game.Tests
             Die(1);
             Assert.True(Engine.RunUntil(() => AndroidJavaClass.Calls.Contains("com.game.sdk.AdSDK.playInterstitialAd(Dead)"), 10));
             UACommunication.Instance.Reward("true");
-            CommonPoupu popup = UIController.Instance.component.commonPoupu;
+            CommonPoupu popup = UIController.Instance.component.commonPopup;
             Assert.True(Engine.RunUntil(() => popup.gameObject.activeSelf, 20));
             Assert.Equal(("Revive", 0f), (popup.title.text, Player.player.role.hp));
             TestGame.Click(popup.buttons[0]);

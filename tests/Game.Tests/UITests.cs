@@ -84,7 +84,7 @@ namespace Game.Tests
         {
             TestGame.Boot();
             TestGame.Click(Menu.btnStart1);
-            CommonPoupu popup = UI.component.commonPoupu;
+            CommonPoupu popup = UI.component.commonPopup;
             Assert.True(popup.gameObject.activeInHierarchy);
             Assert.Equal("Coming soon", popup.title.text);
             Assert.Equal("This mode is not ready yet", popup.content.text);
@@ -134,7 +134,7 @@ namespace Game.Tests
             TestGame.Click(TestGame.View<BattleSetUI>(WinName.BattleSetUI).backBtn);
             Assert.True(Engine.RunUntil(() => TestGame.MenuOpen, 10));
             Assert.True(Menu.markBtn.gameObject.activeSelf);
-            CommonPoupu popup = UI.component.commonPoupu;
+            CommonPoupu popup = UI.component.commonPopup;
             Assert.Equal(("Enjoying the game? Please rate it", "Rate"), (popup.title.text, popup.buttonTexts[1].text));
             AndroidJavaClass.Calls.Clear();
             TestGame.Click(popup.buttons[1]);
@@ -219,7 +219,7 @@ namespace Game.Tests
             Engine.Run(0.6f);
             Assert.False(UI.component.UiLoading.gameObject.activeSelf);
             Assert.Equal(new[] { WinName.MainUI }, Stack);
-            Assert.False(UI.component.commonPoupu.gameObject.activeSelf);
+            Assert.False(UI.component.commonPopup.gameObject.activeSelf);
         }
     }
 }

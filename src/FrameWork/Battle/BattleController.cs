@@ -443,7 +443,7 @@ namespace FrameWork.Battle
         void ClosePopup()
         {
             UmengBase.GetInstance().EventObject("rate_2");
-            UIController.Instance.component.commonPoupu.Close();
+            UIController.Instance.component.commonPopup.Close();
         }
     }
 

@@ -41,7 +41,7 @@ namespace FrameWork.UI
             }
         }
 
-        public void Open(int title, int sprite, int content, int poupuType, params ButtonOption[] buttonOption)
+        public void Open(int title, int sprite, int content, int popupType, params ButtonOption[] buttonOption)
         {
             m_options = buttonOption;
             this.title.text = LanguageController.Instance.GetContent(title);

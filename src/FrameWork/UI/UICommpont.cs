@@ -18,8 +18,8 @@ namespace FrameWork.UI
         public BlackMaskChange BlackMaskChange;
         public WhiteMaskChange WhiteMaskChange;
         public UILoading UiLoading;
-        public CommonPoupu commonPoupu;
-        public TeachPopup teachPoupu;
+        public CommonPoupu commonPopup;
+        public TeachPopup teachPopup;
         public Image Mask;
 
         public UICommpont()
@@ -34,8 +34,8 @@ namespace FrameWork.UI
             BlackMaskChange = Get<BlackMaskChange>("BlackMaskChange", root, false);
             WhiteMaskChange = Get<WhiteMaskChange>("WhiteMaskChange", root, false);
             UiLoading = Get<UILoading>("UiLoading", root, false);
-            commonPoupu = Get<CommonPoupu>("CommonPoupu", root, false);
-            teachPoupu = Get<TeachPopup>("TeachPopup", root, false);
+            commonPopup = Get<CommonPoupu>("CommonPoupu", root, false);
+            teachPopup = Get<TeachPopup>("TeachPopup", root, false);
             Mask = Get<Image>("Mask", root, false);
         }
 

@@ -241,9 +241,9 @@ namespace FrameWork.UI
 
 
         //打开通用窗口
-        public void OpenCommonPopup(int title, int sprite, int content, int poupuType, params CommonPoupu.ButtonOption [] buttonOption)
+        public void OpenCommonPopup(int title, int sprite, int content, int popupType, params CommonPoupu.ButtonOption [] buttonOption)
         {
-            component.commonPoupu.Open(title, sprite, content, poupuType, buttonOption);
+            component.commonPopup.Open(title, sprite, content, popupType, buttonOption);
         }
 
         //3D转UI
