@@ -28,7 +28,7 @@ namespace FrameWork
             ID = id;
             EventCenter.GetEvent<GameEvent<string, PropsModel>>(ConstKey.Event_PropsEvent).Register(OnPropsEvent);
             EventCenter.GetEvent<GameEvent<PropsModel>>(ConstKey.Event_PropsTake).Register(OnTakeProps);
-            EventCenter.GetEvent<GameEvent<PropsModel>>(ConstKey.Event_PropsCreat).Register(OnPropsCreat);
+            EventCenter.GetEvent<GameEvent<PropsModel>>(ConstKey.Event_PropsCreat).Register(OnPropsCreate);
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace FrameWork
             view.model = this;
             view.isActive = !info.isHide;
             Place(parent);
-            BattleController.Instance.GetCtrl<BattlePropsCtrl>().OnPropsCreat(ID, this);
+            BattleController.Instance.GetCtrl<BattlePropsCtrl>().OnPropsCreate(ID, this);
         }
 
         /// <summary>
@@ -163,11 +163,11 @@ namespace FrameWork
             }
         }
 
-        private void OnPropsCreat(PropsModel props)
+        private void OnPropsCreate(PropsModel props)
         {
             if (isActive)
             {
-                view.OnPropsCreat(props);
+                view.OnPropsCreate(props);
             }
         }
     }

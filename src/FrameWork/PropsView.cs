@@ -175,7 +175,7 @@ namespace FrameWork
         {
         }
 
-        public virtual void OnPropsCreat(PropsModel propsModel)
+        public virtual void OnPropsCreate(PropsModel propsModel)
         {
         }
 

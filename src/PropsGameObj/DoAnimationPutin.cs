@@ -166,7 +166,7 @@ namespace PropsGameObj
 
 
         //道具创建
-        public override void OnPropsCreat(PropsModel propsModel)
+        public override void OnPropsCreate(PropsModel propsModel)
         {
             if (unlockProp == null)
             {

@@ -307,7 +307,7 @@ namespace PropsGameObj
 
         }
 
-        public override void OnPropsCreat(PropsModel propsModel)
+        public override void OnPropsCreate(PropsModel propsModel)
         {
             if (unlockProp == null)
             {

@@ -118,7 +118,7 @@ namespace PropsGameObj
             }
         }
 
-        public override void OnPropsCreat(PropsModel propsModel)
+        public override void OnPropsCreate(PropsModel propsModel)
         {
             if (unlockProp == null)
             {

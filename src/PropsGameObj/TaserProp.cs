@@ -115,7 +115,7 @@ namespace PropsGameObj
         void Reloading()
         {
             
-            // Expects unlockProp to hold at least one entry from OnPropsCreat; an empty list
+            // Expects unlockProp to hold at least one entry from OnPropsCreate; an empty list
             // throws here.
             buttleProp = Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().GetProp(unlockProp[0].view);
             if(buttleProp!=null){
@@ -140,7 +140,7 @@ namespace PropsGameObj
         }
 
         #region 模型消息
-        public override void OnPropsCreat(PropsModel propsModel)
+        public override void OnPropsCreate(PropsModel propsModel)
         {
             if (unlockProp == null)
             {

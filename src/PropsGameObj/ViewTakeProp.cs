@@ -129,7 +129,7 @@ namespace PropsGameObj
             Interactive();
         }
 
-        public override void OnPropsCreat(PropsModel propsModel)
+        public override void OnPropsCreate(PropsModel propsModel)
         {
             if (string.IsNullOrEmpty(propsModel.info.arg1))
             {
@@ -218,7 +218,7 @@ namespace PropsGameObj
 
         /// <summary>
         /// True when the prop picked for interaction has the same arg1 and an arg2 one away from
-        /// this prop's, the same pairing rule used in OnPropsCreat.
+        /// this prop's, the same pairing rule used in OnPropsCreate.
         /// </summary>
         public virtual bool canUse()
         {

@@ -93,7 +93,7 @@ namespace FrameWork.Battle
             EventCenter.Dispatch<PropsModel>("Event_PropsTake", model);
         }
 
-        public void OnPropsCreat(int ID,PropsModel propsModel)
+        public void OnPropsCreate(int ID,PropsModel propsModel)
         {
             EventCenter.Dispatch<PropsModel>("Event_PropsCreat", propsModel);
         }
