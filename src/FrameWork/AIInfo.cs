@@ -29,7 +29,7 @@ namespace FrameWork
             EventCenter.GetEvent<GameEvent<string, PropsModel>>(ConstKey.Event_PropsEvent).Register(OnEventGet);
         }
 
-        public AIBase CreatAIBase(Transform parent)
+        public AIBase CreateAIBase(Transform parent)
         {
             switch (info.subType)
             {

@@ -17,7 +17,7 @@ namespace FrameWork
         public AudioClip ThreatenAC;
         public AudioClip WalkAC;
 
-        private Matrix4x4 m_creatPoint;
+        private Matrix4x4 m_createPoint;
 
         public AIBase parent { get; private set; }
 
@@ -25,14 +25,14 @@ namespace FrameWork
         {
             parent = ai;
             List<GameTaskAiPointInfo> points = ai.AiInfo.info.creatPoints;
-            m_creatPoint = points[ai.AiInfo.info.isRandom ? Random.Range(0, points.Count) : 0].pos;
+            m_createPoint = points[ai.AiInfo.info.isRandom ? Random.Range(0, points.Count) : 0].pos;
             ResetPosition();
         }
 
         public void ResetPosition()
         {
-            GetComponent<NavMeshAgent>().Warp(m_creatPoint.ToPosition());
-            transform.eulerAngles = m_creatPoint.ToRotation();
+            GetComponent<NavMeshAgent>().Warp(m_createPoint.ToPosition());
+            transform.eulerAngles = m_createPoint.ToRotation();
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace FrameWork
         {
             if (m_music == null)
             {
-                m_music = CreatSource("Music", null);
+                m_music = CreateSource("Music", null);
                 m_music.type = AudioType.Music;
             }
             Play(name, m_music, true);
@@ -61,7 +61,7 @@ namespace FrameWork
         public AudioSource PlayOneShot(AudioName name, Transform parent)
         {
             AudioClip clip = GetClip(name);
-            AudioSource source = CreatSource(name.ToString(), parent);
+            AudioSource source = CreateSource(name.ToString(), parent);
             source.audioSource.PlayOneShot(clip);
             UnityEngine.Object.Destroy(source.gameObject, clip == null ? 0f : clip.length);
             return source;
@@ -72,7 +72,7 @@ namespace FrameWork
             source.audioSource.Stop();
         }
 
-        private AudioSource CreatSource(string name, Transform parent)
+        private AudioSource CreateSource(string name, Transform parent)
         {
             GameObject go = new GameObject(name);
             go.transform.SetParent(parent, false);

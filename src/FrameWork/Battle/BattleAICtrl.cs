@@ -64,7 +64,7 @@ namespace FrameWork.Battle
                         {
                             AIInfo item = new AIInfo();
                             item.ChangeData(data);
-                            item.ai = item.CreatAIBase(Singleton<BattleController>.Instance.aiTransform);
+                            item.ai = item.CreateAIBase(Singleton<BattleController>.Instance.aiTransform);
                             curNodeAI.Add(data.ID, item);
                         }
                     }
