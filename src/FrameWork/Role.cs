@@ -101,7 +101,7 @@ namespace FrameWork
 
             if (lightPoint.childCount > 1)
             {
-                flashligh = lightPoint.transform.GetChild(0).GetComponent<Flashligh>();
+                flashlight = lightPoint.transform.GetChild(0).GetComponent<Flashligh>();
             }
         }
 
@@ -122,7 +122,7 @@ namespace FrameWork
             }
         }
 
-        Flashligh flashligh;
+        Flashligh flashlight;
         AudioSource audioSource;
         /// <summary>
         /// Event IDs arrive as strings; arg1 is the value and arg2 the delay or duration (for "16",
