@@ -22,7 +22,7 @@ namespace PropsGameObj
         /// Items with the same arg1 and an adjacent arg2 that the player has picked up but not yet
         /// inserted.
         /// </summary>
-        private List<PropsModel> getUnlokcProp = new List<PropsModel>();
+        private List<PropsModel> getUnlockProp = new List<PropsModel>();
 
         public override void Interactive()
         {
@@ -114,8 +114,8 @@ namespace PropsGameObj
                 }
 
 
-                if (getUnlokcProp.Contains(prop.model))
-                    getUnlokcProp.Remove(prop.model);
+                if (getUnlockProp.Contains(prop.model))
+                    getUnlockProp.Remove(prop.model);
 
                 if (unlockProp.Contains(prop.model))
                     unlockProp.Remove(prop.model);
@@ -134,7 +134,7 @@ namespace PropsGameObj
                     }
 
                 }
-                else if (getUnlokcProp.Count <= 0)
+                else if (getUnlockProp.Count <= 0)
                 {
                     canInteraction = false;
                 }
@@ -211,7 +211,7 @@ namespace PropsGameObj
             {
                 if (Mathf.Abs(props.info.arg2.ToInt() - model.info.arg2.ToInt()) == 1)
                 {
-                    getUnlokcProp.Add(props);
+                    getUnlockProp.Add(props);
                     canInteraction = true;
                 }
             }

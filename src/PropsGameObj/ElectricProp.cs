@@ -14,7 +14,7 @@ namespace PropsGameObj
         public Transform[] trans;   //对应插槽
         public bool hideProp;
         //锁的道具
-        private List<PropsModel> getUnlokcProp = new List<PropsModel>();
+        private List<PropsModel> getUnlockProp = new List<PropsModel>();
         protected override void Start()
         {
             base.Start();
@@ -55,8 +55,8 @@ namespace PropsGameObj
                     }
                 }
 
-                if (getUnlokcProp.Contains(prop.model))
-                    getUnlokcProp.Remove(prop.model);
+                if (getUnlockProp.Contains(prop.model))
+                    getUnlockProp.Remove(prop.model);
 
                 if (unlockProp.Contains(prop.model))
                     unlockProp.Remove(prop.model);
@@ -74,7 +74,7 @@ namespace PropsGameObj
                         }
                     }
                 }
-                else if (getUnlokcProp.Count <= 0)
+                else if (getUnlockProp.Count <= 0)
                 {
                     canInteraction = false;
                 }
@@ -113,7 +113,7 @@ namespace PropsGameObj
             GameDebug.Log("ElectricProp01:Take Something");
             if (props.info.arg1 == model.info.arg1 && Mathf.Abs(props.info.arg2.ToInt() - model.info.arg2.ToInt()) == 1)
             {
-                getUnlokcProp.Add(props);
+                getUnlockProp.Add(props);
                 canInteraction = true;
             }
         }
