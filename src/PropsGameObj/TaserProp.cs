@@ -20,7 +20,7 @@ namespace PropsGameObj
         LayerMask hitMask;
        
 
-        ViewTakeProp buttleProp;
+        ViewTakeProp bulletProp;
 
         protected override void Start()
         {
@@ -79,10 +79,10 @@ namespace PropsGameObj
             state.OnComplete(() =>
             {
             });
-            // Ammo is consumed at firing; buttleProp is cleared so Reloading must fetch the next
+            // Ammo is consumed at firing; bulletProp is cleared so Reloading must fetch the next
             // one.
-            Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().UseProp(buttleProp);
-            buttleProp = null;
+            Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().UseProp(bulletProp);
+            bulletProp = null;
 
             Singleton<BattleController>.Instance.GetCtrl<BattleEffectCtrl>().Play(EffectName.TaserShot, shotTrans.position, shotTrans.eulerAngles);
             IsHit();
@@ -117,8 +117,8 @@ namespace PropsGameObj
             
             // Expects unlockProp to hold at least one entry from OnPropsCreate; an empty list
             // throws here.
-            buttleProp = Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().GetProp(unlockProp[0].view);
-            if(buttleProp!=null){
+            bulletProp = Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().GetProp(unlockProp[0].view);
+            if(bulletProp!=null){
                 bullet.SetActive(true);
                 takeBullet=true;
             }
