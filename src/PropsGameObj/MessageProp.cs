@@ -33,13 +33,13 @@ namespace PropsGameObj
         /// <summary>
         /// 语言改变事件，需要对应的UI和LanguageID
         /// </summary>
-        /// <param name="obj"></param>
-        void OnLanguageChanged(string obj)
+        /// <param name="language"></param>
+        void OnLanguageChanged(string language)
         {
-            MeesageLanguageChange(obj);
+            MessageLanguageChange(language);
         }
 
-        void MeesageLanguageChange(string obj)
+        void MessageLanguageChange(string language)
         {
             if (!Singleton<LanguageController>.Instance.language.ContainsKey(messageID))
             {
@@ -47,7 +47,7 @@ namespace PropsGameObj
                 m_message = "信息提示";
                 return;
             }
-            switch (obj)
+            switch (language)
             {
                 case "Chinese":
                     m_message = Singleton<LanguageController>.Instance.language[messageID].chinese;
