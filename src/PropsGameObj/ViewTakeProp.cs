@@ -117,13 +117,13 @@ namespace PropsGameObj
                     unlockProp.RemoveAt(0);
                 }
                 // The delay lets the backpack close before the now unlocked prop is picked up.
-                StartCoroutine(WaitIneractive());
+                StartCoroutine(WaitInteractive());
             }
             prop.HideProp();
             inActivity = false;
         }
 
-        private IEnumerator WaitIneractive()
+        private IEnumerator WaitInteractive()
         {
             yield return new WaitForSeconds(0.5f);
             Interactive();
