@@ -21,7 +21,7 @@ namespace PropsGameObj
         private float lightIntensity = 1.0f;
 
         /// <summary>
-        /// Seconds of light after pickup or recharge; Start and RefeshPower both copy it into
+        /// Seconds of light after pickup or recharge; Start and RefreshPower both copy it into
         /// m_time.
         /// </summary>
         public float duration = 120f; //电量总时间
@@ -125,7 +125,7 @@ namespace PropsGameObj
                     //剩余时间3次摇晃重新摇晃
                     if (shakeCount >= 3)
                     {
-                        RefeshPower();
+                        RefreshPower();
                     }
 
                     timeLimit -= Time.deltaTime;
@@ -215,7 +215,7 @@ namespace PropsGameObj
             }
             yield return new WaitForSeconds(lightFlickerInterval);
             // Loops every lightFlickerTime + lightFlickerInterval (5s by default) until
-            // RefeshPower clears lowPower and stops coroutines.
+            // RefreshPower clears lowPower and stops coroutines.
             if(lowPower)
             {
                 StartCoroutine(LowPower());
@@ -233,7 +233,7 @@ namespace PropsGameObj
             Singleton<AudioController>.Instance.PlayOneShot(AudioName.Shakingflashlight);//晃动电筒声
         }
 
-        public void RefeshPower()
+        public void RefreshPower()
         {
             if (lowPower)
             {
