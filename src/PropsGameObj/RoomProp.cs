@@ -36,10 +36,10 @@ namespace PropsGameObj
                 {
                     if (doors[i] != null)
                     {
-                        float dd = Vector3.Distance(doors[i].transform.position, Player.player.role.transform.position);
-                        if (dd < min)
+                        float distance = Vector3.Distance(doors[i].transform.position, Player.player.role.transform.position);
+                        if (distance < min)
                         {
-                            min = dd;
+                            min = distance;
                             nearestDoor = doors[i];
                         }
                     }
@@ -82,10 +82,10 @@ namespace PropsGameObj
             {
                 if (doors[i] != null)
                 {
-                    float dd = Vector3.Distance(doors[i].transform.position, ai.view.transform.position);
-                    if (dd < min)
+                    float distance = Vector3.Distance(doors[i].transform.position, ai.view.transform.position);
+                    if (distance < min)
                     {
-                        min = dd;
+                        min = distance;
                         nearestDoor = doors[i];
                     }
                 }

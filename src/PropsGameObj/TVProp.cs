@@ -77,14 +77,14 @@ namespace PropsGameObj
             }
         }
 
-        IEnumerator ChangeEffect(float wait, int e)
+        IEnumerator ChangeEffect(float wait, int index)
         {
             // Hides the old effect at once; the new one only appears after the wait.
-            if (e != effectId)
+            if (index != effectId)
             {
                 effects[effectId].SetActive(false);
             }
-            effectId = e;
+            effectId = index;
             yield return new WaitForSeconds(wait);
              
             show = true;

@@ -114,12 +114,12 @@ namespace PropsGameObj
                     {
                         // If arg1 does not parse, TryParse leaves 0, so the toggle runs on the
                         // next Invoke tick.
-                        float time2 = 0f;
-                        float.TryParse(arg1, out time2);
+                        float time = 0f;
+                        float.TryParse(arg1, out time);
                         // nextState is read when SwitchActive runs, so a later "8" or "9"
                         // overrides the target of a toggle already queued.
                         nextState = false;
-                        Invoke("SwitchActive", time2);
+                        Invoke("SwitchActive", time);
                         break;
                     }
                 case "9":

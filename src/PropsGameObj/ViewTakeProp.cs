@@ -222,12 +222,12 @@ namespace PropsGameObj
         /// </summary>
         public virtual bool canUse()
         {
-            bool flag = false;
+            bool canUse = false;
             if (Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().interactionProp != null && Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().interactionProp.info.arg1 == model.info.arg1 && Mathf.Abs(Util.ToInt(model.info.arg2) - Util.ToInt(Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().interactionProp.info.arg2)) == 1)
             {
-                flag = true;
+                canUse = true;
             }
-            return flag;
+            return canUse;
         }
     }
 }
