@@ -49,11 +49,11 @@ namespace PropsGameObj
             // node's origin while it is being viewed.
             Util.SetParentZero(base.transform, Singleton<UIController>.Instance.component.Battle3D);
             Transform[] componentsInChildren = base.transform.GetComponentsInChildren<Transform>();
-            foreach (Transform transform in componentsInChildren)
+            foreach (Transform child in componentsInChildren)
             {
                 // Every child goes onto the ViewProp layer so the whole model shows in the inspect
                 // view, not just the root.
-                transform.gameObject.layer = LayerMask.NameToLayer("ViewProp");
+                child.gameObject.layer = LayerMask.NameToLayer("ViewProp");
             }
             Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().showProp = this;
             // The inspect node is pushed viewDistance forward along its local z, so a larger value
@@ -78,11 +78,11 @@ namespace PropsGameObj
                 }
             }
             Transform[] componentsInChildren = base.transform.GetComponentsInChildren<Transform>();
-            foreach (Transform transform in componentsInChildren)
+            foreach (Transform child in componentsInChildren)
             {
                 // This resets all children to layer 0 whatever layer they had before Pick, so a
                 // prop authored on another layer comes back on the default one.
-                transform.gameObject.layer = 0;
+                child.gameObject.layer = 0;
             }
             // parent, localPos and localAngle are the saved home transform; setting the parent
             // first makes the local values apply relative to it.

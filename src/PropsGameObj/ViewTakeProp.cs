@@ -49,9 +49,9 @@ namespace PropsGameObj
             }
             Util.SetParentZero(base.transform, Singleton<UIController>.Instance.component.Battle3D);
             Transform[] componentsInChildren = base.transform.GetComponentsInChildren<Transform>();
-            foreach (Transform transform in componentsInChildren)
+            foreach (Transform child in componentsInChildren)
             {
-                transform.gameObject.layer = LayerMask.NameToLayer("ViewProp");
+                child.gameObject.layer = LayerMask.NameToLayer("ViewProp");
             }
             Singleton<BattleController>.Instance.GetCtrl<BattleBackpackCtrl>().showProp = this;
             Singleton<UIController>.Instance.component.Battle3D.localPosition = new Vector3(0f, 0f, viewDistance);
@@ -186,9 +186,9 @@ namespace PropsGameObj
         {
             Util.SetParentZero(base.transform, Singleton<UIController>.Instance.component.Battle3D);
             Transform[] componentsInChildren = base.transform.GetComponentsInChildren<Transform>();
-            foreach (Transform transform in componentsInChildren)
+            foreach (Transform child in componentsInChildren)
             {
-                transform.gameObject.layer = LayerMask.NameToLayer("ViewProp");
+                child.gameObject.layer = LayerMask.NameToLayer("ViewProp");
             }
             Singleton<UIController>.Instance.component.Battle3D.localPosition = new Vector3(0f, 0f, viewDistance);
             base.gameObject.SetActive(true);
@@ -200,9 +200,9 @@ namespace PropsGameObj
             // not use localPos.
             Util.SetParentZero(base.transform, parent);
             Transform[] componentsInChildren = base.transform.GetComponentsInChildren<Transform>();
-            foreach (Transform transform in componentsInChildren)
+            foreach (Transform child in componentsInChildren)
             {
-                transform.gameObject.layer = 0;
+                child.gameObject.layer = 0;
             }
             base.gameObject.SetActive(false);
         }
