@@ -10,7 +10,7 @@ namespace PropsGameObj
 { 
     /// <summary>
     /// Socket that takes matching items into its slots and plays its DOTween animations once every
-    /// required item is in. It takes m_anim and isOpen from DoorProp.
+    /// required item is in. It takes m_anim and isOpen from DoAnimaitonProp.
     /// </summary>
     public class DoAnimationPutin : DoAnimaitonProp
     {
