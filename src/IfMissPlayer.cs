@@ -25,11 +25,11 @@ public class IfMissPlayer : AIHorizonBase
             return TaskStatus.Failure;
         Vector3 position = Player.player.role.transform.position;
         Vector3 agentPosition = transform.position;
-        var dir = Vector3.Distance(position, agentPosition);
+        var distance = Vector3.Distance(position, agentPosition);
         Vector3 dirToTarget = (position - agentPosition).normalized;
         dirToTarget.y = 0;
-        Vector3 infrastraumDir = transform.forward;
-        float angle = Vector3.Angle(dirToTarget, infrastraumDir);
+        Vector3 forward = transform.forward;
+        float angle = Vector3.Angle(dirToTarget, forward);
         // The target counts as lost only when something blocks the line from the head to the
         // player. The player's position is then stored for a search.
         if (ConditionalOwner.HasBarrier(HeadPoint, Player.player.role.transform))

@@ -18,15 +18,15 @@ public class IfSeePlayer : AIHorizonBase
         {
             Vector3 position = Player.player.role.transform.position;
             Vector3 agentPosition = transform.position;
-            var dir = Vector3.Distance(position, agentPosition);
+            var distance = Vector3.Distance(position, agentPosition);
             Vector3 dirToTarget = (position - agentPosition).normalized;
             // The vertical part is cleared so height differences do not widen the angle. Example:
             // with 120 degrees, anything under 60 degrees off forward counts.
             dirToTarget.y = 0;
-            Vector3 infrastraumDir = transform.forward;
-            float angle = Vector3.Angle(dirToTarget, infrastraumDir);
+            Vector3 forward = transform.forward;
+            float angle = Vector3.Angle(dirToTarget, forward);
             bool isBarrier = ConditionalOwner.HasBarrier(HeadPoint, Player.player.role.transform);
-            if (dir < viewRange.Value || (dir < viewDistance.Value && angle < (fieldOfViewAngle.Value * .5f) && !isBarrier))
+            if (distance < viewRange.Value || (distance < viewDistance.Value && angle < (fieldOfViewAngle.Value * .5f) && !isBarrier))
             {
                 AiCtrl.FightingCtrl.Target = Player.player.role;
 
