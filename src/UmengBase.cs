@@ -16,7 +16,7 @@ public class UmengBase
     /// Each default hook below only writes a debug log, so nothing is reported unless a subclass
     /// overrides it.
     /// </summary>
-    public virtual void EventObject(string everntID, System.Collections.Generic.Dictionary<string, string> strMap = null) { FrameWork.GameDebug.Log("UmengBase EventObject---------------------------"); }
+    public virtual void EventObject(string eventID, System.Collections.Generic.Dictionary<string, string> strMap = null) { FrameWork.GameDebug.Log("UmengBase EventObject---------------------------"); }
     public virtual void StartLevel(string level) { FrameWork.GameDebug.Log("UmengBase StartLevel---------------------------"); }
 
     public virtual void FailLevel(string level) { FrameWork.GameDebug.Log("UmengBase FailLevel---------------------------"); }

@@ -8,15 +8,15 @@ public class UmengAndroid : UmengBase
 {
     private AndroidJavaClass m_native = new AndroidJavaClass("com.umeng.analytics.game.UMGameAgent");
 
-    public override void EventObject(string everntID, Dictionary<string, string> strMap = null)
+    public override void EventObject(string eventID, Dictionary<string, string> strMap = null)
     {
         if (strMap == null)
         {
-            m_native.CallStatic("onEvent", everntID);
+            m_native.CallStatic("onEvent", eventID);
         }
         else
         {
-            m_native.CallStatic("onEventObject", everntID, string.Join(",", strMap));
+            m_native.CallStatic("onEventObject", eventID, string.Join(",", strMap));
         }
     }
 
