@@ -21,11 +21,11 @@ public class DoorAnimation : MonoBehaviour
 
         // Opens to rotateEngur, then returns to zero, each step after its own delay. SetLoops(-1)
         // repeats the pair forever.
-        var sque = DOTween.Sequence();
-        sque.Append(transform.DOLocalRotate(rotateEngur, openTime).SetDelay(delayOpen).SetEase(openCurve));
-        sque.Append(transform.DOLocalRotate(Vector3.zero, closeTime).SetDelay(delayClose).SetEase(closeCurve));
-        sque.SetLoops(-1);
+        var sequence = DOTween.Sequence();
+        sequence.Append(transform.DOLocalRotate(rotateEngur, openTime).SetDelay(delayOpen).SetEase(openCurve));
+        sequence.Append(transform.DOLocalRotate(Vector3.zero, closeTime).SetDelay(delayClose).SetEase(closeCurve));
+        sequence.SetLoops(-1);
         
-        sque.PlayForward();
+        sequence.PlayForward();
     }
 }

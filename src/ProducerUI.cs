@@ -86,7 +86,7 @@ public class ProducerUI : UIViewBase
         for (int i = 0; i < cameraMoveTimes; i++)
         {
             //当前动画最小时间
-            float animaIterationSeconds = cameraOriginArray[i].Time;
+            float animIterationSeconds = cameraOriginArray[i].Time;
 
             CameraMove(i);
             SwitchBGState(i);
@@ -94,7 +94,7 @@ public class ProducerUI : UIViewBase
 
             // Each shot lasts its Time: Time minus 0.5s of motion, then 0.5s while the mask fades
             // to black. A Time under 0.5 gives no wait before the fade.
-            yield return new WaitForSeconds(animaIterationSeconds - 0.5f);
+            yield return new WaitForSeconds(animIterationSeconds - 0.5f);
 
             if (i != (cameraMoveTimes - 1))
             {
@@ -185,9 +185,9 @@ public class ProducerUI : UIViewBase
         //设置位置 角度 距离
         producerCamera.transform.localPosition = origin;
         producerCamera.transform.rotation = Quaternion.Euler(rotation);
-        Vector3 temp = producerCamera.transform.forward;
+        Vector3 forward = producerCamera.transform.forward;
         // The camera glides Distance world units along its facing direction.
-        Vector3 move = new Vector3(producerCamera.transform.position.x + temp.x * distance, producerCamera.transform.position.y + temp.y * distance, producerCamera.transform.position.z + temp.z * distance);
+        Vector3 move = new Vector3(producerCamera.transform.position.x + forward.x * distance, producerCamera.transform.position.y + forward.y * distance, producerCamera.transform.position.z + forward.z * distance);
         cameraMove = producerCamera.transform.DOMove(move, time);
     }
 }

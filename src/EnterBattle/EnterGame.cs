@@ -31,13 +31,13 @@ namespace EnterBattle
 
             Singleton<AudioController>.Instance.PlayOneShot(AudioName.Resurrection);
             Singleton<AudioController>.Instance.PlayOneShot(AudioName.Alarmclock);
-            RoleAnimType an = RoleAnimType.Resurrection;
+            RoleAnimType animType = RoleAnimType.Resurrection;
             // Event ID 0 picks the alternate wake-up animation.
             if (Singleton<BattleController>.Instance.ctrlProcedure.eventCtrl.currEvent.ID == 0)
-                an = RoleAnimType.ResurrectionAgain;
+                animType = RoleAnimType.ResurrectionAgain;
             // Two-second pause, with the sounds already playing, before the animation starts.
             yield return new WaitForSeconds(2);
-            Player.player.role.animCtrl.Play(an).OnComplete(() =>
+            Player.player.role.animCtrl.Play(animType).OnComplete(() =>
             {
                 // After the animation, the camera field of view tweens back to cameraFov over one
                 // second before control returns.

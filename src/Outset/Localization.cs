@@ -229,10 +229,10 @@ namespace Outset
             if (key == null)
                 return "";
 
-            string temp;
-            if (_wordDict != null && _wordDict.TryGetValue(key.ToLower(), out temp))
+            string text;
+            if (_wordDict != null && _wordDict.TryGetValue(key.ToLower(), out text))
             {
-                return temp;
+                return text;
             }
             else
             {
