@@ -8,7 +8,7 @@ public class SwitchIdleAnim : MAction
 {
     public float waitTime = 10;
 
-    private string flag = "0";
+    private string idleName = "0";
     private float startTime;
 
     /// <summary>
@@ -22,7 +22,7 @@ public class SwitchIdleAnim : MAction
 
     private void StartLoop()
     {
-        AiCtrl.AnimCtrl.OnIdle(flag);
+        AiCtrl.AnimCtrl.OnIdle(idleName);
         startTime = Time.time;
     }
 
@@ -31,7 +31,7 @@ public class SwitchIdleAnim : MAction
         // With waitTime = 10, idle "0" plays for 0 to 10 s and "1" for 10 to 20 s.
         if (Time.time - startTime >= waitTime)
         {
-            flag = flag == "0" ? "1" : "0";
+            idleName = idleName == "0" ? "1" : "0";
             StartLoop();
         }
         return TaskStatus.Running;

@@ -10,9 +10,9 @@ public class Threaten : MAction
     public AIThreatenAnimName threatenAnimName;
 
     private float threatenTime;
-    private bool flag;
+    private bool skipped;
     /// <summary>
-    /// Only threatens when the cooldown allows it. Otherwise flag makes the task succeed on the
+    /// Only threatens when the cooldown allows it. Otherwise skipped makes the task succeed on the
     /// next update without animating.
     /// </summary>
     public override void OnStart()
@@ -20,7 +20,7 @@ public class Threaten : MAction
         if (AiCtrl.FightingCtrl.canThreaten)
         {
             GameDebug.Log($"AI:{ActionOwner.view.name} Threaten!!!");
-            flag = false;
+            skipped = false;
             base.OnStart();
             AiCtrl.MoveCtrl.PauseMove();
             transform.LookAt(Player.player.role.transform);
@@ -32,20 +32,20 @@ public class Threaten : MAction
         else
         {
             threatenTime = 0;
-            flag = true;
+            skipped = true;
         }
     }
 
     public override TaskStatus OnUpdate()
     {
-        // threatenTime is zero when no threat played, so this branch is skipped and the flag
+        // threatenTime is zero when no threat played, so this branch is not taken and the skipped
         // branch ends the task.
         if (threatenTime != 0 && Time.time - ActionStartTime >= threatenTime)
         {
             AiCtrl.MoveCtrl.ResumeMove();
             return TaskStatus.Success;
         }
-        else if (flag)
+        else if (skipped)
         {
             return TaskStatus.Success;
         }
