@@ -99,8 +99,7 @@ public class InteractionUICtrl : MonoBehaviour
     
     public void OnAddBuff(Buff buff)
     {
-	    BuffID id = buff.buffID;
-	    switch (id)
+	    switch (buff.buffID)
 	    {
 		    case BuffID.Hide:
 			    isHide = true;
@@ -110,8 +109,7 @@ public class InteractionUICtrl : MonoBehaviour
 
     public void OnRemoveBuff(Buff buff)
     {
-	    BuffID id = buff.buffID;
-	    switch (id)
+	    switch (buff.buffID)
 	    {
 		    case BuffID.Hide:
 			    isHide = false;

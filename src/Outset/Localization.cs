@@ -271,8 +271,7 @@ namespace Outset
         /// <param name="fileName"></param>
         void ParseLanguageFileTemp(string fileName)
         {
-            string path = "";
-            path = Application.streamingAssetsPath;
+            string path = Application.streamingAssetsPath;
             string[] lines;
             try
             {
@@ -308,7 +307,6 @@ namespace Outset
                         List<string> str = new List<string>();
                         str.Add(subLines[0]);
                         str.Add(subLines[1]);
-                        subLines = new string[2];
                         subLines = str.ToArray();
                     }
                     var key = subLines[0].Trim().ToLower();
