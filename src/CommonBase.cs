@@ -18,7 +18,7 @@ public class CommonBase
         return _instance;
     }
 
-    public bool SwichState(E_SwichType type)
+    public bool SwitchState(E_SwichType type)
     {
         return m_native.CallStatic<bool>("swichState", type.ToString());
     }

@@ -16,7 +16,7 @@ public class DeviceInfo : Singleton<DeviceInfo>
         Handheld.Vibrate();
     }
 
-    public float GetGyrocsopeY()
+    public float GetGyroscopeY()
     {
         return Input.gyro.rotationRateUnbiased.y;
     }

@@ -33,7 +33,7 @@ public class MainUI : UIViewBase
     {
         base.OnOpenStart();
         // The store-rating button shows only when the showMarket switch is on.
-        markBtn.gameObject.SetActive(CommonBase.GetInstance().SwichState(SDK.E_SwichType.showMarket));
+        markBtn.gameObject.SetActive(CommonBase.GetInstance().SwitchState(SDK.E_SwichType.showMarket));
     }
 
     void MarkBtn()

@@ -10,7 +10,7 @@ namespace EnterBattle
     /// </summary>
     public abstract class IEnterBattle
     {
-        public static IEnterBattle CreatEnterBattle(string enterBattle)
+        public static IEnterBattle CreateEnterBattle(string enterBattle)
         {
             // The argument is a class name in the EnterBattle namespace, such as "Flash".
             return System.Type.GetType("EnterBattle." + enterBattle) is System.Type type ? System.Activator.CreateInstance(type) as IEnterBattle : null;

@@ -107,7 +107,7 @@ namespace PropsGameObj
             {
                 // A gyroscope Y reading rising above 0.8 counts as one shake, however many frames
                 // it stays there.
-                if (Singleton<DeviceInfo>.Instance.GetGyrocsopeY() > 0.8f)
+                if (Singleton<DeviceInfo>.Instance.GetGyroscopeY() > 0.8f)
                 {
                     if (!tilted)
                     {

@@ -426,7 +426,7 @@ namespace FrameWork.Battle
             battleProcedure.Append(new BattleAudioCtrl());
             BattleController.Instance.EnterBattle(100101, battleProcedure, true);
 
-            if (CommonBase.GetInstance().SwichState(SDK.E_SwichType.showMarket))
+            if (CommonBase.GetInstance().SwitchState(SDK.E_SwichType.showMarket))
             {
                 // The numbers are text ids and options for the shared popup; button 916 closes it
                 // and button 917 opens the store.

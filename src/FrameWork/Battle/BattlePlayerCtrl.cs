@@ -47,7 +47,7 @@ namespace FrameWork.Battle
         public override void OnRestart(GameLevelInfo levelData, RunTimeSequence preAction, RunTimeSequence finishAction)
         {//此方法中能执行的指令是有限的必须是在修改节点对象之前
             finishAction.Add(new RunTimeAction(() => {
-                EnterBattle.IEnterBattle enterBattle = EnterBattle.IEnterBattle.CreatEnterBattle(levelData.enterAnimator);
+                EnterBattle.IEnterBattle enterBattle = EnterBattle.IEnterBattle.CreateEnterBattle(levelData.enterAnimator);
 
                 // An unknown entry type is logged and skipped with NextAction, so the finish
                 // sequence still goes on.
@@ -71,7 +71,7 @@ namespace FrameWork.Battle
         {
             info = events.playerInfo;
             finishAction.Add(new RunTimeAction(() => {
-                EnterBattle.IEnterBattle enterBattle = EnterBattle.IEnterBattle.CreatEnterBattle(events.playerInfo.enterAnim);
+                EnterBattle.IEnterBattle enterBattle = EnterBattle.IEnterBattle.CreateEnterBattle(events.playerInfo.enterAnim);
 
                 if (enterBattle == null)
                 {
