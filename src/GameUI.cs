@@ -79,7 +79,7 @@ public class GameUI : UIViewBase
     public override void OnOpenStart()
     {
         base.OnOpenStart();
-        RefeshPlayerHp(Player.player.role.hp);
+        RefreshPlayerHp(Player.player.role.hp);
     }
     
     /// <summary>
@@ -317,7 +317,7 @@ public class GameUI : UIViewBase
     /// HP is truncated to an int; only 0 to 3 are handled, and any other value changes nothing.
     /// heartLines[0] is the full-health display and heartLines[2] the one-heart display.
     /// </summary>
-    public void RefeshPlayerHp(float hp)
+    public void RefreshPlayerHp(float hp)
     {
         switch ((int)hp)
         {

@@ -28,7 +28,7 @@ public class LookUpUI : UIViewBase
         base.OnChildStart();
         dragPanel.AddDrag(OnDrag);
         putdownBtn.onClick.AddListener(PutDownBtn);
-        tackBtn.onClick.AddListener(TackBtn);
+        tackBtn.onClick.AddListener(TakeBtn);
     }
     public override void OnOpenStart()
     {
@@ -111,7 +111,7 @@ public class LookUpUI : UIViewBase
         UIController.Instance.Back();
         ResetAll();
     }
-    public void TackBtn()
+    public void TakeBtn()
     {
         // propView is cleared before BackBtn so the close path does not take the prop a second
         // time.

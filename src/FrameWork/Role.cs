@@ -216,7 +216,7 @@ namespace FrameWork
         public void ChangeHp(float value)
         {
             hp += value;
-            UIController.Instance.Get(WinName.GameUI).GetEntityBase<GameUI>().RefeshPlayerHp(hp);
+            UIController.Instance.Get(WinName.GameUI).GetEntityBase<GameUI>().RefreshPlayerHp(hp);
         }
 
 

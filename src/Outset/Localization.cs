@@ -465,7 +465,7 @@ namespace Outset
         /// Check if user should be asked for language switch if system language is changed
         /// </summary>
         /// <returns>True if system language is changed and the new language is supported. False if KEY_LANG_PLAYER is in PlayerPrefs or new language is not supported</returns>
-        public bool ShouldPromptSwithLanguage()
+        public bool ShouldPromptSwitchLanguage()
         {
             // Once the player has chosen, system language changes are ignored.
             if (PlayerPrefs.HasKey(KEY_LANG_PLAYER))
@@ -544,7 +544,7 @@ namespace Outset
                 return;
             }
             // Saved as an explicit pick, which turns off auto prompts from
-            // ShouldPromptSwithLanguage.
+            // ShouldPromptSwitchLanguage.
             PlayerPrefs.SetString(KEY_LANG_PLAYER, lang);
 
             _curLanguage = lang;
